@@ -1,0 +1,42 @@
+namespace SyleLix.WebSite.Admin
+{
+	using System;
+	using System.Web;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using SyleLix.WebSite.Classes;
+
+	/// <summary>
+	/// Summary description for EditDefaultUserGroups.
+	/// </summary>
+	public class EditDefaultUserGroups : BaseAdminWebForm
+	{
+		protected System.Web.UI.HtmlControls.HtmlTableCell tdHeaderSpace;
+		protected System.Web.UI.HtmlControls.HtmlTableCell tdFooterSpace;
+		protected SyleLix.WebSite.Admin.Controls.EditDefaultUserGroups EditDefaultUserGroups1;
+
+		private void Page_Load(object sender, System.EventArgs e)
+			=> EditDefaultUserGroups1.LoadGroups();
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

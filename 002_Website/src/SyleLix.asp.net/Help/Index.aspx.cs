@@ -1,0 +1,35 @@
+using System;
+
+using SyleLix.Library;
+using SyleLix.Library.BOL;
+
+namespace SyleLix.WebSite.Help
+{
+	public class Index : SyleLix.WebSite.Classes.BaseWebForm	{
+		protected System.Web.UI.HtmlControls.HtmlTableCell tdHeaderSpace;
+		protected System.Web.UI.HtmlControls.HtmlTableCell tdCategories;
+		protected System.Web.UI.HtmlControls.HtmlTableCell tdFooterSpace;
+
+		private void Page_Load(object sender, System.EventArgs e) {
+			
+		}
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)	{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent() {    
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,32 @@
+namespace SyleLix.WebSite.Users 
+{
+	public class Logout : SyleLix.WebSite.Classes.BaseUserWebForm
+	{
+		public SyleLix.WebSite.Controls.Logout Logout1;
+		public SyleLix.WebSite.Controls.Error ErrMsg;
+	
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(System.EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

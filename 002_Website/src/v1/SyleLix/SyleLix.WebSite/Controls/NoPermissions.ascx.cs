@@ -1,0 +1,39 @@
+using System;
+
+namespace SyleLix.WebSite.Controls
+{
+	public class NoPermissions : SyleLix.WebSite.Classes.BaseControlClass
+	{
+		protected System.Web.UI.HtmlControls.HtmlTableCell tdPermissionMsg;
+
+		public string Message
+		{
+			get { return this.tdPermissionMsg.InnerHtml; }
+			set { this.tdPermissionMsg.InnerHtml = value; }
+		}
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
