@@ -80,9 +80,9 @@ namespace SyleLix.Library.DAL
 		private static DatabaseBaseClass GetDAL()
 		{
 			// get the currently executing assembly
-			string AssemblyLocation = Assembly.GetExecutingAssembly().CodeBase;
+			string AssemblyLocation = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
 			// get the physical path of the executing assembly
-			AssemblyLocation = Path.GetDirectoryName(AssemblyLocation) + "\\DNFConfig.xml";
+			AssemblyLocation = Path.Combine(Path.GetDirectoryName(AssemblyLocation), "DNFConfig.xml");
 			// get the dal to use from the xmlconfigfile
 			string DataBaseClass = GetXMLValue(AssemblyLocation, "Connection", "DatabaseClass");
 			// create an instance of the DB object

@@ -5,6 +5,84 @@ using SyleLix.Library.Enums;
 
 namespace SyleLix.Library.Delegates
 {
+
+	#region Delegates
+	/// <summary>
+	/// Raised when a category has been created or is to be edited
+	/// </summary>
+	public delegate void EventCategory(object sender, CategoryEventArgs e);
+
+	/// <summary>
+	/// Raised when a forum has been created, updated, deleted or is to be edited
+	/// </summary>
+	public delegate void EventForum(object sender, ForumEventArgs e);
+
+	/// <summary>
+	/// Raised when a rank has been created, updated, deleted or is to be edited
+	/// </summary>
+	public delegate void EventRank(object sender, RanksEventArgs e);
+
+	/// <summary>
+	/// Raised when a user group has been created, updated, deleted or is to be edited
+	/// </summary>
+	public delegate void EventUserGroup(object sender, UserGroupEventArgs e);
+
+	/// <summary>
+	/// Raised when an operation of a control failed, with the exception as event args
+	/// </summary>
+	public delegate void EventError(object sender, ErrorEventArgs e);
+
+	/// <summary>
+	/// Raised when an update failed
+	/// </summary>
+	public delegate void EventFailed(Exception e);
+
+	/// <summary>
+	/// Raised when the user's password has been changed
+	/// </summary>
+	public delegate void EventPasswordChanged(object sender, EventArgs e);
+
+	/// <summary>
+	/// Raised when a reply is posted or previewed
+	/// </summary>
+	public delegate void EventPost(object sender, PostEventArgs e);
+
+	/// <summary>
+	/// Raised when a new topic is posted or previewed
+	/// </summary>
+	public delegate void EventTopic(object sender, TopicEventArgs e);
+
+	/// <summary>
+	/// Raised when a post search has returned its results
+	/// </summary>
+	public delegate void EventSearch(object sender, SearchEventArgs e);
+
+	/// <summary>
+	/// Raised when the details of a user have changed
+	/// </summary>
+	public delegate void EventUser(object sender, User user);
+
+	/// <summary>
+	/// Raised when a new user has signed up
+	/// </summary>
+	public delegate void EventUserCreated(object sender, EventArgs e);
+
+	/// <summary>
+	/// Raised when a user search is requested
+	/// </summary>
+	public delegate void EventUserSearch(object sender, UserSearchEventArgs e);
+
+	/// <summary>
+	/// Raised when a post has been deleted
+	/// </summary>
+	public delegate void EventDeletePost(object sender, DeletePostEventArgs e);
+
+	/// <summary>
+	/// Raised when the user's signature has changed
+	/// </summary>
+	public delegate void EventSignatureChanged(object sender, EventArgs e);
+	#endregion
+
 	#region Post and Topic field level event args
 	/// <summary>
 	/// Post Event Args which includes the additional fields for the post properties

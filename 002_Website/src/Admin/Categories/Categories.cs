@@ -30,7 +30,7 @@ namespace SyleLix.WebSite.Admin.Classes
         {
             Utils dnfUtils = new Utils();
             long CatID = dnfUtils.StrToIntDef(e.Item.Cells[0].Text, -1);
-            Category cat = AdminClass.AdminCategories.IndexOf(CatID);
+            SyleLix.Library.BOL.Category cat = AdminClass.AdminCategories.IndexOf(CatID);
 
             switch (e.CommandName)
             {

@@ -31,7 +31,7 @@ namespace SyleLix.WebSite.Admin.Classes
             {
                 Utils dnfUtils = new Utils();
                 int Position = dnfUtils.StrToIntDef(txtPosition.Text, 0);
-                Category Cat = AdminClass.CategoryCreate(SyleLix.WebSite.Global.BoardID, txtName.Value, Position);
+                SyleLix.Library.BOL.Category Cat = AdminClass.CategoryCreate(SyleLix.WebSite.Global.BoardID, txtName.Value, Position);
                 AdminClass.AdminCategories.Add(Cat);
                 AdminClass.UserGroupRefresh();
                 if (OnCreateCategory != null)

@@ -16,7 +16,7 @@ namespace SyleLix.WebSite.Admin.Controls
         protected System.Web.UI.WebControls.Button btnDeleteCategory;
         protected System.Web.UI.HtmlControls.HtmlInputText txtCatName;
 
-        private Category _category;
+        private SyleLix.Library.BOL.Category _category;
         protected override void OnInit(EventArgs e)
         {
             //

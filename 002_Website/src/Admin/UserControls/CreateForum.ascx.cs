@@ -14,13 +14,13 @@ namespace SyleLix.WebSite.Admin.Controls
 {
     public class CreateForum : BaseAdminControlClass
     {
-        private Category _category;
+        private SyleLix.Library.BOL.Category _category;
         public event EventForum AfterCreateForum;
         public event EventFailed OnUpdateError;
         protected System.Web.UI.WebControls.TextBox txtPosition;
         protected System.Web.UI.WebControls.Button btnCreateForum;
         protected System.Web.UI.HtmlControls.HtmlInputText txtName;
-        public Category Category
+        public SyleLix.Library.BOL.Category Category
         {
             set { _category = value; }
             get { return _category; }

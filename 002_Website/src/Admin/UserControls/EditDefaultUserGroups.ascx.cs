@@ -22,8 +22,8 @@ namespace SyleLix.WebSite.Admin.Controls
         {
             if (!IsPostBack)
             {
-                UserGroups DefUserGroups = AdminClass.DefaultUserGroups;
-                UserGroups Groups = AdminClass.UserGroups;
+                SyleLix.Library.BOL.UserGroups DefUserGroups = AdminClass.DefaultUserGroups;
+                SyleLix.Library.BOL.UserGroups Groups = AdminClass.UserGroups;
                 for (int i = 0; i < Groups.Count; i++)
                     if (DefUserGroups.IndexOf(Groups[i].ID) == null)
                     {

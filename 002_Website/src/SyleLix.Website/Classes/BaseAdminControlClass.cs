@@ -6,12 +6,12 @@ namespace SyleLix.WebSite.Classes
 {
 	public class BaseAdminControlClass : BaseControlClass
 	{	
-		private Admin _adminclass;
+		private SyleLix.Library.BOL.Admin _adminclass;
 		public BaseAdminControlClass()
 		{
 
 		}
-		protected Admin AdminClass
+		protected SyleLix.Library.BOL.Admin AdminClass
 		{
 			get
 			{

@@ -4,10 +4,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using SyleLix.Library.BOL;
-using SyleLix.Library.Config;
-using SyleLix.Library.Data;
 using SyleLix.Library.Exceptions;
-using SyleLix.Library.Password;
 using SyleLix.Library.Utilities;
 using SyleLix.Library.Enums;
 

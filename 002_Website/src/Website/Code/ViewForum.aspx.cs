@@ -7,7 +7,6 @@ namespace SyleLix.WebSite
 	using SyleLix.Library.BOL;
 	using SyleLix.Library.Enums;
 	using SyleLix.Library.Exceptions;
-	using SyleLix.Library.Data;
 	using SyleLix.Library.Utilities;
 
 

@@ -5,7 +5,6 @@ namespace SyleLix.WebSite
 	using SyleLix.WebSite.Classes;
 	using SyleLix.WebSite.Controls;
 	using SyleLix.Library.BOL;
-	using SyleLix.Library.Config;
 	using SyleLix.Library.Exceptions;
 	using SyleLix.Library.Utilities;
 

@@ -76,7 +76,7 @@ namespace SyleLix.WebSite.Controls{
             {
                 if(!blankKeyWords && txtSearch.Value == string.Empty) throw new Exception("Invalid keywords");
 
-                Search searchClass = new Search(GetSession());
+                SyleLix.Library.BOL.Search searchClass = new SyleLix.Library.BOL.Search(GetSession());
                 Utils u = new Utils();
                 Forum searchForum = null;
                 if(cmbForum.SelectedValue != "0")

@@ -12,7 +12,7 @@ namespace SyleLix.WebSite.Controls{
 	///		Summary description for ViewPost.
 	/// </summary>
 	public class ViewPost : BaseControlClass {
-		private Post _post;
+		private SyleLix.Library.BOL.Post _post;
 
 		#region properties
 		private bool _lastpost = false;
@@ -48,7 +48,7 @@ namespace SyleLix.WebSite.Controls{
             }
         }
 
-		public Post Post
+		public SyleLix.Library.BOL.Post Post
 		{
 			get
             {

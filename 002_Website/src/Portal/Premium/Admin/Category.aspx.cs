@@ -8,7 +8,6 @@ namespace SyleLix.WebSite.Admin
 	using SyleLix.Library;
 	using SyleLix.Library.BOL;
 	using SyleLix.Library.Delegates;
-	using SyleLix.Library.ItemBags;
 	using SyleLix.Library.Utilities;
 	using SyleLix.WebSite.Classes;
 	using SyleLix.WebSite.Admin.Controls;

@@ -30,7 +30,7 @@ namespace SyleLix.WebSite.Admin
 			XmlDocument myXml = new XmlDocument();
 			XmlReaderSettings settings = new XmlReaderSettings();
 			settings.DtdProcessing = DtdProcessing.Ignore;
-			using (XmlReader reader = XmlReader.Create("http://www.forumupdates.example/BoardVersion.xml", settings))
+			using (XmlReader reader = XmlReader.Create(Global.VersionCheckURL, settings))
 				myXml.Load(reader);
 			XmlNode myNode = myXml.DocumentElement;
 			

@@ -73,7 +73,7 @@ namespace SyleLix.WebSite.Admin.Controls
 
         private void LoadUserGroups()
         {
-            UserGroups forumGroups = AdminClass.ForumGetUserGroups (_forum );
+            SyleLix.Library.BOL.UserGroups forumGroups = AdminClass.ForumGetUserGroups (_forum );
 
 
             int i;
@@ -83,7 +83,7 @@ namespace SyleLix.WebSite.Admin.Controls
                 lstAssignedGroups.Items.Add ( it );
             }
 
-            UserGroups all = AdminClass.UserGroups;
+            SyleLix.Library.BOL.UserGroups all = AdminClass.UserGroups;
             for ( i = 0; i < all.Count; i++ )
             {
                 UserGroup find = forumGroups.IndexOf ( all [ i ].ID );

@@ -17,7 +17,7 @@ namespace SyleLix.WebSite.Controls
 		public event Library.Delegates.EventError OnError;
 		public event Library.Delegates.EventDeletePost OnDeletePost;
 
-		private Post _post;
+		private SyleLix.Library.BOL.Post _post;
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 		}
@@ -74,7 +74,7 @@ namespace SyleLix.WebSite.Controls
             }
 		}
 
-		public Post post
+		public SyleLix.Library.BOL.Post post
 		{
 			get { return this._post; }
 			set

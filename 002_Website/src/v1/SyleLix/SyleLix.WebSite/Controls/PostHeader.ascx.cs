@@ -1,7 +1,6 @@
 using System;
 using SyleLix.Library;
 using SyleLix.Library.Utilities;
-using SyleLix.Library.PageClasses;
 using SyleLix.Library.Enums;
 using SyleLix.Library.BOL;
 

@@ -1,7 +1,6 @@
 using System;
 
 using SyleLix.Library;
-using SyleLix.Library.PageClasses;
 using SyleLix.Library.Utilities;
 
 namespace SyleLix.WebSite.Controls

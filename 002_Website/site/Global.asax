@@ -1,0 +1,1 @@
+<%@ Application Inherits="SyleLix.WebSite.Global" Language="C#" %>
