@@ -134,6 +134,7 @@ namespace SyleLix.Library.DAL
 		public abstract void TopicIncrementCount(BOL.UserSession Session, BOL.Topic topic);
 		public abstract void TopicClosed(BOL.UserSession Session, BOL.Topic topic, bool Closed);
 		public abstract void TopicSticky(BOL.UserSession Session, BOL.Topic topic, bool Sticky);
+		public abstract void TopicSubject(BOL.UserSession Session, BOL.Topic topic, string Subject);
 		public abstract void TopicMoveForum(BOL.UserSession Session, BOL.Topic topic, BOL.Forum NewForum);
 		public abstract void TopicDelete(BOL.UserSession Session, BOL.Topic topic);
 		public abstract BOL.Topic TopicCreate(BOL.UserSession Session, BOL.Forum forum, string IPAddress, string Subject, string Message, bool Subscribe, bool ShowSmilies, bool ShowImgTags, bool ShowBBCode);

@@ -107,6 +107,7 @@ namespace SyleLix.Library.BOL
 			set
 			{
 				_subject = value;
+				DAL.DALHelper.GetDatabase().TopicSubject(_session, this, _subject);
 			}
 		}
 	

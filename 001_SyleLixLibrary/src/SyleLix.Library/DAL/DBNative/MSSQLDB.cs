@@ -2097,6 +2097,9 @@ namespace SyleLix.Library.DAL
 		public override void TopicSticky(UserSession Session, SyleLix.Library.BOL.Topic topic, System.Boolean Sticky)
 		{
 		}
+		public override void TopicSubject(UserSession Session, SyleLix.Library.BOL.Topic topic, System.String Subject)
+		{
+		}
 		public override void TopicMoveForum(UserSession Session, SyleLix.Library.BOL.Topic topic, SyleLix.Library.BOL.Forum NewForum)
 		{
 		}

@@ -2923,6 +2923,46 @@ namespace SyleLix.Library.DAL
             }
         }
 
+        public override void TopicSubject(UserSession Session, Topic topic, string Subject)
+        {
+            MySqlConnection MySqlconn = new MySqlConnection(_ConnString);
+            MySqlconn.Open();
+            try
+            {
+                MySqlTransaction SqlTran = MySqlconn.BeginTransaction(System.Data.IsolationLevel.ReadUncommitted);
+                try
+                {
+
+                    string command = "DNF_TOPIC_SET_SUBJECT";
+                    MySqlCommand cmd = new MySqlCommand(command, MySqlconn, SqlTran);
+                    PrepareCommand(cmd);
+
+                    // Set up input and output parameters
+                    AddParam(cmd, "?ipSESSION", MySqlDbType.VarChar, 50, Session.SessionID);
+                    AddParam(cmd, "?ipTOPICID", MySqlDbType.Int64, topic.ID);
+                    AddParam(cmd, "?ipSUBJECT", MySqlDbType.VarChar, 100, Subject);
+                    AddParam(cmd, _ExceptionParamName, MySqlDbType.Int64);
+
+                    cmd.ExecuteNonQuery();
+
+                    //Returned Parameters
+                    if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+
+                    SqlTran.Commit();
+                }
+                catch
+                {
+                    SqlTran.Rollback();
+                    throw;
+                }
+            }
+            finally
+            {
+                MySqlconn.Close();
+            }
+        }
+
         public override void TopicSticky(UserSession Session, Topic topic, bool Sticky)
         {
             MySqlConnection MySqlconn = new MySqlConnection(_ConnString);
