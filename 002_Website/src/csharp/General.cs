@@ -10,8 +10,8 @@ namespace SyleLix.WebSite.Users
 		{
 			this.GeneralSettings1.Visible = false;
 			this.MessageDlg1.Visible = true;
-			this.MessageDlg1.Title = "Display Options";
-			this.MessageDlg1.Message = "Succesfully updated display options";
+			this.MessageDlg1.Title = "General Settings";
+			this.MessageDlg1.Message = "Succesfully updated general settings";
 		}
 
 		private void User_Options_Error(System.Exception e) 

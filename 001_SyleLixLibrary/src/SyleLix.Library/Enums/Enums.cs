@@ -25,7 +25,7 @@ namespace SyleLix.Library.Enums
 	/// <summary>
 	/// Tasks a user group can be given, the values are the task ids of the database
 	/// </summary>
-	public enum Task : long
+	public enum Task
 	{
 		#region Administration
 		UserHasAdminRights = 1000001,

@@ -40,7 +40,7 @@ namespace SyleLix.WebSite.ItemFeeds
 						writer.WriteAttributeString("href", (websiteURL + "/Index.aspx"));
 						writer.WriteEndElement();
 						writer.WriteElementString("title", (GetBoardTitle() + " Board Posts"));
-						writer.WriteElementString("updated", DateTime.Now.ToString("r"));
+						writer.WriteElementString("updated", DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:sszzz"));
 						SyleLix.Library.ItemFeeds.RSS rss = new SyleLix.Library.ItemFeeds.RSS();
 						Feeds items;
 						switch (feedCategory) {
@@ -64,7 +64,7 @@ namespace SyleLix.WebSite.ItemFeeds
 									writer.WriteAttributeString("href", url );
 									writer.WriteEndElement();
 									writer.WriteElementString("title", topicPost.Topic.Subject);
-									writer.WriteElementString("updated", topicPost.Posted.ToString("r"));
+									writer.WriteElementString("updated", topicPost.Posted.ToString("yyyy-MM-dd'T'HH:mm:sszzz"));
 									writer.WriteStartElement("author");
 									writer.WriteElementString("name", topicPost.UserName);
 									writer.WriteEndElement();

@@ -172,16 +172,16 @@ namespace SyleLix.WebSite.Controls{
 		private void LoadMesageDetails()
 		{
 			Utils u = new Utils(Global.URL);
-            string message = _post.Message;
+            string message = u.PreProcessPost(_session, _post.Message, _post.ShowSmilies, _post.ShowImgTags, _post.ShowBBCode);
             
             if (!_preview)
                 if(_post.LastEdit.Year != 1000 && _post.LastEditUserName != "")
-					message  += string.Format("<P><I>Last Edited: {0} by {1}</I>",Utils.GeneratePostDate(_post.LastEdit),_post.LastEditUserName);
+					message  += string.Format("<P><I>Last Edited: {0} by {1}</I>",Utils.GeneratePostDate(_post.LastEdit),HttpUtility.HtmlEncode(_post.LastEditUserName));
                 
 			if(_post.ShowSignature)
-				message += "<P>_________________________<P>" + _post.Signature;
+				message += "<P>_________________________<P>" + u.PreProcessPost(_session, _post.Signature, _post.ShowSmilies, _post.ShowImgTags, _post.ShowBBCode);
 
-			cellMessage.InnerHtml = u.PreProcessPost(_session, message, _post.ShowSmilies, _post.ShowImgTags, _post.ShowBBCode);
+			cellMessage.InnerHtml = message;
 		}
 
 		private void btnEdit_Click(object sender, System.EventArgs e)

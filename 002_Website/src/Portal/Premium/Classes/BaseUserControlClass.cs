@@ -9,7 +9,7 @@ namespace SyleLix.WebSite.Classes
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			if (GetSession().IsLoggedIn == false)
-				DoRedirect("Users/NoPermission.aspx");
+				DoRedirect("/Users/NoPermission.aspx");
 		}
 
 		public BaseUserControlClass():base()

@@ -43,7 +43,7 @@ namespace SyleLix.WebSite.Controls
 				if(edtNewPassword.Value != edtConfirmNewPassword.Value)
 					throw new Exception("Confimation password must match new Password");
 				sess.UserDetails.ChangePassword(edtNewPassword.Value, edtConfirmNewPassword.Value);
-				CookieCreate(Global.CookieUsername,sess.UserDetails.Name,DateTime.Now.AddDays(Global.LoginDays));
+				CookieCreate(Global.CookieUsername,sess.UserDetails.UserName,DateTime.Now.AddDays(Global.LoginDays));
 				CookieCreate(Global.CookiePassword,edtNewPassword.Value,DateTime.Now.AddDays(Global.LoginDays));
 				if (OnPasswordChanged != null)
 					OnPasswordChanged(this, new EventArgs());

@@ -35,11 +35,11 @@ namespace SyleLix.WebSite.Classes
 			// update status
 			session.UserDetails.UpdateOnlineStatus();
 
-			// create admin
-			_admin = new SyleLix.Library.BOL.Admin(session,Global.BoardID);
-
 			// no admin rights, no entry
 			if(session.UserDetails.PermUserHasAdminRights == PermissionResult.NoAccess) DoRedirect("/Users/NoPermission.aspx");
+
+			// create admin
+			_admin = new SyleLix.Library.BOL.Admin(session,Global.BoardID);
 
 		}
 	}

@@ -49,7 +49,7 @@ namespace SyleLix.WebSite {
 		void Preview_Message(object sender, SyleLix.Library.Delegates.PostEventArgs e) {
 			this.Error1.Visible = false;
 			SyleLix.Library.BOL.User user = base.GetSession().UserDetails;
-			SyleLix.Library.BOL.Post post = new SyleLix.Library.BOL.Post(base.GetSession(),0,user.ID,user.Name,e.Message,
+			SyleLix.Library.BOL.Post post = new SyleLix.Library.BOL.Post(base.GetSession(),0,user.ID,user.UserName,e.Message,
 				System.DateTime.Now, System.DateTime.Now, 0, null, Request.UserHostAddress, this._topic.ID, user.ShowSignature, user.Signature, 
 				e.ShowSmilies, e.ShowImgTags,e.ShowBBCode);
 			this.ViewPost1.Visible = true;

@@ -57,7 +57,7 @@ namespace SyleLix.WebSite {
             SyleLix.Library.BOL.Posts posts = e.SearchResults;
             this.SearchNoResults1.Visible = posts.Count == 0;
             if (this.SearchNoResults1.Visible)
-                if (GetFormValue("type") == "")
+                if (GetFormValue("type") != "NewPosts")
                     this.SearchNoResults1.Message = "Your search returned no results";
                 else
                     this.SearchNoResults1.Message = "There are no topics with new posts since your last visit.";

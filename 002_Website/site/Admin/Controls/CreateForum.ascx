@@ -1,0 +1,18 @@
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="SyleLix.WebSite.Admin.Controls.CreateForum" %>
+<table class="Block" width="100%" cellpadding="2" cellspacing="0" border="0">
+	<tr>
+		<td class="BoxHeader" colspan="2">Create Forum</td>
+	</tr>
+	<tr class="BoxStandard">
+		<td width="150">Name</td>
+		<td><input type="text" id="txtName" runat="server" maxlength="100" size="40" /></td>
+	</tr>
+	<tr class="BoxStandard">
+		<td>Position</td>
+		<td><asp:TextBox ID="txtPosition" runat="server" Text="0" Columns="5" /></td>
+	</tr>
+	<tr class="BoxStandard">
+		<td></td>
+		<td><asp:Button ID="btnCreateForum" runat="server" Text="Create Forum" CssClass="ButtonControl" /></td>
+	</tr>
+</table>

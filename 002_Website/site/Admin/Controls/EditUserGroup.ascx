@@ -1,0 +1,27 @@
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="SyleLix.WebSite.Admin.Controls.EditUserGroup" %>
+<table class="Block" width="100%" cellpadding="2" cellspacing="0" border="0">
+	<tr>
+		<td class="BoxHeader" colspan="2">Edit User Group</td>
+	</tr>
+	<tr class="BoxStandard">
+		<td width="150">Name</td>
+		<td><input type="text" id="txtUserGroupName" runat="server" maxlength="100" size="40" /></td>
+	</tr>
+	<tr class="BoxStandard">
+		<td>Type</td>
+		<td><asp:Label ID="lblGroupType" runat="server" /></td>
+	</tr>
+	<tr class="BoxStandard">
+		<td>Active</td>
+		<td><asp:CheckBox ID="cbActive" runat="server" /></td>
+	</tr>
+	<tr class="BoxStandard">
+		<td></td>
+		<td><asp:Button ID="btnUpdate" runat="server" Text="Update" CssClass="ButtonControl" /></td>
+	</tr>
+	<tr class="BoxStandard">
+		<td></td>
+		<td><asp:CheckBox ID="cbConfirmDelete" runat="server" Text="Confirm delete" />
+			<asp:Button ID="btnDelete" runat="server" Text="Delete User Group" CssClass="ButtonControl" /></td>
+	</tr>
+</table>

@@ -1,0 +1,10 @@
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="SyleLix.WebSite.Controls.SearchResults" %>
+<table id="Table1" runat="server" class="Block" width="100%" cellpadding="0" cellspacing="0" border="0">
+	<tr>
+		<td id="cellPostDetails" runat="server" class="BoxHeader" colspan="2"></td>
+	</tr>
+	<tr>
+		<td id="cellUserDetails" runat="server" class="BoxStandard" width="180" valign="top"></td>
+		<td id="cellMessage" runat="server" class="BoxStandard" valign="top"></td>
+	</tr>
+</table>

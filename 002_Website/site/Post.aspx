@@ -1,0 +1,35 @@
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="SyleLix.WebSite.Post" %>
+<%@ Register TagPrefix="dnf" TagName="Header" Src="~/Controls/WebUserControl1.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="Footer" Src="~/Controls/Footer.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="Error" Src="~/Controls/Error.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="ViewPost" Src="~/Controls/ViewPost.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="PostReply" Src="~/Controls/PostReply.ascx" %>
+<!DOCTYPE html>
+<html>
+<head>
+	<title><%= HttpUtility.HtmlEncode(GetBoardTitle() + " - Post Reply") %></title>
+	<link rel="stylesheet" type="text/css" href="/Styles/Default.css" />
+	<link rel="icon" href="/favicon.ico" />
+</head>
+<body>
+	<form id="frmPost" runat="server">
+		<dnf:Header ID="Header1" runat="server" />
+		<table id="tblCategories" runat="server" width="100%" cellpadding="0" cellspacing="0" border="0">
+			<tr>
+				<td id="tdHeaderSpace" runat="server" height="20">&nbsp;</td>
+			</tr>
+			<tr>
+				<td id="tdTopics" runat="server" valign="top">
+					<dnf:Error ID="Error1" runat="server" />
+					<dnf:ViewPost ID="ViewPost1" runat="server" />
+					<dnf:PostReply ID="PostReply1" runat="server" />
+				</td>
+			</tr>
+			<tr>
+				<td id="tdFooterSpace" runat="server" height="20">&nbsp;</td>
+			</tr>
+		</table>
+		<dnf:Footer ID="Footer1" runat="server" />
+	</form>
+</body>
+</html>

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="SyleLix.WebSite.Users.ViewProfile" %>
+<%@ Register TagPrefix="dnf" TagName="Header" Src="~/Controls/WebUserControl1.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="Footer" Src="~/Controls/Footer.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="Error" Src="~/Controls/Error.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="ViewUserProfile" Src="~/Users/Controls/ViewUserProfile.ascx" %>
+<%@ Register TagPrefix="dnf" TagName="UserGroups" Src="~/Users/Controls/UserGroups.ascx" %>
+<!DOCTYPE html>
+<html>
+<head>
+	<title><%= GetBoardTitle() %> - Profile</title>
+	<link rel="stylesheet" type="text/css" href="/Styles/Default.css" />
+	<link rel="icon" href="/favicon.ico" />
+</head>
+<body>
+	<form id="frmUsers" runat="server">
+		<dnf:Header ID="Header1" runat="server" />
+		<br />
+		<dnf:Error ID="ErrMsg" runat="server" Visible="false" />
+		<dnf:ViewUserProfile ID="ViewUserProfile1" runat="server" />
+		<br />
+		<dnf:UserGroups ID="UserGroups1" runat="server" />
+		<br />
+		<dnf:Footer ID="Footer1" runat="server" />
+	</form>
+</body>
+</html>

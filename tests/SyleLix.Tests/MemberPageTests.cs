@@ -1,0 +1,228 @@
+using System;
+using System.Net;
+using System.Text.RegularExpressions;
+using SyleLix.Library.BOL;
+using Xunit;
+
+namespace SyleLix.Tests
+{
+	/// <summary>
+	/// Issue 6: the member pages (register, log in and out, password, profile, members list) over HTTP
+	/// </summary>
+	public class MemberPageTests
+	{
+		#region Helpers
+		/// <summary>
+		/// Makes a member through the library and logs it in on a new browser
+		/// </summary>
+		static Web NewMemberWeb(out string name, out string password)
+		{
+			Db.NewMember(out name);
+			password = Db.MailedPassword(name + "@example.com");
+			return new Web().Login(name, password);
+		}
+
+		/// <summary>
+		/// A new browser holding the login cookies of the given one, but not its ASP.NET session
+		/// </summary>
+		static Web NewVisit(Web web)
+		{
+			Web visit = new Web();
+			foreach (Cookie c in web.Cookies.GetCookies(new Uri(Web.Root)))
+				if (c.Name != "ASP.NET_SessionId")
+					visit.Cookies.Add(new Uri(Web.Root), new Cookie(c.Name, c.Value));
+			return visit;
+		}
+
+		/// <summary>
+		/// The text of the error box, "" when none shows
+		/// </summary>
+		static string Error(string html)
+		{
+			return Regex.Match(html, "id=\"[^\"]*tdErrorMessage\"[^>]*>([^<]*)<").Groups[1].Value;
+		}
+
+		/// <summary>
+		/// The value of a text input from the end of its id
+		/// </summary>
+		static string Value(string html, string idEnd)
+		{
+			string tag = Regex.Match(html, "<input[^>]*id=\"[^\"]*" + idEnd + "\"[^>]*>").Value;
+			return Regex.Match(tag, "value=\"([^\"]*)\"").Groups[1].Value;
+		}
+		#endregion
+
+		[Fact]
+		public void RegisterWithImageCodeThenLogInWithMailedPassword()
+		{
+			string name = Db.Unique("r"), email = name + "@example.com";
+			Web web = new Web();
+			web.Get("/Users/Register.aspx");
+			web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "", "txtLocation", "Here", "txtValidationCode", "1");
+			Assert.Contains("Real name must be at least 1 characters long", Error(web.Html));
+			web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", "wrong");
+			Assert.Contains("Validation Key does not match", Error(web.Html));
+
+			// the image draws the server time (UTC here) as hhmmss; retry if the Date header fell on the next second
+			for (int i = 0; i < 3 && !web.Html.Contains("Account Created"); i++)
+			{
+				web.Get("/Users/GetImage.aspx");
+				Assert.Equal("image/gif", web.Response.Content.Headers.ContentType.MediaType);
+				string code = web.Response.Headers.Date.Value.UtcDateTime.ToString("hhmmss");
+				web.Get("/Users/Register.aspx");
+				web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", code);
+			}
+			Assert.Contains("Account Created", web.Html);
+			Assert.Equal("/Index.aspx", new Web().Login(name, Db.MailedPassword(email)).Url.AbsolutePath);
+		}
+
+		[Fact]
+		public void LoginKeepsMemberThroughCookiesUntilLogout()
+		{
+			string name, password;
+			Db.NewMember(out name);
+			password = Db.MailedPassword(name + "@example.com");
+
+			Web web = new Web().Login(name, "wrong");
+			Assert.Equal("/Users/Login.aspx", web.Url.AbsolutePath);
+			Assert.Equal("Invalid username or password", Error(web.Html));
+
+			web.Login(name, password);
+			Assert.Equal("/Index.aspx", web.Url.AbsolutePath);
+			Assert.Contains("/Users/Profile.aspx", web.Html);
+			Assert.Contains("/Users/Logout.aspx", web.Html);
+
+			Web visit = NewVisit(web);
+			visit.Get("/Users/Profile.aspx");
+			Assert.Equal("/Users/Profile.aspx", visit.Url.AbsolutePath);
+
+			visit.Get("/Users/Logout.aspx");
+			visit.Post("btnLogout");
+			Assert.Equal("/Index.aspx", visit.Url.AbsolutePath);
+			Assert.Contains("/Users/Login.aspx", visit.Html);
+			visit.Get("/Users/Profile.aspx");
+			Assert.Equal("/Users/NoPermission.aspx", visit.Url.AbsolutePath);
+		}
+
+		[Fact]
+		public void ForgottenPasswordMailsAWorkingPasswordOrShowsError()
+		{
+			string name;
+			Db.NewMember(out name);
+			string email = name + "@example.com", old = Db.MailedPassword(email);
+			Web web = new Web();
+			web.Get("/Users/ForgotPassword.aspx");
+			web.Post("btnSendReminder", "edtEMail", email);
+			Assert.Contains("A reminder with a new password has been sent", web.Html);
+			string fresh = Db.MailedPassword(email);
+			Assert.NotEqual(old, fresh);
+			Assert.Equal(name, Db.Login(name, fresh).UserDetails.UserName);
+
+			web.Get("/Users/ForgotPassword.aspx");
+			web.Post("btnSendReminder", "edtEMail", Db.Unique("nobody") + "@example.com");
+			Assert.NotEqual("", Error(web.Html));
+			Assert.DoesNotContain("A reminder with a new password has been sent", web.Html);
+		}
+
+		[Fact]
+		public void ChangedPasswordKeepsMemberLoggedInThroughCookies()
+		{
+			string name, password;
+			Web web = NewMemberWeb(out name, out password);
+			web.Get("/Users/ChangePassword.aspx");
+			web.Post("btnChangePassword", "edtNewPassword", "new1", "edtConfirmNewPassword", "other");
+			Assert.Equal("Confimation password must match new Password", Error(web.Html));
+			web.Post("btnChangePassword", "edtNewPassword", "new1", "edtConfirmNewPassword", "new1");
+			Assert.Equal("/Users/Profile.aspx", web.Url.AbsolutePath);
+			Assert.Equal(name, Db.Login(name, "new1").UserDetails.UserName);
+
+			Web visit = NewVisit(web);
+			visit.Get("/Users/Profile.aspx");
+			Assert.Equal("/Users/Profile.aspx", visit.Url.AbsolutePath);
+		}
+
+		[Fact]
+		public void ProfileChangesUserNameSignatureDisplayAndGeneralOptions()
+		{
+			string name, password;
+			Web web = NewMemberWeb(out name, out password);
+			string renamed = Db.Unique("n");
+			web.Get("/Users/Profile.aspx");
+			Assert.Contains("/Users/General.aspx", web.Html);
+			web.Post("btnChangeUserName", "txtUserName", renamed);
+			Assert.Contains("Succesfully changed user name", web.Html);
+
+			web.Get("/Users/Profile.aspx");
+			web.Post("btnUpdateSinature", "txtSignature", "", "cbShowSignature", "on");
+			Assert.Equal("Invalid signature, can not be blank", Error(web.Html));
+			web.Get("/Users/Profile.aspx");
+			web.Post("btnUpdateSinature", "txtSignature", "My sig", "cbShowSignature", "on");
+			Assert.Contains("Succesfully updated signature", web.Html);
+
+			web.Get("/Users/Display.aspx");
+			web.Post("btnUpdateDisplayOptions", "cmbLanuages", "English", "cmbStyle", "Default");
+			Assert.Contains("Succesfully updated display options", web.Html);
+
+			web.Get("/Users/General.aspx");
+			web.Post("btnUpdateGeneralOptions", "txtEMail", renamed + "@example.com", "txtRealName", "Real", "txtLocation", "There",
+				"txtDateOfBirth", "03/04/1980");
+			Assert.Contains("Succesfully updated general settings", web.Html);
+			Assert.Equal("03/04/1980", Value(web.Get("/Users/General.aspx"), "txtDateOfBirth"));
+
+			User user = Db.Login(renamed, password).UserDetails;
+			Assert.Equal("My sig", user.Signature);
+			Assert.True(user.ShowSignature);
+			Assert.Equal("Default", user.Style);
+			Assert.Equal("There", user.Location);
+			Assert.Equal(new DateTime(1980, 4, 3), user.DOB.Date);
+		}
+
+		[Fact]
+		public void AdministratorAddsViewedMemberToGroup()
+		{
+			string name;
+			User member = Db.NewMember(out name).UserDetails;
+			UserSession admin = Db.Admin();
+			UserGroup group = new SyleLix.Library.BOL.Admin(admin, Db.BoardID).UserGroupCreate(Db.Unique("G"), true);
+
+			string path = "/Users/ViewProfile.aspx?userid=" + member.ID;
+			Web web = new Web().Login("admin", "admin");
+			Assert.Contains(name, web.Get(path));
+			web.Post("btnAssignGroup", "lstUnassignedUserGroups", group.ID.ToString());
+			Assert.Matches("lstAssignedUserGroups[^>]*>(?:(?!</select>).)*" + group.Title, web.Html.Replace("\n", " "));
+			Assert.True(group.UserIsAssigned(admin, Users.Find(admin, member.ID)));
+
+			// members see the profile but not the groups
+			string html = new Web().Login(name, Db.MailedPassword(name + "@example.com")).Get(path);
+			Assert.Contains(name, html);
+			Assert.DoesNotContain("lstAssignedUserGroups", html);
+		}
+
+		[Fact]
+		public void MembersListSearchesByPartOfNameSorted()
+		{
+			string stem = Db.Unique("s");
+			foreach (string n in new[] { "a" + stem + "x", "b" + stem + "y" })
+				Db.Guest().UserCreate(n, n + "@example.com", "Real", "Here", "", Db.Ip);
+			Web web = new Web();
+			web.Get("/Users/Members.aspx");
+			web.Post("btnSearch", "edtUserName", "", "cmbSortBy", "0", "cmbSortOrder", "1", "cmbReturnCount", "50");
+			Assert.Equal("Invalid Search Criteria", Error(web.Html));
+
+			web.Post("btnSearch", "edtUserName", stem, "cmbSortBy", "0", "cmbSortOrder", "0", "cmbReturnCount", "50");
+			Assert.Matches("ViewProfile.aspx\\?userid=\\d+\">b" + stem + "y</a>.*ViewProfile.aspx\\?userid=\\d+\">a" + stem + "x</a>",
+				web.Html.Replace("\n", " "));
+			web.Post("btnSearch", "edtUserName", stem, "cmbSortBy", "0", "cmbSortOrder", "1", "cmbReturnCount", "50");
+			Assert.Matches(">a" + stem + "x</a>.*>b" + stem + "y</a>", web.Html.Replace("\n", " "));
+		}
+
+		[Fact]
+		public void GuestOnMemberPageLandsOnNoPermission()
+		{
+			Web web = new Web();
+			web.Get("/Users/Profile.aspx");
+			Assert.Equal("/Users/NoPermission.aspx", web.Url.AbsolutePath);
+			Assert.Contains("You do not have permission to view this page", web.Html);
+		}
+	}
+}
