@@ -12,10 +12,16 @@ namespace SyleLix.Tests
 	public class AdminTests
 	{
 		private static readonly Random Rnd = new Random();
+		private static readonly Lazy<UserSession> AdminLogin = new Lazy<UserSession>(Db.Admin);
+
+		/// <summary>
+		/// One admin session for the tests of issue 4 (fewer concurrent logins of the same user)
+		/// </summary>
+		internal static UserSession AdminSession { get { return AdminLogin.Value; } }
 
 		private static Admin NewAdmin(out UserSession session)
 		{
-			session = Db.Admin();
+			session = AdminSession;
 			return new Admin(session, Db.BoardID);
 		}
 

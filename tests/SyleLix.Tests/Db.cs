@@ -2,6 +2,10 @@ using System;
 using System.Text.RegularExpressions;
 using MySql.Data.MySqlClient;
 using SyleLix.Library.BOL;
+using Xunit;
+
+// the tests share one board and one site: run them one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SyleLix.Tests
 {

@@ -17,7 +17,7 @@ namespace SyleLix.Tests
 		/// </summary>
 		internal static Topic NewTopic(string message, out Category category, out Forum forum)
 		{
-			Admin admin = new Admin(Db.Admin(), Db.BoardID);
+			Admin admin = new Admin(AdminTests.AdminSession, Db.BoardID);
 			string name = Db.Unique("f");
 			category = admin.CategoryCreate(Db.BoardID, name, 0);
 			forum = admin.ForumCreate(category, name, 0);
@@ -101,7 +101,7 @@ namespace SyleLix.Tests
 			string part = Db.Unique("s");
 			Db.Guest().UserCreate("a" + part, "a" + part + "@example.com", "A", "", "", Db.Ip);
 			Db.Guest().UserCreate("b" + part, "b" + part + "@example.com", "B", "", "", Db.Ip);
-			UserSession admin = Db.Admin();
+			UserSession admin = AdminTests.AdminSession;
 
 			Users up = Users.Search(admin, part, true, UserSearchCriteria.UserName, 10);
 			Assert.Equal(new[] { "a" + part, "b" + part }, up.Cast<User>().Select(u => u.UserName));
@@ -116,7 +116,7 @@ namespace SyleLix.Tests
 		[Fact]
 		public void StatisticsAndOnlineFeedFollowLogins()
 		{
-			UserSession admin = Db.Admin();
+			UserSession admin = AdminTests.AdminSession;
 			string latest; long latestID, users, topics, posts;
 			new Statistics(admin).BoardStatistics(out latest, out latestID, out users, out topics, out posts);
 			string name;
@@ -140,7 +140,7 @@ namespace SyleLix.Tests
 		[Fact]
 		public void RssFeedsNewestFirstLimitedAndOnlyReadableForums()
 		{
-			UserSession admin = Db.Admin();
+			UserSession admin = AdminTests.AdminSession;
 			Category category;
 			Forum forum;
 			Topic topic = NewTopic("post1", out category, out forum);
