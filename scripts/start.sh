@@ -7,5 +7,5 @@ site_stop; db_stop
 DB_FRESH=0
 db_start "$RUN/db"
 [ "$DB_FRESH" = 1 ] && db_load_schema
-[ -f "$SITE/web.config" ] && site_start
+site_start
 echo "SyleLix is running at http://127.0.0.1:8080/"

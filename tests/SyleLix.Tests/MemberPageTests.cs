@@ -61,7 +61,7 @@ namespace SyleLix.Tests
 			web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "", "txtLocation", "Here", "txtValidationCode", "1");
 			Assert.Contains("Real name must be at least 1 characters long", Error(web.Html));
 			web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", "wrong");
-			Assert.Contains("Validation Key does not match", Error(web.Html));
+			Assert.Contains("Validation Keys do not match", Error(web.Html));
 
 			// the image draws the server time (UTC here) as hhmmss; retry if the Date header fell on the next second
 			for (int i = 0; i < 3 && !web.Html.Contains("Account Created"); i++)

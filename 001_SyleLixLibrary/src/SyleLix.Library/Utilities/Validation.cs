@@ -40,13 +40,13 @@ namespace SyleLix.Library.Utilities
 		/// <param name="Expected">Text expected (for example the text of the validation image)</param>
 		/// <param name="MinimumLength">Minimum length of the text entered</param>
 		/// <param name="Name">Name of the field, for the message</param>
-		/// <returns>0 when they match; throws otherwise</returns>
+		/// <returns>0 when they match, else not 0</returns>
 		public static int Check(string Value, string Expected, int MinimumLength, string Name)
 		{
 			Check(Value, MinimumLength, Name);
-			if (Expected == null || string.Compare(Value.Trim(), Expected.Trim(), StringComparison.OrdinalIgnoreCase) != 0)
-				throw new ArgumentException(Name + " does not match", Name);
-			return 0;
+			if (Expected == null)
+				return 1;
+			return string.Compare(Value.Trim(), Expected.Trim(), StringComparison.OrdinalIgnoreCase);
 		}
 	}
 }
