@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" Inherits="SyleLix.WebSite.Users.NoPermission" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="SyleLix.WebSite.Classes.BaseWebForm" %>
 <%@ Register TagPrefix="dnf" TagName="Header" Src="~/Controls/WebUserControl1.ascx" %>
 <%@ Register TagPrefix="dnf" TagName="Footer" Src="~/Controls/Footer.ascx" %>
 <%@ Register TagPrefix="dnf" TagName="NoPermissions" Src="~/Controls/NoPermissions.ascx" %>
@@ -13,7 +13,7 @@
 	<form id="frmUsers" runat="server">
 		<dnf:Header ID="Header1" runat="server" />
 		<br />
-		<dnf:NoPermissions ID="Permissions" runat="server" />
+		<dnf:NoPermissions ID="Permissions" runat="server" Message="You do not have permission to view this page. Please log in or register." />
 		<br />
 		<dnf:Footer ID="Footer1" runat="server" />
 	</form>
