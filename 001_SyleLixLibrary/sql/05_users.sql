@@ -488,8 +488,7 @@ BEGIN
   END IF;
 END$$
 
--- Takes a user out of a group (task UserGroupUpdate). An administrator can not take themself out of a group
--- that gives them UserHasAdminRights (16), so the board never loses its last way in by accident.
+-- Takes a user out of a group (task UserGroupUpdate).
 CREATE OR REPLACE PROCEDURE DNF_USERTOUSERGROUPS_DEL(
   IN ipSESSION VARCHAR(50),
   IN ipUSER_ID BIGINT,
@@ -501,9 +500,6 @@ BEGIN
   IF opEXCEPTION = 0 THEN
     IF NOT EXISTS(SELECT 1 FROM DNFBB_USERGROUPS WHERE ID = ipUSERGROUP_ID AND BOARD_ID = DNF_FN_SESSION_BOARD(ipSESSION)) THEN
       SET opEXCEPTION = 10;
-    ELSEIF ipUSER_ID = DNF_FN_SESSION_USER(ipSESSION)
-       AND EXISTS(SELECT 1 FROM DNFBB_USERGROUPTASKS WHERE USERGROUP_ID = ipUSERGROUP_ID AND TASK_ID = 1000001) THEN
-      SET opEXCEPTION = 16;
     ELSE
       DELETE FROM DNFBB_USERTOUSERGROUPS WHERE USER_ID = ipUSER_ID AND USERGROUP_ID = ipUSERGROUP_ID;
     END IF;
