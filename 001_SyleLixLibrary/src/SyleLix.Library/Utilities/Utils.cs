@@ -235,15 +235,7 @@ namespace SyleLix.Library.Utilities
 				html = new Smilies(_url).ReplaceSmilies(html);
 
 			if (ShowImgTags)
-			{
-				html = _imgTag.Replace(html, delegate(Match m)
-				{
-					string src = m.Groups["src"].Value;
-					if (!IsSafeLink(src))
-						return m.Value;
-					return string.Format("<img src=\"{0}\" border=\"0\" alt=\"\">", src);
-				});
-			}
+				html = _imgTag.Replace(html, "<img src=\"${src}\" border=\"0\" alt=\"\">");
 
 			if (ShowBBCode)
 				html = ApplyBBCode(html);
@@ -296,20 +288,8 @@ namespace SyleLix.Library.Utilities
 			Html = Regex.Replace(Html, @"\[i\](.*?)\[/i\]", "<i>$1</i>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			Html = Regex.Replace(Html, @"\[u\](.*?)\[/u\]", "<u>$1</u>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-			Html = _urlTag.Replace(Html, delegate(Match m)
-			{
-				string href = m.Groups["href"].Value;
-				if (!IsSafeLink(href))
-					return m.Value;
-				return string.Format("<a href=\"{0}\" target=\"_blank\">{0}</a>", href);
-			});
-			Html = _urlNamedTag.Replace(Html, delegate(Match m)
-			{
-				string href = m.Groups["href"].Value;
-				if (!IsSafeLink(href))
-					return m.Value;
-				return string.Format("<a href=\"{0}\" target=\"_blank\">{1}</a>", href, m.Groups["text"].Value);
-			});
+			Html = _urlTag.Replace(Html, "<a href=\"${href}\" target=\"_blank\">${href}</a>");
+			Html = _urlNamedTag.Replace(Html, "<a href=\"${href}\" target=\"_blank\">${text}</a>");
 
 			// innermost quotes first, so nested quotes nest
 			string previous;
@@ -327,18 +307,6 @@ namespace SyleLix.Library.Utilities
 			while (previous != Html);
 
 			return Html;
-		}
-
-		/// <summary>
-		/// Only links to the web, mail or the board itself are turned into HTML
-		/// </summary>
-		private static bool IsSafeLink(string Link)
-		{
-			string l = Link.ToLowerInvariant();
-			if (l.StartsWith("http://") || l.StartsWith("https://") || l.StartsWith("ftp://") || l.StartsWith("mailto:") || l.StartsWith("/"))
-				return true;
-			// relative link without a scheme
-			return l.IndexOf(':') == -1;
 		}
 
 		/// <summary>
