@@ -53,9 +53,10 @@ db_load_schema() {
 	done
 }
 
+# stops our MariaDB on its port, also one started from another checkout
 db_stop() {
-	[ -f "$RUN/mysqld.pid" ] && kill "$(cat "$RUN/mysqld.pid")" 2>/dev/null || true
-	for _ in $(seq 1 30); do [ -f "$RUN/mysqld.pid" ] || break; sleep 1; done
+	pkill -f "mariadbd .*--port=$DB_PORT" 2>/dev/null || true
+	for _ in $(seq 1 30); do pgrep -f "mariadbd .*--port=$DB_PORT" >/dev/null || break; sleep 1; done
 }
 
 site_start() {
@@ -63,9 +64,7 @@ site_start() {
 	sed -e "s|@RUN@|$RUN|g" -e "s|@SITE@|$SITE|g" -e "s|@ROOT@|$ROOT|g" "$ROOT/scripts/nginx.conf" > "$RUN/nginx/nginx.conf"
 	MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:9000 \
 		/logfile="$RUN/fastcgi.log" /loglevels=Error >"$RUN/fastcgi.out" 2>&1 &
-	echo $! > "$RUN/fastcgi.pid"
 	nginx -c "$RUN/nginx/nginx.conf" -p "$RUN/nginx" >"$RUN/nginx.out" 2>&1 &
-	echo $! > "$RUN/nginx.pid"
 	for _ in $(seq 1 120); do
 		curl -s -o /dev/null -m 60 http://127.0.0.1:8080/Index.aspx && return 0
 		sleep 1
@@ -74,10 +73,9 @@ site_start() {
 	return 1
 }
 
+# stops the web server on its ports, also one started from another checkout
 site_stop() {
-	for p in nginx fastcgi; do
-		[ -f "$RUN/$p.pid" ] && kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true
-		rm -f "$RUN/$p.pid"
-	done
-	pkill -f "fastcgi-mono-server4.*$SITE" 2>/dev/null || true
+	local procs="fastcgi-mono-server4.*tcp:127.0.0.1:9000|nginx -c .*/\.run/nginx/nginx\.conf"
+	pkill -f "$procs" 2>/dev/null || true
+	for _ in $(seq 1 30); do pgrep -f "$procs" >/dev/null || break; sleep 1; done
 }
