@@ -34,8 +34,8 @@ namespace SyleLix.Tests
 		static Web Member()
 		{
 			string name;
-			Db.NewMember(out name);
-			return new Web().Login(name, Db.MailedPassword(name + "@example.com"));
+			SyleLix.Library.BOL.UserSession session;
+			return Web.NewMember(out name, out session);
 		}
 
 		[Fact]

@@ -60,6 +60,19 @@ namespace SyleLix.Tests
 		}
 
 		/// <summary>
+		/// Makes a category with a forum open to every user group (as the admin)
+		/// </summary>
+		public static Forum NewForum(out Category category)
+		{
+			Admin a = new Admin(Admin(), BoardID);
+			category = a.CategoryCreate(BoardID, Unique("Cat"), 1);
+			Forum forum = a.ForumCreate(category, Unique("Forum"), 1);
+			for (int i = 0; i < a.UserGroups.Count; i++)
+				a.ForumUserGroupAdd(forum, a.UserGroups[i]);
+			return forum;
+		}
+
+		/// <summary>
 		/// Makes a member (registered as a guest does) and logs it in
 		/// </summary>
 		public static UserSession NewMember(out string name)

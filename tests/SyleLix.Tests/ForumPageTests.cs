@@ -15,31 +15,12 @@ namespace SyleLix.Tests
 	{
 		#region Helpers
 		/// <summary>
-		/// Makes a category with a forum open to every user group; Category gets the category
+		/// Makes a category with a forum open to every user group
 		/// </summary>
-		static Forum NewForum(out Category category)
-		{
-			SyleLix.Library.BOL.Admin a = new SyleLix.Library.BOL.Admin(Db.Admin(), Db.BoardID);
-			category = a.CategoryCreate(Db.BoardID, Db.Unique("Cat"), 1);
-			Forum forum = a.ForumCreate(category, Db.Unique("Forum"), 1);
-			for (int i = 0; i < a.UserGroups.Count; i++)
-				a.ForumUserGroupAdd(forum, a.UserGroups[i]);
-			return forum;
-		}
-
 		static Forum NewForum()
 		{
 			Category category;
-			return NewForum(out category);
-		}
-
-		/// <summary>
-		/// A new member logged in through the site; Session is the member's library session
-		/// </summary>
-		static Web NewMember(out string name, out UserSession session)
-		{
-			session = Db.NewMember(out name);
-			return new Web().Login(name, Db.MailedPassword(name + "@example.com"));
+			return Db.NewForum(out category);
 		}
 
 		/// <summary>
@@ -59,7 +40,7 @@ namespace SyleLix.Tests
 			Forum forum = NewForum();
 			string name;
 			UserSession session;
-			Web web = NewMember(out name, out session);
+			Web web = Web.NewMember(out name, out session);
 			web.Get("/ViewForum.aspx?ID=" + forum.ID);
 			Assert.Contains("No Topics Exist", web.Html);
 
@@ -91,7 +72,7 @@ namespace SyleLix.Tests
 			new SyleLix.Library.BOL.Admin(Db.Admin(), Db.BoardID).CensorAdd(censored, "****");
 			string name;
 			UserSession session;
-			Web web = NewMember(out name, out session);
+			Web web = Web.NewMember(out name, out session);
 
 			// reply with BBCode, a smilie and a censored word
 			web.Get("/ViewTopic.aspx?ID=" + topic.ID);
@@ -146,7 +127,7 @@ namespace SyleLix.Tests
 			Topic topic = NewTopic(forum, Db.Unique("Topic"), "Manage me");
 			string name;
 			UserSession session;
-			Web web = NewMember(out name, out session);
+			Web web = Web.NewMember(out name, out session);
 			moderators.UserAdd(Db.Admin(), session.UserDetails);
 
 			web.Get("/ViewTopic.aspx?ID=" + topic.ID);
@@ -179,7 +160,7 @@ namespace SyleLix.Tests
 			Topic topic = NewTopic(forum, Db.Unique("Topic"), "Watch me");
 			string name;
 			UserSession session;
-			Web web = NewMember(out name, out session);
+			Web web = Web.NewMember(out name, out session);
 
 			web.Get("/ViewForum.aspx?ID=" + forum.ID);
 			web.Post("btnSubscribe");
@@ -205,7 +186,7 @@ namespace SyleLix.Tests
 			Forum other = NewForum();
 			string name;
 			UserSession session;
-			Web web = NewMember(out name, out session);
+			Web web = Web.NewMember(out name, out session);
 			string word = Db.Unique("word");
 			string subject = Db.Unique("Topic");
 			Forum.Find(session, forum.ID).CreateTopic(Db.Ip, subject, "Text with " + word + " inside", false, true, true, true);
@@ -243,7 +224,7 @@ namespace SyleLix.Tests
 			try
 			{
 				Category category;
-				Forum forum = NewForum(out category);
+				Forum forum = Db.NewForum(out category);
 				string subject = Db.Unique("Feed");
 				NewTopic(forum, subject, "Feed me & <escape> me");
 				string[] queries = { "", "?categoryid=" + category.ID, "?forumid=" + forum.ID };

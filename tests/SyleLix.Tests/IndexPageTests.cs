@@ -16,15 +16,10 @@ namespace SyleLix.Tests
 		/// </summary>
 		static string NewForumWithTopic()
 		{
-			UserSession admin = Db.Admin();
-			SyleLix.Library.BOL.Admin a = new SyleLix.Library.BOL.Admin(admin, Db.BoardID);
-			Category cat = a.CategoryCreate(Db.BoardID, Db.Unique("Cat"), 1);
-			string name = Db.Unique("Forum");
-			Forum forum = a.ForumCreate(cat, name, 1);
-			for (int i = 0; i < a.UserGroups.Count; i++)
-				a.ForumUserGroupAdd(forum, a.UserGroups[i]);
+			Category category;
+			Forum forum = Db.NewForum(out category);
 			forum.CreateTopic(Db.Ip, "Hello", "First post", false, true, true, true);
-			return name;
+			return forum.Name;
 		}
 
 		/// <summary>
@@ -51,8 +46,8 @@ namespace SyleLix.Tests
 		public void MarkAllAsReadLeavesNoNewPosts()
 		{
 			string member;
-			Db.NewMember(out member);
-			Web web = new Web().Login(member, Db.MailedPassword(member + "@example.com"));
+			UserSession session;
+			Web web = Web.NewMember(out member, out session);
 			Thread.Sleep(1100);
 			string forum = NewForumWithTopic();
 			Assert.Contains("/newforumposts.gif", Row(web.Get("/Index.aspx"), forum));

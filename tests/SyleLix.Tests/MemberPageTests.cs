@@ -17,9 +17,10 @@ namespace SyleLix.Tests
 		/// </summary>
 		static Web NewMemberWeb(out string name, out string password)
 		{
-			Db.NewMember(out name);
+			UserSession session;
+			Web web = Web.NewMember(out name, out session);
 			password = Db.MailedPassword(name + "@example.com");
-			return new Web().Login(name, password);
+			return web;
 		}
 
 		/// <summary>

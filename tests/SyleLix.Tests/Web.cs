@@ -69,6 +69,15 @@ namespace SyleLix.Tests
 		}
 
 		/// <summary>
+		/// A new member (Db.NewMember, whose session this gives) logged in through the login page
+		/// </summary>
+		public static Web NewMember(out string name, out SyleLix.Library.BOL.UserSession session)
+		{
+			session = Db.NewMember(out name);
+			return new Web().Login(name, Db.MailedPassword(name + "@example.com"));
+		}
+
+		/// <summary>
 		/// Logs in through the login page
 		/// </summary>
 		public Web Login(string user, string password)
