@@ -66,7 +66,7 @@ site_start() {
 		/logfile="$RUN/fastcgi.log" /loglevels=Error >"$RUN/fastcgi.out" 2>&1 &
 	nginx -c "$RUN/nginx/nginx.conf" -p "$RUN/nginx" >"$RUN/nginx.out" 2>&1 &
 	for _ in $(seq 1 120); do
-		curl -s -o /dev/null -m 60 http://127.0.0.1:8080/Index.aspx && return 0
+		curl -sf -o /dev/null -m 60 http://127.0.0.1:8080/Index.aspx && return 0
 		sleep 1
 	done
 	echo "The site did not answer, see $RUN/fastcgi.log" >&2

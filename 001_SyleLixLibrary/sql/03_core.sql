@@ -279,8 +279,6 @@ BEGIN
     IF vUSER IS NULL THEN
       SET opEXCEPTION = 7;
     ELSE
-      -- the user row first: the session's foreign key would lock it shared before the update
-      UPDATE DNFBB_USERS SET LAST_VISIT = NOW() WHERE ID = vUSER;
       SET opSESSION = UUID();
       INSERT INTO DNFBB_SESSIONS (SESSION_ID, USER_ID, BOARD_ID, IP_ADDRESS, END_SESSION, LAST_ACTIVITY, CREATED)
       VALUES (opSESSION, vUSER, ipBOARDID, IFNULL(ipIPADDRESS, ''),

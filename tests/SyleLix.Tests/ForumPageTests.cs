@@ -35,7 +35,7 @@ namespace SyleLix.Tests
 		#endregion
 
 		[Fact]
-		public void MemberStartsTopicAfterPreviewAndFindsItListed()
+		public void MemberStartsTopicAfterPreviewFindsItListedAndDeletesIt()
 		{
 			Forum forum = NewForum();
 			string name;
@@ -59,8 +59,16 @@ namespace SyleLix.Tests
 			web.Post("btnSubmit", fields);
 			Assert.Contains("/ViewTopic.aspx", web.Url.ToString());
 			Assert.Contains("Some <b>bold</b> news", web.Html);
+			string topicPage = web.Url.PathAndQuery;
 			web.Get("/ViewForum.aspx?ID=" + forum.ID);
 			Assert.Matches(subject + "</a> by " + name, web.Html);
+
+			// deleting the only post takes the topic with it: back to the forum
+			web.Get(topicPage);
+			web.Post("btnDelete");
+			web.Post("btnConfirmDelete");
+			Assert.Contains("/ViewForum.aspx?id=" + forum.ID, web.Url.ToString());
+			Assert.Contains("No Topics Exist", web.Html);
 		}
 
 		[Fact]
@@ -99,10 +107,12 @@ namespace SyleLix.Tests
 			web.Post("btnDelete");
 			Assert.Contains("/DeletePost.aspx?PostID=", web.Url.ToString());
 			Assert.Contains("Edited reply", web.Html);
+			string deletePage = web.Url.PathAndQuery;
 			web.Post("btnConfirmDelete");
 			Assert.Contains("/ViewTopic.aspx?ID=" + topic.ID, web.Url.ToString());
 			Assert.DoesNotContain("Edited reply", web.Html);
 			Assert.Contains("Agreed", web.Html);
+			Assert.Contains("Record not found", web.Get(deletePage));
 
 			// a guest reads, but may not reply; a topic that isn't there shows NoPermissions
 			Web guest = new Web();
@@ -205,8 +215,11 @@ namespace SyleLix.Tests
 			web.Get("/Search.aspx?type=Posts&UserID=" + session.UserDetails.ID);
 			Assert.Contains(">" + subject + "</a>", web.Html);
 
-			// new posts since the last visit: another member's topic shows, none gives the new posts text
+			// new posts since the previous visit: the member's last page view long ago, another member's topic, a new login
+			Db.Scalar("UPDATE DNFBB_USERS SET LAST_VISIT = '2000-01-02 03:04:05' WHERE ID = @p0", session.UserDetails.ID);
 			Topic fresh = NewTopic(forum, Db.Unique("Fresh"), "Brand new");
+			web = new Web().Login(name, Db.MailedPassword(name + "@example.com"));
+			Assert.Contains("Last Logged In: Sun, 02 Jan 2000 03:04:05 GMT", web.Html);
 			web.Get("/Search.aspx?type=NewPosts");
 			Assert.Contains(">" + fresh.Subject + "</a>", web.Html);
 		}

@@ -64,16 +64,21 @@ namespace SyleLix.Tests
 			web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", "wrong");
 			Assert.Contains("Validation Keys do not match", Error(web.Html));
 
-			// the image draws the server time (UTC here) as hhmmss; retry if the Date header fell on the next second
+			// the image draws the server time (UTC here) as hhmmss; retry if the Date header fell on the next second.
+			// The form is posted back as it stands, with its error
 			for (int i = 0; i < 3 && !web.Html.Contains("Account Created"); i++)
 			{
+				string form = web.Html;
+				Uri page = web.Url;
 				web.Get("/Users/GetImage.aspx");
 				Assert.Equal("image/gif", web.Response.Content.Headers.ContentType.MediaType);
 				string code = web.Response.Headers.Date.Value.UtcDateTime.ToString("hhmmss");
-				web.Get("/Users/Register.aspx");
+				web.Html = form;
+				web.Url = page;
 				web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", code);
 			}
 			Assert.Contains("Account Created", web.Html);
+			Assert.Equal("", Error(web.Html));
 			Assert.Equal("/Index.aspx", new Web().Login(name, Db.MailedPassword(email)).Url.AbsolutePath);
 		}
 
@@ -86,7 +91,7 @@ namespace SyleLix.Tests
 
 			Web web = new Web().Login(name, "wrong");
 			Assert.Equal("/Users/Login.aspx", web.Url.AbsolutePath);
-			Assert.Equal("Invalid username or password", Error(web.Html));
+			Assert.Equal("Login Failed.  Please verify your username and password and try again.", Error(web.Html));
 
 			web.Login(name, password);
 			Assert.Equal("/Index.aspx", web.Url.AbsolutePath);
@@ -211,6 +216,7 @@ namespace SyleLix.Tests
 			Assert.Equal("Invalid Search Criteria", Error(web.Html));
 
 			web.Post("btnSearch", "edtUserName", stem, "cmbSortBy", "0", "cmbSortOrder", "0", "cmbReturnCount", "50");
+			Assert.Equal("", Error(web.Html));
 			Assert.Matches("ViewProfile.aspx\\?userid=\\d+\">b" + stem + "y</a>.*ViewProfile.aspx\\?userid=\\d+\">a" + stem + "x</a>",
 				web.Html.Replace("\n", " "));
 			web.Post("btnSearch", "edtUserName", stem, "cmbSortBy", "0", "cmbSortOrder", "1", "cmbReturnCount", "50");
@@ -218,12 +224,20 @@ namespace SyleLix.Tests
 		}
 
 		[Fact]
-		public void GuestOnMemberPageLandsOnNoPermission()
+		public void GuestOnMemberPageLandsOnNoPermissionAndBannedMemberOnUserIsBanned()
 		{
 			Web web = new Web();
 			web.Get("/Users/Profile.aspx");
 			Assert.Equal("/Users/NoPermission.aspx", web.Url.AbsolutePath);
 			Assert.Contains("You do not have permission to view this page", web.Html);
+
+			string name;
+			User member = Db.NewMember(out name).UserDetails;
+			Db.Scalar("UPDATE DNFBB_USERS SET BANNED = 'T' WHERE ID = @p0", member.ID);
+			web = new Web().Login(name, Db.MailedPassword(name + "@example.com"));
+			web.Get("/Users/Profile.aspx");
+			Assert.Equal("/Users/UserIsBanned.aspx", web.Url.AbsolutePath);
+			Assert.Contains("You have been banned from this board.", web.Html);
 		}
 	}
 }

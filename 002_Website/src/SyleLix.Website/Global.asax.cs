@@ -378,6 +378,14 @@ namespace SyleLix.WebSite
 			if (_loaderror.Length != 0)
 				LoadBoardSettings();
 		}
+
+		protected void Application_EndRequest(object sender, EventArgs e)
+		{
+			// Mono can leave the abort of a Response.Redirect that a catch block saw pending on the pooled thread,
+			// where it would end the next request run on that thread: clear it with this request
+			if ((System.Threading.Thread.CurrentThread.ThreadState & System.Threading.ThreadState.AbortRequested) != 0)
+				System.Threading.Thread.ResetAbort();
+		}
 		#endregion
 	}
 }

@@ -12,7 +12,7 @@ namespace SyleLix.WebSite.Users
 		// gets called when an unsuccessful login is attempted 
 		private void LoginFailed(System.Exception E)
 		{
-			this.ErrMsg.ErrorMessage = E.Message;
+			this.ErrMsg.ErrorMessage = "Login Failed.  Please verify your username and password and try again.";
 			this.ErrMsg.Visible = true;
 		}
 

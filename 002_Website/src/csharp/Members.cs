@@ -35,6 +35,7 @@ namespace SyleLix.WebSite.Users
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			this.ErrMsg.Visible = false;
 			this.UserSearch1.OnUserSearch += new SyleLix.Library.Delegates.EventUserSearch(this.User_Search);
 			this.UserSearch1.OnError += new SyleLix.Library.Delegates.EventError(this.User_Search_Error);
 		}

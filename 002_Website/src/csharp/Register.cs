@@ -25,6 +25,7 @@ namespace SyleLix.WebSite.Users
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			this.ErrMsg.Visible = false;
 			this.SignupUser1.OnUserCreated += new SyleLix.Library.Delegates.EventUserCreated(this.User_Created);
 			this.SignupUser1.OnUpdateError += new SyleLix.Library.Delegates.EventFailed(this.User_Create_Error);
 		}

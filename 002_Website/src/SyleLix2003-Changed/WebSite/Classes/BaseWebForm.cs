@@ -30,7 +30,7 @@ namespace SyleLix.WebSite.Classes
 			if(!IsPostBack) UpdateOnlineStatus(session);
 
 			// banned users go to the banned page
-			if(Global.LoadError != "" && session.UserIsBanned() && Request.Path.IndexOf("UserIsBanned.aspx") == -1)
+			if(Global.LoadError == "" && session.UserIsBanned() && Request.Path.IndexOf("UserIsBanned.aspx") == -1)
 				DoRedirect("/Users/UserIsBanned.aspx");
 		}
 

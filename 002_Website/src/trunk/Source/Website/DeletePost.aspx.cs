@@ -5,7 +5,7 @@ using SyleLix.WebSite.Classes;
 namespace SyleLix.WebSite
 {
 	/// <summary>
-	/// DeletePost.aspx?PostID=: asks to confirm deleting a post, deletes it and returns to its topic
+	/// DeletePost.aspx?PostID=: asks to confirm deleting a post, deletes it and returns to its topic (or its forum when the topic went with it)
 	/// </summary>
 	public class DeletePost : BaseWebForm
 	{
@@ -28,8 +28,11 @@ namespace SyleLix.WebSite
 
 		private void Delete_Post(object sender, DeletePostEventArgs e)
 		{
+			SyleLix.Library.BOL.Topic topic = SyleLix.Library.BOL.Topic.Find(GetSession(), e.post.TopicID);
 			e.post.Delete();
-			DoRedirect("/ViewTopic.aspx?ID=" + e.post.TopicID);
+			// the topic goes with its only post: back to its forum
+			if (topic.PostCount <= 1) DoRedirect("/ViewForum.aspx?id=" + topic.Forum.ID);
+			else DoRedirect("/ViewTopic.aspx?ID=" + e.post.TopicID);
 		}
 
 		private void Show_Error(object sender, ErrorEventArgs e)

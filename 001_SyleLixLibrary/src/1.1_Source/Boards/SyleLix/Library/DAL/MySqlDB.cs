@@ -3303,7 +3303,6 @@ namespace SyleLix.Library.DAL
                         }
                         catch
                         {
-                            SqlTran.Rollback();
                             throw;
                         }
                         finally
