@@ -301,6 +301,8 @@ namespace SyleLix.Tests
 			Assert.Contains("[b]Bold text[/b] produces <b>Bold text</b>", html);
 			Assert.Contains("<div class=\"Quote\"><div class=\"QuoteHeader\">Fred wrote:</div>", html);
 			Assert.Contains("[code=sql]", html);
+			Assert.Contains("<p>The address may not contain spaces.</p>", html);
+			Assert.DoesNotContain("any other scheme", html);
 			Assert.Contains(":banana: produces <IMG SRC=\"http://127.0.0.1:8080/img/smilies/banana.gif\"", html);
 			Assert.Contains(":) and :-) produces <IMG SRC=\"http://127.0.0.1:8080/img/smilies/smile.png\"", html);
 		}

@@ -10,9 +10,7 @@
 			<p>[url=http://www.example.com]Example site[/url] produces <a href="http://www.example.com" target="_blank">Example site</a></p>
 			<p>With image tags on, you can show a picture from the web:</p>
 			<p>[img]http://www.example.com/picture.png[/img] shows the picture found at that address.</p>
-			<p>Links and pictures may start with http://, https://, ftp:// or mailto:, or be an address on this board
-			(such as /Index.aspx). Addresses with any other scheme (javascript: and the like) are shown as typed.
-			The address may not contain spaces.</p>
+			<p>The address may not contain spaces.</p>
 		</td>
 	</tr>
 </table>
