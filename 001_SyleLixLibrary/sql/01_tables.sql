@@ -73,7 +73,7 @@ CREATE TABLE DNFBB_USERS (
   USER_ACTIVE         CHAR(1)       NOT NULL DEFAULT 'F',
   BANNED              CHAR(1)       NOT NULL DEFAULT 'F',
   VERIFICATION_CODE   VARCHAR(25)   NOT NULL DEFAULT '',
-  TITLE               VARCHAR(50)   NOT NULL DEFAULT '',
+  TITLE               VARCHAR(50)   NOT NULL DEFAULT 'Member',
   REALNAME            VARCHAR(50)   NOT NULL DEFAULT '',
   DOB                 DATE          NULL,
   URL                 VARCHAR(100)  NOT NULL DEFAULT '',

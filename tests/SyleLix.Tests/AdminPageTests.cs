@@ -154,6 +154,12 @@ namespace SyleLix.Tests
 			Assert.False(Db.Login(member, password).UserDetails.PermTopicStick == SyleLix.Library.Enums.PermissionResult.UserHasRights);
 			w.Post("btnUpdate", "txtUserGroupName", name + "r");
 			Assert.Equal("F", Db.Scalar("SELECT GROUP_ACTIVE FROM DNFBB_USERGROUPS WHERE ID=@p0", id));
+
+			// delete: nothing happens without the confirmation box
+			w.Post("btnDelete", "txtUserGroupName", name + "r");
+			Assert.Equal("1", Db.Scalar("SELECT COUNT(*) FROM DNFBB_USERGROUPS WHERE ID=@p0", id));
+			w.Post("btnDelete", "txtUserGroupName", name + "r", "cbConfirmDelete", "on");
+			Assert.Equal("0", Db.Scalar("SELECT COUNT(*) FROM DNFBB_USERGROUPS WHERE ID=@p0", id));
 		}
 
 		[Fact]

@@ -52,6 +52,18 @@ namespace SyleLix.Tests
 		}
 
 		[Fact]
+		public void AdminCategoriesFollowCreateAndDelete()
+		{
+			UserSession session;
+			Admin admin = NewAdmin(out session);
+			Assert.NotNull(admin.AdminCategories);
+			Category category = admin.CategoryCreate(Db.BoardID, Db.Unique("c"), 1);
+			Assert.NotNull(admin.AdminCategories.IndexOf(category.ID));
+			admin.CategoryDelete(category);
+			Assert.Null(admin.AdminCategories.IndexOf(category.ID));
+		}
+
+		[Fact]
 		public void TasksAndMembershipGiveUsersTheirPermissions()
 		{
 			UserSession session;

@@ -85,8 +85,10 @@ namespace SyleLix.Tests
 			// reply with BBCode, a smilie and a censored word
 			web.Get("/ViewTopic.aspx?ID=" + topic.ID);
 			web.Post("btnReply");
-			web.Post("btnSubmit", "txtMessage", "[u]Reply[/u] :lol: " + censored, "cbShowSmilies", "on", "cbShowBBCode", "on");
+			web.Post("btnSubmit", "txtMessage", "[u]Reply[/u] :lol: " + censored + " [url=http://example.com]site[/url] [url=tel:555]call[/url]",
+				"cbShowSmilies", "on", "cbShowBBCode", "on");
 			Assert.Contains("<u>Reply</u> <img src=\"http://127.0.0.1:8080/img/smilies/lol.png\"", web.Html);
+			Assert.Contains("<a href=\"http://example.com\" target=\"_blank\">site</a> [url=tel:555]call[/url]", web.Html);
 			Assert.Contains(" ****", web.Html);
 			Assert.DoesNotContain(censored, web.Html);
 
@@ -222,6 +224,61 @@ namespace SyleLix.Tests
 			Assert.Contains("Last Logged In: Sun, 02 Jan 2000 03:04:05 GMT", web.Html);
 			web.Get("/Search.aspx?type=NewPosts");
 			Assert.Contains(">" + fresh.Subject + "</a>", web.Html);
+
+			// a member of no group may not search: the page says so, not "no results"
+			Db.Scalar("DELETE FROM DNFBB_USERTOUSERGROUPS WHERE USER_ID = @p0", session.UserDetails.ID);
+			web = new Web().Login(name, Db.MailedPassword(name + "@example.com"));
+			web.Get("/Search.aspx");
+			web.Post("btnSearch", "txtSearch", word);
+			Assert.Contains("User does not have rights for task", web.Html);
+			Assert.DoesNotContain("Your search returned no results", web.Html);
+		}
+
+		[Fact]
+		public void NamesSubjectsAndProfilesShowAsTypedOnEveryPage()
+		{
+			// a member whose name, location, homepage and avatar hold characters that HTML reads, and a topic alike
+			Forum forum = NewForum();
+			string name = Db.Unique("R&D<") + ">", email = Db.Unique("e") + "@example.com";
+			Db.Guest().UserCreate(name, email, "Real", "Here", "", Db.Ip);
+			string password = Db.MailedPassword(email);
+			UserSession session = Db.Login(name, password);
+			session.UserDetails.UpdateGeneralOptions(email, "Real", new DateTime(1, 1, 1), "www.example.com", "my avatar.png", "Up & Down", false);
+			string subject = Db.Unique("Q&A <") + ">";
+			Topic topic = Forum.Find(session, forum.ID).CreateTopic(Db.Ip, subject, "Hello", false, true, true, true);
+			string shownName = System.Web.HttpUtility.HtmlEncode(name), shownSubject = System.Web.HttpUtility.HtmlEncode(subject);
+
+			Web web = new Web().Login(name, password);
+			web.Get("/ViewTopic.aspx?ID=" + topic.ID);
+			Assert.Contains("Logged in as: <B>" + shownName, web.Html);
+			Assert.Contains("<B>" + shownSubject + "</B>", web.Html);
+			Assert.Contains(">" + shownName + "</A>", web.Html);
+			Assert.Contains("Location: Up &amp; Down", web.Html);
+			Assert.Single(Regex.Matches(web.Html, "my avatar.png"));
+			Assert.Contains("src=\"my avatar.png\"", web.Html);
+			Assert.DoesNotContain("href=\"www.example.com\"", web.Html);
+			Assert.DoesNotContain(name, web.Html);
+			Assert.DoesNotContain(subject, web.Html);
+
+			// the index (last poster, newest and online users), the search results and the delete page
+			Assert.Contains(shownName, web.Get("/Index.aspx"));
+			Assert.DoesNotContain(name, web.Html);
+			web.Get("/Search.aspx");
+			web.Post("btnSearch", "txtSearch", "", "txtAuthor", name);
+			Assert.Contains(shownSubject, web.Html);
+			Assert.DoesNotContain(subject, web.Html);
+			Assert.DoesNotContain("<B>" + name, web.Html);
+			web.Get("/ViewTopic.aspx?ID=" + topic.ID);
+			web.Post("btnDelete");
+			Assert.Contains("/DeletePost.aspx", web.Url.ToString());
+			Assert.Contains(shownSubject, web.Html);
+			Assert.DoesNotContain(subject, web.Html);
+			Assert.DoesNotContain(name, web.Html);
+
+			// the profile shows an address that is not a web address as text
+			web.Get("/Users/ViewProfile.aspx?userid=" + session.UserDetails.ID);
+			Assert.Contains(">www.example.com<", web.Html);
+			Assert.DoesNotContain("href=\"www.example.com\"", web.Html);
 		}
 
 		[Fact]

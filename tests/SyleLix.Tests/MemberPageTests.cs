@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
 using SyleLix.Library.BOL;
@@ -36,6 +39,15 @@ namespace SyleLix.Tests
 		}
 
 		/// <summary>
+		/// The login cookies keep the member logged in without holding the password
+		/// </summary>
+		static void AssertNoCookieHolds(Web web, string password)
+		{
+			foreach (Cookie c in web.Cookies.GetCookies(new Uri(Web.Root)))
+				Assert.DoesNotContain(password, c.Value);
+		}
+
+		/// <summary>
 		/// The text of the error box, "" when none shows
 		/// </summary>
 		static string Error(string html)
@@ -51,6 +63,48 @@ namespace SyleLix.Tests
 			string tag = Regex.Match(html, "<input[^>]*id=\"[^\"]*" + idEnd + "\"[^>]*>").Value;
 			return Regex.Match(tag, "value=\"([^\"]*)\"").Groups[1].Value;
 		}
+
+		/// <summary>
+		/// Reads the six digits of the validation image as a person does: the site draws them in Arial 12
+		/// at (10, 5), so each place takes the digit whose drawing here matches the image's dark pixels best
+		/// </summary>
+		static string ReadCode(byte[] gif)
+		{
+			using (Bitmap image = new Bitmap(new MemoryStream(gif)))
+			using (Font font = new Font("Arial", 12))
+			{
+				bool[,] dark = new bool[image.Width, image.Height];
+				for (int x = 0; x < image.Width; x++)
+					for (int y = 0; y < image.Height; y++)
+						dark[x, y] = image.GetPixel(x, y).R < 128;
+				string code = "";
+				for (int place = 0; place < 6; place++)
+				{
+					int best = int.MaxValue;
+					char bestDigit = '0';
+					for (char digit = '0'; digit <= '9'; digit++)
+						using (Bitmap drawn = new Bitmap(image.Width, image.Height))
+						using (Graphics g = Graphics.FromImage(drawn))
+						{
+							g.SmoothingMode = SmoothingMode.AntiAlias;
+							g.Clear(Color.White);
+							g.DrawString(code + digit, font, Brushes.Black, 10, 5);
+							int misses = 0;
+							for (int x = 0; x < image.Width; x++)
+								for (int y = 0; y < image.Height; y++)
+									if ((drawn.GetPixel(x, y).R < 128) != dark[x, y])
+										misses++;
+							if (misses < best)
+							{
+								best = misses;
+								bestDigit = digit;
+							}
+						}
+					code += bestDigit;
+				}
+				return code;
+			}
+		}
 		#endregion
 
 		[Fact]
@@ -64,22 +118,25 @@ namespace SyleLix.Tests
 			web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", "wrong");
 			Assert.Contains("Validation Keys do not match", Error(web.Html));
 
-			// the image draws the server time (UTC here) as hhmmss; retry if the Date header fell on the next second.
-			// The form is posted back as it stands, with its error
-			for (int i = 0; i < 3 && !web.Html.Contains("Account Created"); i++)
-			{
-				string form = web.Html;
-				Uri page = web.Url;
-				web.Get("/Users/GetImage.aspx");
-				Assert.Equal("image/gif", web.Response.Content.Headers.ContentType.MediaType);
-				string code = web.Response.Headers.Date.Value.UtcDateTime.ToString("hhmmss");
-				web.Html = form;
-				web.Url = page;
-				web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", code);
-			}
+			// the code is read off the image (not the server's clock); the form is posted back as it stands, with its error
+			string form = web.Html;
+			Uri page = web.Url;
+			web.Get("/Users/GetImage.aspx");
+			Assert.Equal("image/gif", web.Response.Content.Headers.ContentType.MediaType);
+			string code = ReadCode(web.Response.Content.ReadAsByteArrayAsync().Result);
+			Assert.NotEqual(web.Response.Headers.Date.Value.UtcDateTime.ToString("hhmmss"), code);
+			web.Html = form;
+			web.Url = page;
+			web.Post("btnCreateAccount", "txtUsername", name, "txtEmail", email, "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", code);
 			Assert.Contains("Account Created", web.Html);
 			Assert.Equal("", Error(web.Html));
 			Assert.Equal("/Index.aspx", new Web().Login(name, Db.MailedPassword(email)).Url.AbsolutePath);
+
+			// a code serves one account only
+			string other = Db.Unique("r");
+			web.Get("/Users/Register.aspx");
+			web.Post("btnCreateAccount", "txtUsername", other, "txtEmail", other + "@example.com", "txtRealname", "Real", "txtLocation", "Here", "txtValidationCode", code);
+			Assert.Contains("Validation Keys do not match", Error(web.Html));
 		}
 
 		[Fact]
@@ -95,6 +152,7 @@ namespace SyleLix.Tests
 
 			web.Login(name, password);
 			Assert.Equal("/Index.aspx", web.Url.AbsolutePath);
+			AssertNoCookieHolds(web, password);
 			Assert.Contains("/Users/Profile.aspx", web.Html);
 			Assert.Contains("/Users/Logout.aspx", web.Html);
 
@@ -124,6 +182,14 @@ namespace SyleLix.Tests
 			Assert.NotEqual(old, fresh);
 			Assert.Equal(name, Db.Login(name, fresh).UserDetails.UserName);
 
+			// an address longer than 30 characters, as registration allows
+			string longName = Db.Unique("l"), longEmail = longName + ".with.a.longer.address@example.com";
+			Db.Guest().UserCreate(longName, longEmail, "Real", "Here", "", Db.Ip);
+			web.Get("/Users/ForgotPassword.aspx");
+			web.Post("btnSendReminder", "edtEMail", longEmail);
+			Assert.Contains("A reminder with a new password has been sent", web.Html);
+			Assert.Equal(longName, Db.Login(longName, Db.MailedPassword(longEmail)).UserDetails.UserName);
+
 			web.Get("/Users/ForgotPassword.aspx");
 			web.Post("btnSendReminder", "edtEMail", Db.Unique("nobody") + "@example.com");
 			Assert.NotEqual("", Error(web.Html));
@@ -141,6 +207,7 @@ namespace SyleLix.Tests
 			web.Post("btnChangePassword", "edtNewPassword", "new1", "edtConfirmNewPassword", "new1");
 			Assert.Equal("/Users/Profile.aspx", web.Url.AbsolutePath);
 			Assert.Equal(name, Db.Login(name, "new1").UserDetails.UserName);
+			AssertNoCookieHolds(web, "new1");
 
 			Web visit = NewVisit(web);
 			visit.Get("/Users/Profile.aspx");
@@ -181,6 +248,19 @@ namespace SyleLix.Tests
 			Assert.Equal("Default", user.Style);
 			Assert.Equal("There", user.Location);
 			Assert.Equal(new DateTime(1980, 4, 3), user.DOB.Date);
+
+			// the general options need their own right, not the display options'
+			SyleLix.Library.BOL.Admin admin = new SyleLix.Library.BOL.Admin(Db.Admin(), Db.BoardID);
+			UserGroup general = admin.UserGroupCreate(Db.Unique("G"), true);
+			admin.UserGroupAssignTask(general, SyleLix.Library.Enums.Task.UpdateGeneralOptions);
+			Db.Scalar("DELETE FROM DNFBB_USERTOUSERGROUPS WHERE USER_ID = @p0", user.ID);
+			general.UserAdd(Db.Admin(), user);
+			web = new Web().Login(renamed, password);
+			web.Get("/Users/General.aspx");
+			web.Post("btnUpdateGeneralOptions", "txtEMail", renamed + "@example.com", "txtRealName", "Real", "txtLocation", "Elsewhere",
+				"txtDateOfBirth", "03/04/1980");
+			Assert.Contains("Succesfully updated general settings", web.Html);
+			Assert.Equal("Elsewhere", Db.Login(renamed, password).UserDetails.Location);
 		}
 
 		[Fact]

@@ -78,6 +78,7 @@ namespace SyleLix.Library.BOL
 			if(Name.Length > 100)
 				throw new ArgumentOutOfRangeException("Name", Name, "Maximum length is 100 characters");
 
+			_categories = null;
 			return DALHelper.GetDatabase().AdminCategoryCreate(_session, BoardID, Name, Position);
 		}
 
@@ -93,6 +94,7 @@ namespace SyleLix.Library.BOL
 		public void CategoryDelete(Category category)
 		{
 			if(category == null) throw new ArgumentNullException("category");
+			_categories = null;
 			DALHelper.GetDatabase().AdminCategoryDelete(_session, category);
 		}
 		#endregion

@@ -49,17 +49,17 @@ namespace SyleLix.Library.BOL
 
 		}
 
-		public void Insert(int index, Rank value) 
+		public void Insert(int index, Feed value) 
 		{
 			List.Insert(index, value);
 		}
 
-		public void Remove(Rank value)
+		public void Remove(Feed value)
 		{
 			List.Remove(value);
 		}
 
-		public bool Contains(Rank value) 
+		public bool Contains(Feed value) 
 		{
 			return List.Contains(value);
 		}

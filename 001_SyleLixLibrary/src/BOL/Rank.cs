@@ -52,9 +52,9 @@ namespace SyleLix.Library.BOL
 			get {return _name;}
 			set	
 			{
-				_name = value;
 				if ((value.Length < 1) || (value.Length > 100))
 					throw new ArgumentOutOfRangeException("Name");
+				_name = value;
 			}
 		}
 
@@ -63,9 +63,9 @@ namespace SyleLix.Library.BOL
 			get {return _minposts;}
 			set
 			{
-				_minposts = value;
 				if (value < 0)
 					throw new ArgumentOutOfRangeException("MinimumPosts");
+				_minposts = value;
 
 			}
 		}

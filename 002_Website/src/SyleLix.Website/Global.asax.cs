@@ -114,7 +114,7 @@ namespace SyleLix.WebSite
 		}
 
 		/// <summary>
-		/// Name of the cookie holding the password (setting "PasswordCookie")
+		/// Name of the cookie holding the session id of the login (setting "PasswordCookie")
 		/// </summary>
 		public static string CookiePassword
 		{

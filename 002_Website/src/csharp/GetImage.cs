@@ -13,11 +13,17 @@ namespace SyleLix.WebSite.Users
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			System.Drawing.Bitmap oImage;
-			SyleLix.Library.Utilities.ValidationImage validationImg = new SyleLix.Library.Utilities.ValidationImage(System.DateTime.Now.ToString("hhmmss"), _imageFont, System.Drawing.Color.Blue, System.Drawing.Color.Beige);
+			// six random digits: only the image tells them
+			byte[] random = new byte[4];
+			using (System.Security.Cryptography.RandomNumberGenerator rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+				rng.GetBytes(random);
+			SyleLix.Library.Utilities.ValidationImage validationImg = new SyleLix.Library.Utilities.ValidationImage((System.BitConverter.ToUInt32(random, 0) % 1000000).ToString("000000"), _imageFont, System.Drawing.Color.Blue, System.Drawing.Color.Beige);
 			
 			oImage = validationImg.Image;
 			this.Response.ContentType = "image/gif";
 			oImage.Save(this.Response.OutputStream, System.Drawing.Imaging.ImageFormat.Gif);
+			oImage.Dispose();
+			_imageFont.Dispose();
 
 			this.Session.Add("validationKey", validationImg.Text);
 		}

@@ -42,6 +42,7 @@ namespace SyleLix.WebSite.Users.Controls
 
 				if (SyleLix.Library.Utilities.Validation.Check(txtValidationCode.Value, (string)this.Session["validationKey"], 1, "Validation Key")==0)
 				{					
+					this.Session.Remove("validationKey"); // a code serves once
 					SyleLix.Library.BOL.UserSession session = GetSession();
 
 					session.UserCreate(txtUsername.Value, txtEmail.Value, txtRealname.Value, txtLocation.Value, txtHomepage.Value, this.Request.UserHostAddress);

@@ -75,6 +75,8 @@ namespace SyleLix.WebSite.Users.Controls
 			
 			if (user.URL.Length == 0 )
 				tdHomePage.InnerText = "Not Set";
+			else if (!SyleLix.Library.Utilities.Utils.IsWebAddress(user.URL))
+				tdHomePage.InnerText = user.URL;
 			else
 				tdHomePage.InnerHtml = string.Format("<a href=\"{0}\" target=_blank>{0}</a>", System.Web.HttpUtility.HtmlEncode(user.URL));
 			

@@ -120,6 +120,7 @@ namespace SyleLix.Library.BOL
 		public void UserAdd(UserSession Session, User user)
 		{
 			DAL.DALHelper.GetDatabase().UserGroupUserAdd(Session, this, user);
+			_users = null;
 		}
 
 		/// <summary>
@@ -130,6 +131,7 @@ namespace SyleLix.Library.BOL
 		public void UserRemove(UserSession Session, User user)
 		{
 			DAL.DALHelper.GetDatabase().UserGroupUserRemove(Session, this, user);
+			_users = null;
 		}
 		/// <summary>
 		/// check a user to see if they are a member of this group

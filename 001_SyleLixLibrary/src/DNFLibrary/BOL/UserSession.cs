@@ -127,8 +127,8 @@ namespace SyleLix.Library.BOL
 		{
 			if(EMail == null || EMail.Length == 0)
 				throw new ArgumentNullException("EMail");
-			if(EMail.Length > 30)
-				throw new ArgumentOutOfRangeException("EMail", "Maximum length is 30 chars");
+			if(EMail.Length > 100)
+				throw new ArgumentOutOfRangeException("EMail", "Maximum length is 100 chars");
 			DAL.DALHelper.GetDatabase().UserSendPasswordReminder(BoardID, EMail);
 		}
 

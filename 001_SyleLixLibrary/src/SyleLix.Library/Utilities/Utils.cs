@@ -193,18 +193,26 @@ namespace SyleLix.Library.Utilities
 		}
 		#endregion
 
+		/// <summary>
+		/// Whether the address is a web (http or https) address, the only kind shown as a link
+		/// </summary>
+		public static bool IsWebAddress(string Address)
+		{
+			return Address != null && Regex.IsMatch(Address, "^https?://", RegexOptions.IgnoreCase);
+		}
+
 		#region Post Processing
 		private static readonly Regex _codeBlock = new Regex(@"\[code(?:=(?<lang>[A-Za-z#]+))?\](?<code>.*?)\[/code\]", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 		private static readonly Regex _imgTag = new Regex(@"\[img\](?<src>[^\[\]\s]+?)\[/img\]", RegexOptions.IgnoreCase);
-		private static readonly Regex _urlTag = new Regex(@"\[url\](?<href>[^\[\]\s]+?)\[/url\]", RegexOptions.IgnoreCase);
-		private static readonly Regex _urlNamedTag = new Regex(@"\[url=(?<href>[^\[\]\s]+?)\](?<text>.*?)\[/url\]", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+		private static readonly Regex _urlTag = new Regex(@"\[url\](?<href>https?://[^\[\]\s]+?)\[/url\]", RegexOptions.IgnoreCase);
+		private static readonly Regex _urlNamedTag = new Regex(@"\[url=(?<href>https?://[^\[\]\s]+?)\](?<text>.*?)\[/url\]", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex _quoteTag = new Regex(@"\[quote(?:=(?<name>[^\]]*))?\](?<text>(?:(?!\[quote(?:=[^\]]*)?\]).)*?)\[/quote\]", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private const string CODE_MARKER = "\u0001CODE{0}\u0001";
 
 		/// <summary>
 		/// Turns the text of a post into HTML: encodes it, applies the board's censors, then
-		/// (when allowed) the smilies, [img] tags and the BBCode ([b] [i] [u] [url] [url=...]
-		/// [quote] [quote=name] [code] [code=csharp] [code=sql]); line breaks become &lt;br&gt;.
+		/// (when allowed) the smilies, [img] tags and the BBCode ([b] [i] [u] [url] [url=...] of http and https
+		/// addresses, [quote] [quote=name] [code] [code=csharp] [code=sql]); line breaks become &lt;br&gt;.
 		/// </summary>
 		/// <param name="Session">Session of the reader (used to read the censors)</param>
 		/// <param name="Text">Raw text of the post</param>

@@ -11,6 +11,7 @@
 			<p>With image tags on, you can show a picture from the web:</p>
 			<p>[img]http://www.example.com/picture.png[/img] shows the picture found at that address.</p>
 			<p>The address may not contain spaces.</p>
+			<p>Only addresses starting with http:// or https:// become links.</p>
 		</td>
 	</tr>
 </table>

@@ -50,14 +50,14 @@ namespace SyleLix.WebSite.Classes
                 try
                 {
                     string Uname=CookieGetValue(Global.CookieUsername, String.Empty);
-                    string Pword=CookieGetValue(Global.CookiePassword, String.Empty);
-                    if(Uname.Length==0 || Pword.Length==0)
+                    string SessionID=CookieGetValue(Global.CookiePassword, String.Empty);
+                    if(Uname.Length==0 || SessionID.Length==0)
                         RetVal=UserSession.LoginGuestUser(Global.BoardID, Global.LoginDays,Global.InternalCache,Request.UserHostAddress);
                     else
                     {
                         try
                         {
-                            RetVal=UserSession.Login(Global.BoardID, Uname, Pword, Global.LoginDays,Global.InternalCache,Request.UserHostAddress);
+                            RetVal=new UserSession(SessionID, true, Global.InternalCache);
                         }
                         catch
                         {

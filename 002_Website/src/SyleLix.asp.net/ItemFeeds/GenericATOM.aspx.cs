@@ -30,7 +30,8 @@ namespace SyleLix.WebSite.ItemFeeds
 				Response.ContentType = "text/xml";
 				try {
 					try {
-						string websiteURL = (Request.Url.AbsoluteUri.Substring(0, Request.Url.AbsoluteUri.IndexOf(Global.URL)) + Global.URL);
+						int siteAt = Request.Url.AbsoluteUri.IndexOf(Global.URL, StringComparison.OrdinalIgnoreCase);
+						string websiteURL = ((siteAt < 0 ? string.Empty : Request.Url.AbsoluteUri.Substring(0, siteAt)) + Global.URL);
 						XmlTextWriter writer = new XmlTextWriter(Response.OutputStream, System.Text.Encoding.UTF8);
 						writer.WriteStartDocument();
 						writer.WriteStartElement("feed", "http://www.w3.org/2005/Atom");
@@ -82,6 +83,10 @@ namespace SyleLix.WebSite.ItemFeeds
 						writer.Close();
 					}
 					catch (Exception ex) {
+						// no half-written feed: the error alone, as a failure
+						Response.Clear();
+						Response.StatusCode = 500;
+						Response.ContentType = "text/plain";
 						Response.Write(ex.Message);
 					}
 				}

@@ -33,7 +33,8 @@ namespace SyleLix.WebSite.ItemFeeds
 						writer.WriteStartDocument();
 						writer.WriteStartElement("rss");
 						writer.WriteAttributeString("version", "2.0" );
-						string websiteURL = (Request.Url.AbsoluteUri.Substring(0, Request.Url.AbsoluteUri.IndexOf(Global.URL)) + Global.URL);
+						int siteAt = Request.Url.AbsoluteUri.IndexOf(Global.URL, StringComparison.OrdinalIgnoreCase);
+						string websiteURL = ((siteAt < 0 ? string.Empty : Request.Url.AbsoluteUri.Substring(0, siteAt)) + Global.URL);
 						writer.WriteStartElement("channel");
 						writer.WriteElementString("title", (GetBoardTitle() + " Board Posts"));
 						writer.WriteElementString("link", websiteURL + "/Index.aspx");
@@ -86,6 +87,10 @@ namespace SyleLix.WebSite.ItemFeeds
 						writer.Close();
 					}
 					catch (Exception ex) { 
+						// no half-written feed: the error alone, as a failure
+						Response.Clear();
+						Response.StatusCode = 500;
+						Response.ContentType = "text/plain";
 						Response.Write(ex.Message);
 					}
 				}

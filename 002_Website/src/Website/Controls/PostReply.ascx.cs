@@ -121,6 +121,7 @@ namespace SyleLix.WebSite.Controls{
 		{
 			if (OnPost != null)
                 OnPost(this,new PostEventArgs(txtMessage.Value, cbSubscribe.Checked,(!Global.RequirePostValidation || (Validation.Check(txtValidationCode.Value, (string)Session["validationKey"], 1, "Validation Key")) == 0), cbShowSmilies.Checked, cbShowImgTags.Checked, cbShowBBCode.Checked));
+			Session.Remove("validationKey"); // a code serves once
 		}
 	}
 }

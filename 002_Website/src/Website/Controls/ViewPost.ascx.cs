@@ -143,27 +143,24 @@ namespace SyleLix.WebSite.Controls{
 			string userDetails="";
 
 			if ((u != null) && (_session.UserDetails.PermViewUserProfiles == SyleLix.Library.Enums.PermissionResult.Access))
-				userDetails = string.Format("<B><A HREF=\"Users/ViewProfile.aspx?UserID={0}\">{1}</A></B><BR><B>{2}</B>",_post.UserID, _post.UserName,_post.User.Rank);
+				userDetails = string.Format("<B><A HREF=\"Users/ViewProfile.aspx?UserID={0}\">{1}</A></B><BR><B>{2}</B>",_post.UserID, HttpUtility.HtmlEncode(_post.UserName),_post.User.Rank);
 			else if (u == null)
-				userDetails = string.Format("<B>{0}</B>" ,_post.UserName);
+				userDetails = string.Format("<B>{0}</B>" ,HttpUtility.HtmlEncode(_post.UserName));
 			else
-				userDetails = string.Format("<B>{0}</B><BR><B>{1}</B>" ,_post.UserName ,_post.User.Rank);
-			if((u != null)&&(u.Avatar != string.Empty))
-				userDetails += string.Format("<br><img src=\"{0}\" border=0 width=80 height=80>",u.Avatar);
+				userDetails = string.Format("<B>{0}</B><BR><B>{1}</B>" ,HttpUtility.HtmlEncode(_post.UserName) ,_post.User.Rank);
+			if((u != null)&&(u.Avatar != string.Empty)&&Global.AllowAvatars)
+				userDetails += string.Format("<br><img src=\"{0}\" border=0 width=80 height=80>",HttpUtility.HtmlAttributeEncode(u.Avatar));
             
             if (u != null)
 			{
                 userDetails += string.Format("<P>Location: {1}<BR>Registered: {2}<BR>Posts: <a href=\"{0}/Search.aspx?type=Posts&UserID={5}\">{3}</a><BR>Topics: <a href=\"{0}/Search.aspx?type=Topics&UserID={5}\">{4}</a>",
-					Global.URL, u.Location, Utils.GeneratePostDate(u.Registered), u.PostCount, u.TopicCount,u.ID);
+					Global.URL, HttpUtility.HtmlEncode(u.Location), Utils.GeneratePostDate(u.Registered), u.PostCount, u.TopicCount,u.ID);
                 
                 if(_session.IsAdmin)
 					userDetails +=string.Format("<BR>IP Address: {0}",_post.IPAddress);
 
-				if (u.URL != "")
-                    userDetails += string.Format("<P><A HREF=\"{0}\" target=\"_blank\">Website</a>", u.URL);
-
-				if (u.Avatar != "" && Global.AllowAvatars)
-                    userDetails += String.Format("<P>&nbsp;&nbsp;<img src={0} border=0 align=\"middle\" /><br></P>", u.Avatar);
+				if (Utils.IsWebAddress(u.URL))
+                    userDetails += string.Format("<P><A HREF=\"{0}\" target=\"_blank\">Website</a>", HttpUtility.HtmlAttributeEncode(u.URL));
                 
             }
             cellUserDetails.InnerHtml = userDetails + "<P>";

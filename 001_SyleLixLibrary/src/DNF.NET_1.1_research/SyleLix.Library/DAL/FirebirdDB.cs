@@ -352,7 +352,7 @@ namespace SyleLix.Library.DAL
 					FbCommand cmd = new FbCommand(usp, Conn, Trans);
 					PrepareCommand(cmd);
 					AddParam(cmd, "@ipBOARDID", FbDbType.BigInt, BoardID);
-					AddParam(cmd, "@ipEMAIL", FbDbType.VarChar, 60, EMail);
+					AddParam(cmd, "@ipEMAIL", FbDbType.VarChar, 100, EMail);
 					cmd.ExecuteNonQuery();
 					Trans.Commit();
 				} 
@@ -525,7 +525,7 @@ namespace SyleLix.Library.DAL
 				FbTransaction Trans = Conn.BeginTransaction(FbTransactionOptions.Concurrency);
 				try 
 				{
-					string usp = "DNF_";
+					string usp = "DNF_ADMIN_CENSOR_DELETE";
 					FbCommand cmd = new FbCommand(usp, Conn, Trans);
 					PrepareCommand(cmd);
 					AddParam(cmd, "@ipSESSION", FbDbType.VarChar, 50, Session.SessionID);
@@ -718,10 +718,12 @@ namespace SyleLix.Library.DAL
 						AddParam(cmd, "@ipSESSION", FbDbType.VarChar, 50, Session.SessionID);
 						AddParam(cmd, "@ipCATEGORYID", FbDbType.BigInt, Category.ID);
 						cmd.ExecuteNonQuery();
-					}
-					finally 
-					{
 						Trans.Commit();
+					}
+					catch 
+					{
+						Trans.Rollback();
+						throw;
 					}
 				} catch (System.Exception Ex)
 				{
@@ -753,10 +755,12 @@ namespace SyleLix.Library.DAL
 						AddParam(cmd, "@ipCATEGORYNAME", FbDbType.VarChar, 100, Category.Name);
 						AddParam(cmd, "@ipPOSITION", FbDbType.Integer, Category.Position);
 						cmd.ExecuteNonQuery();
-					}
-					finally 
-					{
 						Trans.Commit();
+					}
+					catch 
+					{
+						Trans.Rollback();
+						throw;
 					}
 				} catch (System.Exception Ex)
 				{
@@ -3561,24 +3565,32 @@ namespace SyleLix.Library.DAL
 					AddParam(cmd, "@opDATEPOSTED", FbDbType.TimeStamp);
 					AddParam(cmd, "@opPOSTERNAME", FbDbType.VarChar);
 					FbDataReader reader = cmd.ExecuteReader();
-					while (reader.Read())
+					try 
 					{
-						long TopicId = reader.GetInt64(0);
-						string TopicSubject = reader.GetString(1);
-						long PostID = reader.GetInt64(2);
-						string PostMessage = reader.GetString(3);
-						DateTime PostDateTime = reader.GetDateTime(4);
-						string PosterName = reader.GetString(5);
-						Feed Feed = new Feed(
-							Session, 
-							TopicId, 
-							TopicSubject, 
-							PostID, 
-							PostMessage, 
-							PostDateTime, 
-							PosterName);
-						feeds.Add(Feed);
+						while (reader.Read())
+						{
+							long TopicId = reader.GetInt64(0);
+							string TopicSubject = reader.GetString(1);
+							long PostID = reader.GetInt64(2);
+							string PostMessage = reader.GetString(3);
+							DateTime PostDateTime = reader.GetDateTime(4);
+							string PosterName = reader.GetString(5);
+							Feed Feed = new Feed(
+								Session, 
+								TopicId, 
+								TopicSubject, 
+								PostID, 
+								PostMessage, 
+								PostDateTime, 
+								PosterName);
+							feeds.Add(Feed);
+						}
 					}
+					finally
+					{
+						reader.Close();
+					}
+					Trans.Commit();
 				}
 				catch
 				{
@@ -3617,24 +3629,32 @@ namespace SyleLix.Library.DAL
 					AddParam(cmd, "@opDATEPOSTED", FbDbType.TimeStamp);
 					AddParam(cmd, "@opPOSTERNAME", FbDbType.VarChar);
 					FbDataReader reader = cmd.ExecuteReader();
-					while (reader.Read())
+					try 
 					{
-						long TopicId = reader.GetInt64(0);
-						string TopicSubject = reader.GetString(1);
-						long PostID = reader.GetInt64(2);
-						string PostMessage = reader.GetString(3);
-						DateTime PostDateTime = reader.GetDateTime(4);
-						string PosterName = reader.GetString(5);
-						Feed Feed = new Feed(
-							Session, 
-							TopicId, 
-							TopicSubject, 
-							PostID, 
-							PostMessage, 
-							PostDateTime, 
-							PosterName);
-						feeds.Add(Feed);
+						while (reader.Read())
+						{
+							long TopicId = reader.GetInt64(0);
+							string TopicSubject = reader.GetString(1);
+							long PostID = reader.GetInt64(2);
+							string PostMessage = reader.GetString(3);
+							DateTime PostDateTime = reader.GetDateTime(4);
+							string PosterName = reader.GetString(5);
+							Feed Feed = new Feed(
+								Session, 
+								TopicId, 
+								TopicSubject, 
+								PostID, 
+								PostMessage, 
+								PostDateTime, 
+								PosterName);
+							feeds.Add(Feed);
+						}
 					}
+					finally
+					{
+						reader.Close();
+					}
+					Trans.Commit();
 				}
 				catch
 				{
@@ -3668,12 +3688,19 @@ namespace SyleLix.Library.DAL
 					AddParam(cmd, "@opUSERNAME", FbDbType.VarChar);
 					AddParam(cmd, "@opUSERID", FbDbType.BigInt);
 					FbDataReader reader = cmd.ExecuteReader();
-					while (reader.Read())
+					try 
 					{
-						long UserID = reader.GetInt64(1);
-						string UserName = reader.GetString(0);
-						Feed Feed = new Feed( Session, UserID, UserName);
-						feeds.Add(Feed);
+						while (reader.Read())
+						{
+							long UserID = reader.GetInt64(1);
+							string UserName = reader.GetString(0);
+							Feed Feed = new Feed( Session, UserID, UserName);
+							feeds.Add(Feed);
+						}
+					}
+					finally
+					{
+						reader.Close();
 					}
 					Trans.Commit();
 				}

@@ -73,6 +73,7 @@ namespace SyleLix.Library.DAL
 		private void AddParam(SqlCommand cmd, System.String ParamName, SqlDbType ParamType)
 		{
 			cmd.Parameters.Add(ParamName, ParamType);
+			cmd.Parameters[ParamName].Size = 8000;
 			cmd.Parameters[ParamName].Direction = ParameterDirection.Output;
 		}
 		private void AddParam(SqlCommand cmd, System.String ParamName, SqlDbType ParamType, Object ParamValue)
@@ -112,10 +113,10 @@ namespace SyleLix.Library.DAL
 					
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipEXCEPTION", SqlDbType.VarChar, 50, ID);
-					AddParam(cmd, "?opID", SqlDbType.VarChar);
-					AddParam(cmd, "?opERROR", SqlDbType.VarChar);
-					AddParam(cmd, "?opCOMMENTS", SqlDbType.VarChar);
+					AddParam(cmd, "@ipEXCEPTION", SqlDbType.VarChar, 50, ID);
+					AddParam(cmd, "@opID", SqlDbType.VarChar);
+					AddParam(cmd, "@opERROR", SqlDbType.VarChar);
+					AddParam(cmd, "@opCOMMENTS", SqlDbType.VarChar);
 						
 					cmd.ExecuteNonQuery();
 
@@ -160,18 +161,17 @@ namespace SyleLix.Library.DAL
 				SqlTransaction t1 = conn.BeginTransaction();
 				try
 				{
-					String sql = "SELECT VERSION();";
+					String sql = "SELECT @@VERSION;";
 
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					
 					SqlDataReader reader = cmd.ExecuteReader();
 					if (reader.HasRows)
 					{
-						do
+						while (reader.Read())
 						{
-							reader.Read();
 							DbVersion = reader.GetString(0);
-						} while(reader.NextResult());
+						}
 					}
 				}
 				catch 
@@ -210,16 +210,16 @@ namespace SyleLix.Library.DAL
 					
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipPSSECTION", SqlDbType.VarChar, 60, Section);
-					AddParam(cmd, "?ipPSKEY", SqlDbType.VarChar, 60, Key);
-					AddParam(cmd, "?ipPSVALUE", SqlDbType.VarChar, 2000, Value);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipPSSECTION", SqlDbType.VarChar, 60, Section);
+					AddParam(cmd, "@ipPSKEY", SqlDbType.VarChar, 60, Key);
+					AddParam(cmd, "@ipPSVALUE", SqlDbType.VarChar, 2000, Value);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 				
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					rValue = (String) cmd.Parameters[3].Value;
 					t1.Commit();
@@ -256,17 +256,17 @@ namespace SyleLix.Library.DAL
 					
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipBOARDID", SqlDbType.BigInt, BoardID);
-					AddParam(cmd, "?ipPSSECTION", SqlDbType.VarChar, 60, Section);
-					AddParam(cmd, "?ipPSKEY", SqlDbType.VarChar, 60, Key);
-					AddParam(cmd, "?opPSVALUE", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipBOARDID", SqlDbType.BigInt, BoardID);
+					AddParam(cmd, "@ipPSSECTION", SqlDbType.VarChar, 60, Section);
+					AddParam(cmd, "@ipPSKEY", SqlDbType.VarChar, 60, Key);
+					AddParam(cmd, "@opPSVALUE", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 				
 					// Throw the exception after the sp has completed
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					rValue = (String) cmd.Parameters[3].Value;
 					t1.Rollback();
@@ -305,15 +305,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipTASKID", SqlDbType.BigInt, Convert.ToInt64(task));
-					AddParam(cmd, "?opUSERID", SqlDbType.BigInt);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipTASKID", SqlDbType.BigInt, Convert.ToInt64(task));
+					AddParam(cmd, "@opUSERID", SqlDbType.BigInt);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					result = PermissionResult.UserHasRights;
 				}
@@ -372,18 +372,18 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipBOARDID", SqlDbType.BigInt, BoardID);
-					AddParam(cmd, "?ipUSERNAME", SqlDbType.VarChar, 100, Username);
-					AddParam(cmd, "?ipPASSWORD", SqlDbType.VarChar, 100, Password);
-					AddParam(cmd, "?ipENDSESSION", SqlDbType.Timestamp, DateTime.Now.AddDays(Days));
-					AddParam(cmd, "?ipIPADDRESS", SqlDbType.VarChar, 15, IPAddress);
-					AddParam(cmd, "?opSESSION", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipBOARDID", SqlDbType.BigInt, BoardID);
+					AddParam(cmd, "@ipUSERNAME", SqlDbType.VarChar, 100, Username);
+					AddParam(cmd, "@ipPASSWORD", SqlDbType.VarChar, 100, Password);
+					AddParam(cmd, "@ipENDSESSION", SqlDbType.DateTime, DateTime.Now.AddDays(Days));
+					AddParam(cmd, "@ipIPADDRESS", SqlDbType.VarChar, 15, IPAddress);
+					AddParam(cmd, "@opSESSION", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					result = (String) cmd.Parameters[5].Value;
 					t1.Commit();
@@ -418,16 +418,16 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipBOARDID", SqlDbType.BigInt, (System.Int64) BoardID);
-					AddParam(cmd, "?ipENDSESSION", SqlDbType.Timestamp, DateTime.Now.AddDays(Days));
-					AddParam(cmd, "?ipIPADDRESS", SqlDbType.VarChar, 15, IPAddress);
-					AddParam(cmd, "?opSESSION", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipBOARDID", SqlDbType.BigInt, (System.Int64) BoardID);
+					AddParam(cmd, "@ipENDSESSION", SqlDbType.DateTime, DateTime.Now.AddDays(Days));
+					AddParam(cmd, "@ipIPADDRESS", SqlDbType.VarChar, 15, IPAddress);
+					AddParam(cmd, "@opSESSION", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 	
 					result = (String) cmd.Parameters[3].Value;
 					t1.Commit();
@@ -460,13 +460,13 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 		
 					t1.Commit();
 				}
@@ -498,14 +498,14 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipBOARDID", SqlDbType.BigInt, BoardID);
-					AddParam(cmd, "?ipEMAIL", SqlDbType.VarChar, 60, EMail);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipBOARDID", SqlDbType.BigInt, BoardID);
+					AddParam(cmd, "@ipEMAIL", SqlDbType.VarChar, 100, EMail);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 					
 					t1.Commit();
 				}
@@ -544,21 +544,20 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?opBOARD_ID", SqlDbType.BigInt);
-					AddParam(cmd, "?opCATEGORY_ID", SqlDbType.BigInt);
-					AddParam(cmd, "?opCATEGORY_NAME", SqlDbType.VarChar);
-					AddParam(cmd, "?opCATEGORY_POSITION", SqlDbType.Int);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@opBOARD_ID", SqlDbType.BigInt);
+					AddParam(cmd, "@opCATEGORY_ID", SqlDbType.BigInt);
+					AddParam(cmd, "@opCATEGORY_NAME", SqlDbType.VarChar);
+					AddParam(cmd, "@opCATEGORY_POSITION", SqlDbType.Int);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
 					{
 						if (reader.HasRows)
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
 								long ID			= reader.GetInt64(0);
 								long BoardID	= reader.GetInt64(1);
 								string Name		= reader.GetString(2);
@@ -569,7 +568,7 @@ namespace SyleLix.Library.DAL
 				
 								Category category = new Category(Session, ID, BoardID, Name, Position);
 								categories.Add(category);
-							} while(reader.NextResult());
+							}
 						}
 					}
 					catch (Exception e)
@@ -623,8 +622,8 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipBOARDID", SqlDbType.BigInt, BoardID);
-					AddParam(cmd, "?opEXISTS", SqlDbType.VarChar);
+					AddParam(cmd, "@ipBOARDID", SqlDbType.BigInt, BoardID);
+					AddParam(cmd, "@opEXISTS", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 				
@@ -666,15 +665,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ip_FOR", SqlDbType.VarChar, 60, Find);
-					AddParam(cmd, "?ipREPLACE_WITH", SqlDbType.VarChar, 60, ReplaceWith);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ip_FOR", SqlDbType.VarChar, 60, Find);
+					AddParam(cmd, "@ipREPLACE_WITH", SqlDbType.VarChar, 60, ReplaceWith);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -708,14 +707,14 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipCENSORID", SqlDbType.BigInt, censor.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipCENSORID", SqlDbType.BigInt, censor.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -749,21 +748,19 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipID", SqlDbType.BigInt);
-					AddParam(cmd, "?ip_FOR", SqlDbType.VarChar);
-					AddParam(cmd, "?ipREPLACE_WITH", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipID", SqlDbType.BigInt);
+					AddParam(cmd, "@ip_FOR", SqlDbType.VarChar);
+					AddParam(cmd, "@ipREPLACE_WITH", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
 					{
 						if (reader.HasRows)
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
-
 								long ID = reader.GetInt64(0); 
 								string Find = reader.GetString(1); 
 								string ReplaceWith = reader.GetString(2); 
@@ -774,7 +771,7 @@ namespace SyleLix.Library.DAL
 								Censor c = new Censor(ID, Find, ReplaceWith);
 								censors.Add(c);
 
-							} while(reader.NextResult());
+							}
 						}
 					}
 					catch
@@ -821,21 +818,20 @@ namespace SyleLix.Library.DAL
 						SqlCommand cmd = new SqlCommand(sql, conn, t1);
 						PrepareCommand(cmd);
 
-						AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-						AddParam(cmd, "?opBOARD_ID", SqlDbType.BigInt);
-						AddParam(cmd, "?opCATEGORY_ID", SqlDbType.BigInt);
-						AddParam(cmd, "?opCATEGORY_NAME", SqlDbType.VarChar);
-						AddParam(cmd, "?opCATEGORY_POSITION", SqlDbType.Int);
-						AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+						AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+						AddParam(cmd, "@opBOARD_ID", SqlDbType.BigInt);
+						AddParam(cmd, "@opCATEGORY_ID", SqlDbType.BigInt);
+						AddParam(cmd, "@opCATEGORY_NAME", SqlDbType.VarChar);
+						AddParam(cmd, "@opCATEGORY_POSITION", SqlDbType.Int);
+						AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 						SqlDataReader reader = cmd.ExecuteReader();
 						try
 						{
 							if (reader.HasRows)
 							{
-								do
+								while (reader.Read())
 								{
-									reader.Read();
 									long ID			= reader.GetInt64(0);
 									long BoardID	= reader.GetInt64(1);
 									string Name		= reader.GetString(2);
@@ -846,7 +842,7 @@ namespace SyleLix.Library.DAL
 				
 									Category category = new Category(Session, ID, BoardID, Name, Position);
 									categories.Add(category);
-								} while(reader.NextResult());
+								}
 							}
 						}
 						catch (Exception e)
@@ -895,16 +891,16 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipCATEGORYNAME", SqlDbType.VarChar, 100, Name);
-					AddParam(cmd, "?ipPOSITION", SqlDbType.Int, Position);
-					AddParam(cmd, "?opCATEGORYID", SqlDbType.BigInt);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipCATEGORYNAME", SqlDbType.VarChar, 100, Name);
+					AddParam(cmd, "@ipPOSITION", SqlDbType.Int, Position);
+					AddParam(cmd, "@opCATEGORYID", SqlDbType.BigInt);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					System.Int64 CategoryID = (System.Int64) cmd.Parameters[3].Value;
 					
@@ -942,22 +938,21 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipCATEGORYID", SqlDbType.BigInt, Category.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipCATEGORYID", SqlDbType.BigInt, Category.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+
+					t1.Commit();
 				}
 				catch(Exception e)
 				{
+					t1.Rollback();
 					throw new AdminException(e.Message);
-				}
-				finally
-				{
-					t1.Commit();
 				}
 			}
 			finally
@@ -982,24 +977,23 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 				
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipCATEGORYID", SqlDbType.BigInt, Category.ID);
-					AddParam(cmd, "?ipCATEGORYNAME", SqlDbType.VarChar, 100, Category.Name);
-					AddParam(cmd, "?ipPOSITION", SqlDbType.Int, Category.Position);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipCATEGORYID", SqlDbType.BigInt, Category.ID);
+					AddParam(cmd, "@ipCATEGORYNAME", SqlDbType.VarChar, 100, Category.Name);
+					AddParam(cmd, "@ipPOSITION", SqlDbType.Int, Category.Position);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+
+					t1.Commit();
 				}
 				catch (Exception e)
 				{
+					t1.Rollback();
 					throw new AdminException(e.Message);
-				}
-				finally
-				{
-					t1.Commit();
 				}
 			}
 			finally
@@ -1026,23 +1020,22 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipCATEGORYID", SqlDbType.BigInt, category.ID);
-					AddParam(cmd, "?opFORUMID", SqlDbType.BigInt);
-					AddParam(cmd, "?opNAME", SqlDbType.VarChar);
-					AddParam(cmd, "?opURL", SqlDbType.VarChar);
-					AddParam(cmd, "?opDESCRIPTION", SqlDbType.VarChar);
-					AddParam(cmd, "?opPOSITION", SqlDbType.Int);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipCATEGORYID", SqlDbType.BigInt, category.ID);
+					AddParam(cmd, "@opFORUMID", SqlDbType.BigInt);
+					AddParam(cmd, "@opNAME", SqlDbType.VarChar);
+					AddParam(cmd, "@opURL", SqlDbType.VarChar);
+					AddParam(cmd, "@opDESCRIPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@opPOSITION", SqlDbType.Int);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
 					{
 						if (reader.HasRows)
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
 								long ID = reader.GetInt64(0);
 								string Name = reader.GetString(1);
 								string Description = reader.GetString(3);
@@ -1068,7 +1061,7 @@ namespace SyleLix.Library.DAL
 									category);
 			
 								forums.Add(forum);
-							} while(reader.NextResult());
+							}
 						}
 					}
 					catch (Exception e)
@@ -1111,19 +1104,19 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipCATEGORYID", SqlDbType.BigInt, category.ID);
-					AddParam(cmd, "?ipNAME", SqlDbType.VarChar, 50, Name);
-					AddParam(cmd, "?ipURL", SqlDbType.VarChar, 100, "");
-					AddParam(cmd, "?ipDESCRIPTION", SqlDbType.VarChar, 2000, Name);
-					AddParam(cmd, "?ipPOSITION", SqlDbType.Int, Position);
-					AddParam(cmd, "?opFORUMID", SqlDbType.BigInt);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipCATEGORYID", SqlDbType.BigInt, category.ID);
+					AddParam(cmd, "@ipNAME", SqlDbType.VarChar, 50, Name);
+					AddParam(cmd, "@ipURL", SqlDbType.VarChar, 100, "");
+					AddParam(cmd, "@ipDESCRIPTION", SqlDbType.VarChar, 2000, Name);
+					AddParam(cmd, "@ipPOSITION", SqlDbType.Int, Position);
+					AddParam(cmd, "@opFORUMID", SqlDbType.BigInt);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					System.Int64 ForumID = (System.Int64) cmd.Parameters[6].Value;
 					
@@ -1166,14 +1159,14 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipFORUMID", SqlDbType.BigInt, forum.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipFORUMID", SqlDbType.BigInt, forum.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1202,21 +1195,21 @@ namespace SyleLix.Library.DAL
 					String sql = "DNF_ADMIN_FORUM_ALTER";
 
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipFORUMID", SqlDbType.BigInt, forum.ID);
-					AddParam(cmd, "?ipCATEGORYID", SqlDbType.BigInt, forum.Category.ID);
-					AddParam(cmd, "?ipNAME", SqlDbType.VarChar, 100, forum.Name);
-					AddParam(cmd, "?ipURL", SqlDbType.VarChar, 100, forum.URL);
-					AddParam(cmd, "?ipDESCRIPTION", SqlDbType.VarChar, 2000, forum.Description);
-					AddParam(cmd, "?ipPOSITION", SqlDbType.Int, forum.Position);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipFORUMID", SqlDbType.BigInt, forum.ID);
+					AddParam(cmd, "@ipCATEGORYID", SqlDbType.BigInt, forum.Category.ID);
+					AddParam(cmd, "@ipNAME", SqlDbType.VarChar, 100, forum.Name);
+					AddParam(cmd, "@ipURL", SqlDbType.VarChar, 100, forum.URL);
+					AddParam(cmd, "@ipDESCRIPTION", SqlDbType.VarChar, 2000, forum.Description);
+					AddParam(cmd, "@ipPOSITION", SqlDbType.Int, forum.Position);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					PrepareCommand(cmd);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1248,23 +1241,22 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipFORUMID", SqlDbType.BigInt, forum.ID);
-					AddParam(cmd, "?opBOARDID", SqlDbType.BigInt);
-					AddParam(cmd, "?opID", SqlDbType.BigInt);
-					AddParam(cmd, "?opTITLE", SqlDbType.VarChar);
-					AddParam(cmd, "?opGROUP_TYPE", SqlDbType.SmallInt);
-					AddParam(cmd, "?opGROUP_ACTIVE", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipFORUMID", SqlDbType.BigInt, forum.ID);
+					AddParam(cmd, "@opBOARDID", SqlDbType.BigInt);
+					AddParam(cmd, "@opID", SqlDbType.BigInt);
+					AddParam(cmd, "@opTITLE", SqlDbType.VarChar);
+					AddParam(cmd, "@opGROUP_TYPE", SqlDbType.SmallInt);
+					AddParam(cmd, "@opGROUP_ACTIVE", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
 					{
 						if (reader.HasRows)
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
 								if (reader.GetString(5) != "")
 									throw new Exception(this.GetExceptionMsg(reader.GetString(5).ToString()));
 
@@ -1273,7 +1265,7 @@ namespace SyleLix.Library.DAL
 									(SyleLix.Library.Enums.UserGroupType) reader.GetInt32(3));
 							
 								usergroups.Add(usergroup);
-							} while(reader.NextResult());
+							}
 						}
 					}
 					catch(Exception e)
@@ -1321,22 +1313,21 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?opBOARDID", SqlDbType.BigInt);
-					AddParam(cmd, "?opID", SqlDbType.BigInt);
-					AddParam(cmd, "?opTITLE", SqlDbType.VarChar);
-					AddParam(cmd, "?opGROUP_TYPE", SqlDbType.SmallInt);
-					AddParam(cmd, "?opGROUP_ACTIVE", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@opBOARDID", SqlDbType.BigInt);
+					AddParam(cmd, "@opID", SqlDbType.BigInt);
+					AddParam(cmd, "@opTITLE", SqlDbType.VarChar);
+					AddParam(cmd, "@opGROUP_TYPE", SqlDbType.SmallInt);
+					AddParam(cmd, "@opGROUP_ACTIVE", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
 					{
 						if (reader.HasRows)
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
 								if (reader.GetString(5) != "")
 									throw new Exception(this.GetExceptionMsg(reader.GetString(5).ToString()));
 
@@ -1345,7 +1336,7 @@ namespace SyleLix.Library.DAL
 									(SyleLix.Library.Enums.UserGroupType) reader.GetInt16(3));
 							
 								usergroups.Add(usergroup);
-							} while(reader.NextResult());
+							}
 						}
 					}
 					catch(Exception e)
@@ -1399,14 +1390,14 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipID", SqlDbType.BigInt, usergroup.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipID", SqlDbType.BigInt, usergroup.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 					
 					t1.Commit();
 				}
@@ -1436,16 +1427,16 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipID", SqlDbType.BigInt, usergroup.ID);
-					AddParam(cmd, "?ipTITLE", SqlDbType.VarChar, 50, usergroup.Title);
-					AddParam(cmd, "?ipGROUP_ACTIVE", SqlDbType.VarChar, 1, usergroup.Active ? "T": "F");
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipID", SqlDbType.BigInt, usergroup.ID);
+					AddParam(cmd, "@ipTITLE", SqlDbType.VarChar, 50, usergroup.Title);
+					AddParam(cmd, "@ipGROUP_ACTIVE", SqlDbType.VarChar, 1, usergroup.Active ? "T": "F");
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 		
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1479,31 +1470,30 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipNAME", SqlDbType.VarChar, 100, Name);
-					AddParam(cmd, "?ipACTIVE", SqlDbType.VarChar, 1, Active ? "T":"F");
-					AddParam(cmd, "?opBOARDID", SqlDbType.BigInt);
-					AddParam(cmd, "?opID", SqlDbType.BigInt);
-					AddParam(cmd, "?opTITLE", SqlDbType.VarChar);
-					AddParam(cmd, "?opGROUP_TYPE", SqlDbType.SmallInt);
-					AddParam(cmd, "?opGROUP_ACTIVE", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipNAME", SqlDbType.VarChar, 100, Name);
+					AddParam(cmd, "@ipACTIVE", SqlDbType.VarChar, 1, Active ? "T":"F");
+					AddParam(cmd, "@opBOARDID", SqlDbType.BigInt);
+					AddParam(cmd, "@opID", SqlDbType.BigInt);
+					AddParam(cmd, "@opTITLE", SqlDbType.VarChar);
+					AddParam(cmd, "@opGROUP_TYPE", SqlDbType.SmallInt);
+					AddParam(cmd, "@opGROUP_ACTIVE", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					SqlDataReader reader = cmd.ExecuteReader();
 					if (reader.HasRows)
 					{
 						try
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
 								if (reader.GetString(5) != "")
 									throw new Exception(this.GetExceptionMsg(reader.GetString(5).ToString()));
 
 								usergroup = new UserGroup(reader.GetInt64(0), reader.GetInt64(1), 
 									reader.GetString(2), reader.GetString(4) == "T", 
 									(SyleLix.Library.Enums.UserGroupType) reader.GetInt32(3));
-							} while(reader.NextResult());
+							}
 						}
 						catch (Exception e)
 						{
@@ -1515,6 +1505,8 @@ namespace SyleLix.Library.DAL
 							reader.Close();
 						}
 					}
+					else
+						reader.Close();
 					t1.Commit();
 				}
 				catch (Exception e)
@@ -1546,15 +1538,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipFORUM_ID", SqlDbType.BigInt, forum.ID);
-					AddParam(cmd, "?ipUSERGROUP_ID", SqlDbType.BigInt, usergroup.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipFORUM_ID", SqlDbType.BigInt, forum.ID);
+					AddParam(cmd, "@ipUSERGROUP_ID", SqlDbType.BigInt, usergroup.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 				
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1586,15 +1578,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipFORUM_ID", SqlDbType.BigInt, forum.ID);
-					AddParam(cmd, "?ipUSERGROUP_ID", SqlDbType.BigInt, usergroup.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipFORUM_ID", SqlDbType.BigInt, forum.ID);
+					AddParam(cmd, "@ipUSERGROUP_ID", SqlDbType.BigInt, usergroup.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 		
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1628,18 +1620,18 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipGROUPID", SqlDbType.BigInt, usergroup.ID);
-					AddParam(cmd, "?ipTASKID", SqlDbType.Int, (int) task);
-					AddParam(cmd, "?opHAS_PERMISSION", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipGROUPID", SqlDbType.BigInt, usergroup.ID);
+					AddParam(cmd, "@ipTASKID", SqlDbType.Int, (int) task);
+					AddParam(cmd, "@opHAS_PERMISSION", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 		
 					cmd.ExecuteNonQuery();
 				
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
-					if ((string) cmd.Parameters["?opHAS_PERMISSION"].Value == "T")
+					if ((string) cmd.Parameters["@opHAS_PERMISSION"].Value == "T")
 						rVal = true;
 					t1.Commit();
 				}
@@ -1672,15 +1664,15 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipTASKID", SqlDbType.Int, (int) task);
-					AddParam(cmd, "?ipUSERGROUPID", SqlDbType.BigInt, usergroup.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipTASKID", SqlDbType.Int, (int) task);
+					AddParam(cmd, "@ipUSERGROUPID", SqlDbType.BigInt, usergroup.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 		
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1711,15 +1703,15 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipTASKID", SqlDbType.Int, (int) task);
-					AddParam(cmd, "?ipUSERGROUPID", SqlDbType.BigInt, usergroup.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipTASKID", SqlDbType.Int, (int) task);
+					AddParam(cmd, "@ipUSERGROUPID", SqlDbType.BigInt, usergroup.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 		
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1756,20 +1748,19 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?opID", SqlDbType.BigInt);
-					AddParam(cmd, "?opRANK", SqlDbType.VarChar);
-					AddParam(cmd, "?opMIN_POSTS", SqlDbType.SmallInt);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@opID", SqlDbType.BigInt);
+					AddParam(cmd, "@opRANK", SqlDbType.VarChar);
+					AddParam(cmd, "@opMIN_POSTS", SqlDbType.SmallInt);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
 					{
 						if (reader.HasRows)
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
 								long ID				= reader.GetInt64(0);
 								string Name			= reader.GetString(1);
 								short MinimumPosts	= reader.GetInt16(2);
@@ -1779,7 +1770,7 @@ namespace SyleLix.Library.DAL
 				
 								Rank rank = new Rank(ID, Name, MinimumPosts);
 								ranks.Add(rank);
-							} while(reader.NextResult());
+							}
 						}
 					}
 					catch
@@ -1823,16 +1814,16 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipRANKID", SqlDbType.BigInt, rank.ID);
-					AddParam(cmd, "?ipRANK", SqlDbType.VarChar, 100, rank.Name);
-					AddParam(cmd, "?ipPOSTS", SqlDbType.SmallInt, rank.MinimumPosts);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipRANKID", SqlDbType.BigInt, rank.ID);
+					AddParam(cmd, "@ipRANK", SqlDbType.VarChar, 100, rank.Name);
+					AddParam(cmd, "@ipPOSTS", SqlDbType.SmallInt, rank.MinimumPosts);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 		
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 					t1.Commit();
 				}
 				catch (Exception e)
@@ -1863,14 +1854,14 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipRANKID", SqlDbType.BigInt, rank.ID);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipRANKID", SqlDbType.BigInt, rank.ID);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 		
 					cmd.ExecuteNonQuery();
 				
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -1904,16 +1895,16 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipRANK", SqlDbType.VarChar, 100, Name);
-					AddParam(cmd, "?ipPOSTS", SqlDbType.SmallInt, MinimumPosts);
-					AddParam(cmd, "?opNEWID", SqlDbType.BigInt);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipRANK", SqlDbType.VarChar, 100, Name);
+					AddParam(cmd, "@ipPOSTS", SqlDbType.SmallInt, MinimumPosts);
+					AddParam(cmd, "@opNEWID", SqlDbType.BigInt);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					long ID	= (long) cmd.Parameters[3].Value;
 					
@@ -1997,28 +1988,27 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipCATEGORYID", SqlDbType.BigInt, category.ID);
-					AddParam(cmd, "?opFORUM_ID", SqlDbType.BigInt);
-					AddParam(cmd, "?opFORUM_NAME", SqlDbType.VarChar);
-					AddParam(cmd, "?opFORUM_DESCRIPTION", SqlDbType.VarChar);
-					AddParam(cmd, "?opREDIRECT_URL", SqlDbType.VarChar);
-					AddParam(cmd, "?opNUM_TOPICS", SqlDbType.Int);
-					AddParam(cmd, "?opNUM_POSTS", SqlDbType.Int);
-					AddParam(cmd, "?opLAST_POSTER_ID", SqlDbType.BigInt);
-					AddParam(cmd, "?opLAST_POSTER_NAME", SqlDbType.VarChar);
-					AddParam(cmd, "?opLAST_POST", SqlDbType.Timestamp);
-					AddParam(cmd, "?opPOSITION", SqlDbType.Int);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipCATEGORYID", SqlDbType.BigInt, category.ID);
+					AddParam(cmd, "@opFORUM_ID", SqlDbType.BigInt);
+					AddParam(cmd, "@opFORUM_NAME", SqlDbType.VarChar);
+					AddParam(cmd, "@opFORUM_DESCRIPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@opREDIRECT_URL", SqlDbType.VarChar);
+					AddParam(cmd, "@opNUM_TOPICS", SqlDbType.Int);
+					AddParam(cmd, "@opNUM_POSTS", SqlDbType.Int);
+					AddParam(cmd, "@opLAST_POSTER_ID", SqlDbType.BigInt);
+					AddParam(cmd, "@opLAST_POSTER_NAME", SqlDbType.VarChar);
+					AddParam(cmd, "@opLAST_POST", SqlDbType.DateTime);
+					AddParam(cmd, "@opPOSITION", SqlDbType.Int);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
 					{
 						if (reader.HasRows)
 						{
-							do
+							while (reader.Read())
 							{
-								reader.Read();
 								long ID				= reader.GetInt64(0);
 								string Name			= reader.GetString(1);
 								string Description	= reader.GetString(2);
@@ -2041,7 +2031,7 @@ namespace SyleLix.Library.DAL
 									category);
 			
 								forums.Add(forum);
-							} while(reader.NextResult());
+							}
 						}
 					}
 					catch
@@ -2171,15 +2161,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipUSERID", SqlDbType.BigInt, UserID);
-					AddParam(cmd, "?ipVERIFICATIONCODE", SqlDbType.VarChar, 25, VerificationCode);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipUSERID", SqlDbType.BigInt, UserID);
+					AddParam(cmd, "@ipVERIFICATIONCODE", SqlDbType.VarChar, 25, VerificationCode);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -2211,30 +2201,30 @@ namespace SyleLix.Library.DAL
 					SqlCommand cmd = new SqlCommand(sql, conn, t1);
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipID", SqlDbType.BigInt, ((UserID == 0) ? null : (object) UserID));
-					AddParam(cmd, "?opBOARDID", SqlDbType.BigInt);
-					AddParam(cmd, "?opID",  SqlDbType.BigInt);
-					AddParam(cmd, "?opUSERNAME", SqlDbType.VarChar);
-					AddParam(cmd, "?opPWORD", SqlDbType.VarChar);
-					AddParam(cmd, "?opEMAIL", SqlDbType.VarChar);
-					AddParam(cmd, "?opUSER_ACTIVE", SqlDbType.VarChar);
-					AddParam(cmd, "?opTITLE", SqlDbType.VarChar);
-					AddParam(cmd, "?opREALNAME", SqlDbType.VarChar);
-					AddParam(cmd, "?opDOB", SqlDbType.DateTime);
-					AddParam(cmd, "?opURL", SqlDbType.VarChar);
-					AddParam(cmd, "?opLOCATION", SqlDbType.VarChar);
-					AddParam(cmd, "?opSIGNATURE", SqlDbType.VarChar);
-					AddParam(cmd, "?opSHOW_SIG", SqlDbType.VarChar);
-					AddParam(cmd, "?opLANG", SqlDbType.VarChar);
-					AddParam(cmd, "?opSTYLE", SqlDbType.VarChar);
-					AddParam(cmd, "?opNUM_POSTS", SqlDbType.Int);
-					AddParam(cmd, "?opLAST_POST", SqlDbType.Timestamp);
-					AddParam(cmd, "?opDATE_REGISTERED", SqlDbType.Timestamp);
-					AddParam(cmd, "?opREGISTRATION_IP", SqlDbType.VarChar);
-					AddParam(cmd, "?opLAST_VISIT", SqlDbType.Timestamp);
-					AddParam(cmd, "?opADMIN_NOTES", SqlDbType.VarChar);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipID", SqlDbType.BigInt, ((UserID == 0) ? null : (object) UserID));
+					AddParam(cmd, "@opBOARDID", SqlDbType.BigInt);
+					AddParam(cmd, "@opID",  SqlDbType.BigInt);
+					AddParam(cmd, "@opUSERNAME", SqlDbType.VarChar);
+					AddParam(cmd, "@opPWORD", SqlDbType.VarChar);
+					AddParam(cmd, "@opEMAIL", SqlDbType.VarChar);
+					AddParam(cmd, "@opUSER_ACTIVE", SqlDbType.VarChar);
+					AddParam(cmd, "@opTITLE", SqlDbType.VarChar);
+					AddParam(cmd, "@opREALNAME", SqlDbType.VarChar);
+					AddParam(cmd, "@opDOB", SqlDbType.DateTime);
+					AddParam(cmd, "@opURL", SqlDbType.VarChar);
+					AddParam(cmd, "@opLOCATION", SqlDbType.VarChar);
+					AddParam(cmd, "@opSIGNATURE", SqlDbType.VarChar);
+					AddParam(cmd, "@opSHOW_SIG", SqlDbType.VarChar);
+					AddParam(cmd, "@opLANG", SqlDbType.VarChar);
+					AddParam(cmd, "@opSTYLE", SqlDbType.VarChar);
+					AddParam(cmd, "@opNUM_POSTS", SqlDbType.Int);
+					AddParam(cmd, "@opLAST_POST", SqlDbType.DateTime);
+					AddParam(cmd, "@opDATE_REGISTERED", SqlDbType.DateTime);
+					AddParam(cmd, "@opREGISTRATION_IP", SqlDbType.VarChar);
+					AddParam(cmd, "@opLAST_VISIT", SqlDbType.DateTime);
+					AddParam(cmd, "@opADMIN_NOTES", SqlDbType.VarChar);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					SqlDataReader reader = cmd.ExecuteReader();
 					try
@@ -2326,15 +2316,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipUSERID", SqlDbType.BigInt, (user == null) ? null : (object) user.ID);
-					AddParam(cmd, "?ipNEWPASSWORD", SqlDbType.VarChar, 100, NewPassword);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipUSERID", SqlDbType.BigInt, (user == null) ? null : (object) user.ID);
+					AddParam(cmd, "@ipNEWPASSWORD", SqlDbType.VarChar, 100, NewPassword);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}
@@ -2364,15 +2354,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipSHOWSIGNATURE", SqlDbType.VarChar, 1, BoolToStr(user.ShowSignature));
-					AddParam(cmd, "?ipSIGNATURE", SqlDbType.VarChar, 2500, user.Signature);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipSHOWSIGNATURE", SqlDbType.VarChar, 1, BoolToStr(user.ShowSignature));
+					AddParam(cmd, "@ipSIGNATURE", SqlDbType.VarChar, 2500, user.Signature);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 						
 					t1.Commit();
 				}
@@ -2405,19 +2395,19 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 				
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipUSERNAME", SqlDbType.VarChar, 100, UserName);
-					AddParam(cmd, "?ipEMAIL", SqlDbType.VarChar, 100, Email);
-					AddParam(cmd, "?ipREALNAME", SqlDbType.VarChar, 100, RealName);
-					AddParam(cmd, "?ipLOCATION", SqlDbType.VarChar, 30, Location);
-					AddParam(cmd, "?ipURL", SqlDbType.VarChar, 100, URL);
-					AddParam(cmd, "?ipIPADDRESS", SqlDbType.VarChar, 15, IPAddress);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipUSERNAME", SqlDbType.VarChar, 100, UserName);
+					AddParam(cmd, "@ipEMAIL", SqlDbType.VarChar, 100, Email);
+					AddParam(cmd, "@ipREALNAME", SqlDbType.VarChar, 100, RealName);
+					AddParam(cmd, "@ipLOCATION", SqlDbType.VarChar, 30, Location);
+					AddParam(cmd, "@ipURL", SqlDbType.VarChar, 100, URL);
+					AddParam(cmd, "@ipIPADDRESS", SqlDbType.VarChar, 15, IPAddress);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 
@@ -2450,14 +2440,14 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipUSERNAME", SqlDbType.VarChar, 100, NewUserName);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipUSERNAME", SqlDbType.VarChar, 100, NewUserName);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 
@@ -2489,15 +2479,15 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "?ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
-					AddParam(cmd, "?ipLANGUAGE", SqlDbType.VarChar, 25, user.Language);
-					AddParam(cmd, "?ipSTYLE", SqlDbType.VarChar, 25, user.Style);
-					AddParam(cmd, "?opEXCEPTION", SqlDbType.VarChar);
+					AddParam(cmd, "@ipSESSION", SqlDbType.VarChar, 50, Session.SessionID);
+					AddParam(cmd, "@ipLANGUAGE", SqlDbType.VarChar, 25, user.Language);
+					AddParam(cmd, "@ipSTYLE", SqlDbType.VarChar, 25, user.Style);
+					AddParam(cmd, "@opEXCEPTION", SqlDbType.VarChar);
 			
 					cmd.ExecuteNonQuery();
 
-					if ((string) cmd.Parameters["?opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["?opEXCEPTION"].Value).ToString());
+					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
 
 					t1.Commit();
 				}

@@ -26,7 +26,7 @@ namespace SyleLix.Library.Utilities.HighLightLanguage
 
         public override string Comments()
         {
-            return @"/\*(.|[\r\n])*?\*/|(//.*)";
+            return @"/\*(.|[\r\n])*?\*/|(--.*)";
         }
     }
 }

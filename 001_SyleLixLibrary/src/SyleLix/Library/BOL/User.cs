@@ -99,7 +99,7 @@ namespace SyleLix.Library.BOL
 			u.ValidateParam("UserID", UserID, out _id);
 			u.ValidateParam("UserName", UserName, 100, out _username);
 			u.ValidateParam("UserEMail", UserEMail, 100, out _email);
-			this._title = "Member";
+			this._title = UserTitle;
 			u.ValidateParam("UserRealName", UserRealName, 50, out _realname);
 			u.ValidateParam("SignupIP", SignupIP, 15, out _signupip);
 			this._session = Session;
@@ -916,8 +916,8 @@ namespace SyleLix.Library.BOL
 			u.ValidateParam("RealName", RealName, 40, out RealName);
 			u.ValidateParam("Location", Location, 40, out Location);
 
-			if (this.PermUpdateDisplayOptions != PermissionResult.UserHasRights)
-				throw new UserException("User does not have rights to change display options");
+			if (this.PermUpdateGeneralOptions != PermissionResult.UserHasRights)
+				throw new UserException("User does not have rights to change general options");
 			string oEMail = _email;
 			string oRealName = _realname;
 			string oURL = _url;

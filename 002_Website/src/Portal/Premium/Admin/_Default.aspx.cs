@@ -81,11 +81,11 @@ namespace SyleLix.WebSite.Admin
 					|| u.StrToIntDef(MinorVersion, Global.MinorVersion) > Global.MinorVersion)
 					CheckMessage += "&nbsp;<font color=\"red\">Your version is out of date, please consider upgrading!</font>";
 
-				//Remove the description after the version number
-				StringBuilder sb = new StringBuilder(BetaVersion);
+				//Remove the description after the version number (the space added ends a version that has none)
+				StringBuilder sb = new StringBuilder(BetaVersion + " ");
 				sb.Remove(sb.ToString().IndexOf(" "), sb.Length - sb.ToString().IndexOf(" "));
 
-				string[] Versions = sb.ToString().Split('.');
+				string[] Versions = (sb.ToString() + ".").Split('.'); // a version without a dot has no minor number
 				MajorVersion = Versions[0];
 				MinorVersion = Versions[1];
 

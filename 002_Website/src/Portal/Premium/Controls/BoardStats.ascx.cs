@@ -43,9 +43,9 @@ namespace SyleLix.WebSite.Controls
 
 				string UserNames;
 				if (CanViewProfiles == true)
-					UserNames = string.Format("Newest Registered User: <A HREF=\"{0}/Users/ViewProfile.aspx?userid={1}\">{2}</a>",Global.URL, newestUserID, newestUsername);
+					UserNames = string.Format("Newest Registered User: <A HREF=\"{0}/Users/ViewProfile.aspx?userid={1}\">{2}</a>",Global.URL, newestUserID, HttpUtility.HtmlEncode(newestUsername));
 				else
-					UserNames = string.Format("Newest Registered User: {0}", newestUsername);
+					UserNames = string.Format("Newest Registered User: {0}", HttpUtility.HtmlEncode(newestUsername));
 				
 				tdFooterLeft.InnerHtml = string.Format("{0}<br>Registered Users Online: {1} (Administrators {2}; Moderators {3})<br>Guests Online: {4}<br>Most users ever online was {5} on {6}",
 					UserNames, totalOnline, onlineAdmin, onlineModerator, userOnline, maxOnline, Utils.FormatDate(maxOnlineDate));
@@ -59,9 +59,9 @@ namespace SyleLix.WebSite.Controls
 					foreach (Feed fd in f)
 					{
 						if (CanViewProfiles == true)
-							UserNames += string.Format("<A HREF=\"Users/ViewProfile.aspx?userid={0}\">{1}</A> ",fd.UserID, fd.UserName);
+							UserNames += string.Format("<A HREF=\"Users/ViewProfile.aspx?userid={0}\">{1}</A> ",fd.UserID, HttpUtility.HtmlEncode(fd.UserName));
 						else
-							UserNames += string.Format("{0} ", fd.UserName);
+							UserNames += string.Format("{0} ", HttpUtility.HtmlEncode(fd.UserName));
 					}
 					tdOnlineUsers.InnerHtml = UserNames;
 				}

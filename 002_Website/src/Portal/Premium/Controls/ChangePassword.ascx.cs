@@ -44,7 +44,7 @@ namespace SyleLix.WebSite.Controls
 					throw new Exception("Confimation password must match new Password");
 				sess.UserDetails.ChangePassword(edtNewPassword.Value, edtConfirmNewPassword.Value);
 				CookieCreate(Global.CookieUsername,sess.UserDetails.UserName,DateTime.Now.AddDays(Global.LoginDays));
-				CookieCreate(Global.CookiePassword,edtNewPassword.Value,DateTime.Now.AddDays(Global.LoginDays));
+				CookieCreate(Global.CookiePassword,sess.SessionID,DateTime.Now.AddDays(Global.LoginDays));
 				if (OnPasswordChanged != null)
 					OnPasswordChanged(this, new EventArgs());
 			}

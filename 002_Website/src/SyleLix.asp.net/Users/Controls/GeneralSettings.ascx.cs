@@ -42,7 +42,7 @@ namespace SyleLix.WebSite.Users.Controls
 			if(profile.DOB.Year == 1)
 				txtDateOfBirth.Value = "";
 			else
-				txtDateOfBirth.Value = profile.DOB.ToShortDateString();
+				txtDateOfBirth.Value = profile.DOB.ToString("d", new CultureInfo("en-GB", true)); // as the update reads it
 		}
 
 		private void Page_Load(object sender, System.EventArgs e) {

@@ -27,7 +27,7 @@ namespace SyleLix.WebSite.Classes
 			// get users session
 			UserSession session = GetSession();
 
-			if(!IsPostBack) UpdateOnlineStatus(session);
+			if(!IsPostBack) UpdateOnlineStatus(ref session);
 
 			// banned users go to the banned page
 			if(Global.LoadError == "" && session.UserIsBanned() && Request.Path.IndexOf("UserIsBanned.aspx") == -1)
@@ -136,13 +136,13 @@ namespace SyleLix.WebSite.Classes
 
 			// get users cookies
 			string sUsername = CookieGetValue(Global.CookieUsername, string.Empty);
-			string sPassword = CookieGetValue(Global.CookiePassword, string.Empty);
+			string sSessionID = CookieGetValue(Global.CookiePassword, string.Empty);
 			UserSession session = null;
 
 			try
 			{
 				// attempt to login
-				if(sUsername.Length == 0 || sPassword.Length == 0)
+				if(sUsername.Length == 0 || sSessionID.Length == 0)
 				{
 					try
 					{
@@ -158,7 +158,7 @@ namespace SyleLix.WebSite.Classes
 				{
 					try
 					{
-						session = UserSession.Login(Global.BoardID,sUsername, sPassword, Global.LoginDays, Global.InternalCache, Request.UserHostAddress);
+						session = new UserSession(sSessionID, true, Global.InternalCache);
 					}
 					catch
 					{
@@ -198,10 +198,10 @@ namespace SyleLix.WebSite.Classes
 		protected void BoardExists()
 		{
 			if(!UserSession.BoardExists(Global.BoardID))
-				DoRedirect(string.Format("/Error.aspx?Error={0}",string.Format("An error occured whilst connecting to the board.#13Board ID {0} does not exist.",Global.BoardID)));
+				DoRedirect(string.Format("/Error.aspx?Error={0}",Server.UrlEncode(string.Format("An error occured whilst connecting to the board.#13Board ID {0} does not exist.",Global.BoardID))));
 		}
 
-		protected void UpdateOnlineStatus(UserSession session)
+		protected void UpdateOnlineStatus(ref UserSession session)
 		{
 			try
 			{

@@ -149,7 +149,7 @@ namespace SyleLix.WebSite {
 				if (forum.TopicCount >0)
 				{
 					verbage = string.Format("{0} by <a href=\"{1}/Users/ViewProfile.aspx?userid={2}\">{3}</a>",
-						Utils.GeneratePostDate(forum.LastPost), Global.URL, forum.LastPoster, forum.LastPosterName);
+						Utils.GeneratePostDate(forum.LastPost), Global.URL, forum.LastPoster, System.Web.HttpUtility.HtmlEncode(forum.LastPosterName));
 				}
                 System.Web.UI.HtmlControls.HtmlTableCell cell5 = this.CreateCell(row, "BoxStandard", CellAlign.Left, 300, forum.LastPost.Year == 1000 ? string.Empty : verbage, true);
 			}
@@ -158,7 +158,7 @@ namespace SyleLix.WebSite {
 				if (forum.TopicCount >0)
 				{
 					verbage = string.Format("{0} by {1}",
-						Utils.GeneratePostDate(forum.LastPost), forum.LastPosterName);
+						Utils.GeneratePostDate(forum.LastPost), System.Web.HttpUtility.HtmlEncode(forum.LastPosterName));
 				}
                 System.Web.UI.HtmlControls.HtmlTableCell cell5 = this.CreateCell(row, "BoxStandard", CellAlign.Left, 300, forum.LastPost.Year == 1000 ? string.Empty : verbage, true);
 			}

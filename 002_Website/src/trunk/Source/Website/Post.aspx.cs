@@ -90,7 +90,7 @@ namespace SyleLix.WebSite {
                     if (_post != null)
 					{
 						if( _quote )
-							this.PostReply1.Text = string.Format("[quote={0}]\n\r{1}\r\n[/quote]\r\n", _post.UserName, _post.Message);
+							this.PostReply1.Text = string.Format("[quote={0}]\r\n{1}\r\n[/quote]\r\n", _post.UserName, _post.Message);
 						else 
 						{
 							this.PostReply1.Text = _post.Message;

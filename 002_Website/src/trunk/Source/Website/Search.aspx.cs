@@ -72,9 +72,9 @@ namespace SyleLix.WebSite {
                 SearchResults Results = (SearchResults)LoadControl("Controls/SearchResults.ascx");
                 SyleLix.Library.BOL.Topic topic = SyleLix.Library.BOL.Topic.Find(base.GetSession(), posts[i].TopicID);
                 Results.Details = string.Format("<A HREF=\"viewforum.aspx?id={3}\">{0}</a>&nbsp;&raquo;&nbsp;<a href=\"viewtopic.aspx?id={4}\">{1}</a>&nbsp;&raquo;&nbsp;<a href=\"viewtopic.aspx?id={4}#p{5}\">{2}</a>",
-                    topic.Forum.Name, topic.Subject, posts[i].Posted, topic.Forum.ID, topic.ID, posts[i].ID);
+                    System.Web.HttpUtility.HtmlEncode(topic.Forum.Name), System.Web.HttpUtility.HtmlEncode(topic.Subject), posts[i].Posted, topic.Forum.ID, topic.ID, posts[i].ID);
                 Results.UserDetails = string.Format("<B>{0}</B><BR>Replies: {1}",
-                    posts[i].UserName, topic.PostCount - 1);
+                    System.Web.HttpUtility.HtmlEncode(posts[i].UserName), topic.PostCount - 1);
 
                 Utils utils = new Utils(Global.URL);
                 string s = posts[i].Message;

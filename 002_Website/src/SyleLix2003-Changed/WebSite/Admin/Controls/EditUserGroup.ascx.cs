@@ -81,6 +81,7 @@ namespace SyleLix.WebSite.Admin.Controls
 		{
 			try
 			{
+				if(!cbConfirmDelete.Checked) return; // nothing happens without the confirmation box
 				AdminClass.UserGroupDelete(_usergroup);				
 				if(_eventdelete != null) _eventdelete(this,new UserGroupEventArgs(_usergroup));
 			}

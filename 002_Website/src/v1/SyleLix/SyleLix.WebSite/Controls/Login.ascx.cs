@@ -32,7 +32,7 @@ namespace SyleLix.WebSite.Controls
 					Global.LoginDays, Global.InternalCache, this.Request.UserHostAddress);
 				Session["DNFBB_USERSESSION"] = session;
 				CookieCreate(Global.CookieUsername, this.edtUserName.Value, System.DateTime.Now.AddDays(Global.LoginDays));
-				CookieCreate(Global.CookiePassword, this.edtPassword.Value, System.DateTime.Now.AddDays(Global.LoginDays));
+				CookieCreate(Global.CookiePassword, session.SessionID, System.DateTime.Now.AddDays(Global.LoginDays));
 				DoRedirect("/Index.aspx");
 			}
 			catch(System.Exception ex)

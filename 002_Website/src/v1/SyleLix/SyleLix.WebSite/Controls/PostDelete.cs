@@ -32,10 +32,10 @@ namespace SyleLix.WebSite.Controls
 				Topic topic = Topic.Find(GetSession(), this._post.TopicID);
 				this.cellPostDetails.InnerHtml =
 					string.Format("<A HREF=\"viewforum.aspx?id={3}\">{0}</a>&nbsp;&raquo;&nbsp;<a href=\"viewtopic.aspx?id={4}\">{1}</a>&nbsp;&raquo;&nbsp;<a href=\"viewtopic.aspx?id={4}#p{5}\">{2}</a>",
-						topic.Forum.Name, topic.Subject, this._post.Posted, 
+						System.Web.HttpUtility.HtmlEncode(topic.Forum.Name), System.Web.HttpUtility.HtmlEncode(topic.Subject), this._post.Posted, 
 						topic.Forum.ID, topic.ID, this._post.ID);
 				this.cellUserDetails.InnerHtml =
-					string.Format("<B>{0}</B><BR>Replies: {1}", this._post.UserName, topic.PostCount - 1);
+					string.Format("<B>{0}</B><BR>Replies: {1}", System.Web.HttpUtility.HtmlEncode(this._post.UserName), topic.PostCount - 1);
 				Utils util = new Utils(Global.URL);
 				string strMessage = this._post.Message;
 				if (strMessage.Length > 500)

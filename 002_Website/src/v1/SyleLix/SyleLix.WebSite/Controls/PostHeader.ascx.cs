@@ -28,7 +28,7 @@ namespace SyleLix.WebSite.Controls
 				_localsession = GetSession();
 				SetButtonState();
 				// create the links based on the values of the topic
-				string subject = _topic.Subject;
+				string subject = System.Web.HttpUtility.HtmlEncode(_topic.Subject);
 				if (Global.ShowSmiliesInTitles)
 				{
 					Library.Utilities.Smilies sm = new Library.Utilities.Smilies(Global.URL);
@@ -36,7 +36,7 @@ namespace SyleLix.WebSite.Controls
 				}
 				this.cellLink.InnerHtml = 
 					string.Format("<A HREF=\"Index.aspx\">Index</a> > <A HREF=\"ViewForum.aspx?id={0}\">{1}</A> > <B>{2}</B>", 
-					_topic.Forum.ID, _topic.Forum.Name, subject);
+					_topic.Forum.ID, System.Web.HttpUtility.HtmlEncode(_topic.Forum.Name), subject);
 			}
 		}
 

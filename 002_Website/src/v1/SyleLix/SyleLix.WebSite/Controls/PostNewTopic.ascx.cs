@@ -60,6 +60,7 @@ namespace SyleLix.WebSite.Controls
 					this.cbShowSmilies.Checked,
 					this.cbShowImgTags.Checked,
 					this.cbShowBBCode.Checked));
+			Session.Remove("validationKey"); // a code serves once
 		}
 
 		private void btnPreview_Click(object sender, System.EventArgs e)

@@ -87,7 +87,7 @@ namespace SyleLix.WebSite.Controls
 			else
 			{
 				UserSession session = GetSession();
-				this.tdFooterLeft.InnerHtml = $"Logged in as: <B>{session.UserDetails.UserName}</B><br>Last Logged In: {session.UserDetails.LastVisit.ToString("R")}<br>Current Board Time: {System.DateTime.Now.ToString("r")}";
+				this.tdFooterLeft.InnerHtml = $"Logged in as: <B>{System.Web.HttpUtility.HtmlEncode(session.UserDetails.UserName)}</B><br>Last Logged In: {session.UserDetails.LastVisit.ToString("R")}<br>Current Board Time: {System.DateTime.Now.ToString("r")}";
 				this.tdFooterRight.InnerHtml = $"<br><a href=\"{Global.URL}/Search.aspx?type=NewPosts\">View Posts since last visit</a><br><a href=\"{Global.URL}/Index.aspx?Action=MarkAsRead\">Mark all topics as read</a>";
 				AddMenuOption("Profile", "/Users/Profile.aspx");
 				if (_session.IsAdmin)

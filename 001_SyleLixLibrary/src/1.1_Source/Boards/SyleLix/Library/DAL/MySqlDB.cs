@@ -531,7 +531,7 @@ namespace SyleLix.Library.DAL
 
                     // Set up input and output parameters
                     AddParam(cmd, "?ipBOARDID", MySqlDbType.Int64, BoardID);
-                    AddParam(cmd, "?ipEMAIL", MySqlDbType.VarChar, 60, EMail);
+                    AddParam(cmd, "?ipEMAIL", MySqlDbType.VarChar, 100, EMail);
                     AddParam(cmd, _ExceptionParamName, MySqlDbType.Int64);
 
                     cmd.ExecuteNonQuery();
@@ -992,10 +992,12 @@ namespace SyleLix.Library.DAL
                         //Returned Parameters
                         if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
                             throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
-                    }
-                    finally
-                    {
                         SqlTran.Commit();
+                    }
+                    catch
+                    {
+                        SqlTran.Rollback();
+                        throw;
                     }
                 }
                 catch (Exception ex)
@@ -1037,10 +1039,12 @@ namespace SyleLix.Library.DAL
                         //Returned Parameters
                         if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
                             throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
-                    }
-                    finally
-                    {
                         SqlTran.Commit();
+                    }
+                    catch
+                    {
+                        SqlTran.Rollback();
+                        throw;
                     }
                 }
                 catch (Exception ex)
@@ -2603,6 +2607,7 @@ namespace SyleLix.Library.DAL
         public override Topic TopicCreate(UserSession Session, Forum forum, string IPAddress, string Subject, string Message, bool Subscribe, bool ShowSmilies, bool ShowImgTags, bool ShowBBCode)
         {
             Topic retval = null;
+            long TOPIC_ID = 0;
 
             MySqlConnection MySqlconn = new MySqlConnection(_ConnString);
             MySqlconn.Open();
@@ -2635,9 +2640,8 @@ namespace SyleLix.Library.DAL
                         throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
                     else
                     {
-                        long TOPIC_ID = (long)cmd.Parameters["?opTOPICID"].Value;
+                        TOPIC_ID = (long)cmd.Parameters["?opTOPICID"].Value;
                         SqlTran.Commit();
-                        retval = TopicGet(Session, TOPIC_ID);
                     }
                 }
                 catch (Exception ex)
@@ -2645,6 +2649,8 @@ namespace SyleLix.Library.DAL
                     SqlTran.Rollback();
                     throw new TopicException (ex.Message);
                 }
+                // read back after the commit, outside the transaction's rollback
+                retval = TopicGet(Session, TOPIC_ID);
             }
             finally
             {
@@ -3517,10 +3523,7 @@ namespace SyleLix.Library.DAL
                 }
                 catch (Exception ex)
                 {
-                    if (ex.Message.IndexOf("#42000") > -1)
-                        System.Console.WriteLine("");
-                    else
-                        throw new PostException(ex.Message);
+                    throw new PostException(ex.Message);
                 }
             }
             finally
@@ -4728,10 +4731,9 @@ namespace SyleLix.Library.DAL
                         } while (ChannelReader.NextResult());
                     }
                 }
-                catch (Exception ex)
+                catch
                 {
-                    if (ex.Message.IndexOf("User does not have rights for task") > -1)
-                        throw;
+                    throw;
                 }
             }
             finally
@@ -4832,6 +4834,7 @@ namespace SyleLix.Library.DAL
                 }
                 catch
                 {
+                    throw;
                 }
             }
             finally
