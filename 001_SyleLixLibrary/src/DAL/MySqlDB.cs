@@ -159,7 +159,7 @@ namespace SyleLix.Library.DAL
 
         private string GetExceptionMsg(long ID)
         {
-            ArrayList Info = new ArrayList(GetExceptionMsgInfo(ID));
+            ArrayList Info = GetExceptionMsgInfo(ID);
             return Info[2].ToString();
         }
 
@@ -241,7 +241,7 @@ namespace SyleLix.Library.DAL
                     //Returned Parameters
 
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
                         retval = (string)cmd.Parameters[3].Value;
@@ -289,7 +289,7 @@ namespace SyleLix.Library.DAL
                     //Returned Parameters
 
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
                         retval = (string)cmd.Parameters[3].Value;
@@ -345,7 +345,7 @@ namespace SyleLix.Library.DAL
 
                         //Returned Parameters
                         if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                         else
                             retval = PermissionResult.UserHasRights;
                     }
@@ -411,7 +411,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                         retval = (string)cmd.Parameters[5].Value;
 
@@ -457,7 +457,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                         retval = (string)cmd.Parameters[3].Value;
 
@@ -499,7 +499,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -538,7 +538,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -600,7 +600,7 @@ namespace SyleLix.Library.DAL
                                 long CATEGORY_ID = ChannelReader.GetInt64(1);
                                 string CATEGORY_NAME = ChannelReader.GetString(2);
                                 int CATEGORY_POSITION = ChannelReader.GetInt32(3);
-                                long ExceptionID = (long)ChannelReader.GetInt64(4);
+                                long ExceptionID = ChannelReader.GetInt64(4);
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                                 else
@@ -707,7 +707,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     SqlTran.Commit();
                 }
                 catch (Exception ex)
@@ -746,7 +746,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -879,7 +879,7 @@ namespace SyleLix.Library.DAL
                                     long CATEGORY_ID = ChannelReader.GetInt64(1);
                                     string CATEGORY_NAME = ChannelReader.GetString(2);
                                     int CATEGORY_POSITION = ChannelReader.GetInt32(3);
-                                    long ExceptionID = (long)ChannelReader.GetInt64(4);
+                                    long ExceptionID = ChannelReader.GetInt64(4);
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                                     else
@@ -944,7 +944,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value!= 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
                         long CategoryID = (long)cmd.Parameters[3].Value;
@@ -991,7 +991,7 @@ namespace SyleLix.Library.DAL
 
                         //Returned Parameters
                         if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                         SqlTran.Commit();
                     }
                     catch
@@ -1038,7 +1038,7 @@ namespace SyleLix.Library.DAL
 
                         //Returned Parameters
                         if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                         SqlTran.Commit();
                     }
                     catch
@@ -1108,15 +1108,15 @@ namespace SyleLix.Library.DAL
                                 long FORUM_LAST_POSTER_ID = 0;
                                 string FORUM_LAST_POSTER_NAME = string.Empty;
                                 DateTime FORUM_LAST_POST = DateTime.Now;
-                                int FORUM_POSITION = (int)ChannelReader.GetInt32(4);
-                                long ExceptionID = (long)ChannelReader.GetInt64(5);
+                                int FORUM_POSITION = ChannelReader.GetInt32(4);
+                                long ExceptionID = ChannelReader.GetInt64(5);
                                  
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(5)));
                                 else
                                 {
-                                    Forum LoadCat = new Forum(Session, FORUM_ID, FORUM_NAME, FORUM_DESCRIPTION, FORUM_URL, FORUM_NUM_TOPICS, FORUM_NUM_POSTS, FORUM_LAST_POSTER_ID, FORUM_LAST_POSTER_NAME, FORUM_LAST_POST, FORUM_POSITION, category);
-                                    retval.Add(LoadCat);
+                                    Forum LoadForum = new Forum(Session, FORUM_ID, FORUM_NAME, FORUM_DESCRIPTION, FORUM_URL, FORUM_NUM_TOPICS, FORUM_NUM_POSTS, FORUM_LAST_POSTER_ID, FORUM_LAST_POSTER_NAME, FORUM_LAST_POST, FORUM_POSITION, category);
+                                    retval.Add(LoadForum);
                                 }
                             } while (ChannelReader.NextResult());
                         }
@@ -1171,7 +1171,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
                         retval = new Forum(Session, (long)cmd.Parameters[6].Value, Name, Name, "", 0, 0, 1, "", System.DateTime.Now, Position, category);
@@ -1214,7 +1214,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     SqlTran.Commit();
                 }
                 catch (Exception ex)
@@ -1257,7 +1257,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     SqlTran.Commit();
                 }
                 catch (Exception ex)
@@ -1307,7 +1307,7 @@ namespace SyleLix.Library.DAL
                             {
                                 ChannelReader.Read();
 
-                                long ExceptionID = (long)ChannelReader.GetInt64(5);
+                                long ExceptionID = ChannelReader.GetInt64(5);
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                                 else
@@ -1383,7 +1383,7 @@ namespace SyleLix.Library.DAL
                             {
                                 ChannelReader.Read();
 
-                                long ExceptionID = (long)ChannelReader.GetInt64(5);
+                                long ExceptionID = ChannelReader.GetInt64(5);
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                                 else
@@ -1449,7 +1449,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -1489,7 +1489,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -1542,7 +1542,7 @@ namespace SyleLix.Library.DAL
                             {
                                 ChannelReader.Read();
 
-                                long ExceptionID = (long)ChannelReader.GetInt64(5);
+                                long ExceptionID = ChannelReader.GetInt64(5);
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                                 else
@@ -1602,7 +1602,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -1642,7 +1642,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -1684,7 +1684,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                         retval = ((string)cmd.Parameters[3].Value) == "T";
 
@@ -1727,7 +1727,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -1767,7 +1767,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
 
                     SqlTran.Commit();
@@ -1826,7 +1826,7 @@ namespace SyleLix.Library.DAL
                                 long ID = ChannelReader.GetInt64(0);
                                 string RankName = ChannelReader.GetString(1);
                                 short MinPosts = ChannelReader.GetInt16(2);
-                                long ExceptionID = (long)ChannelReader.GetInt64(3);
+                                long ExceptionID = ChannelReader.GetInt64(3);
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(3)));
                                 else
@@ -1891,7 +1891,7 @@ namespace SyleLix.Library.DAL
                     //Returned Parameters
 
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -1930,7 +1930,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -1973,7 +1973,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
                         long ID = (long)cmd.Parameters[3].Value;
@@ -2026,7 +2026,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -2065,7 +2065,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
 
@@ -2119,7 +2119,7 @@ namespace SyleLix.Library.DAL
 
                                 UserGroup newGroup = new UserGroup(ChannelReader.GetInt64(0), ChannelReader.GetInt64(1), ChannelReader.GetString(2), ChannelReader.GetString(4) == "T", (UserGroupType)ChannelReader.GetInt32(3));
 
-                                long ExceptionID = (long)ChannelReader.GetInt64(5);
+                                long ExceptionID = ChannelReader.GetInt64(5);
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                                 else
@@ -2178,7 +2178,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -2218,7 +2218,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -2260,7 +2260,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                         result = StrToBool((string)cmd.Parameters[3].Value);
 
@@ -2350,10 +2350,10 @@ namespace SyleLix.Library.DAL
                                     string REGISTRATION_IP = ChannelReader.GetString(23);
                                     bool HIDE_ONLINE_STATUS = ChannelReader.GetString(24) == "T";
 
-                                    DateTime DATE_REGISTERED; DATE_REGISTERED = default(DateTime);
-                                    DateTime LAST_POST; LAST_POST = default(DateTime);
-                                    DateTime LAST_VISIT; LAST_VISIT = default(DateTime);
-                                    DateTime DOB; DOB = default(DateTime);
+                                    DateTime DATE_REGISTERED = default(DateTime);
+                                    DateTime LAST_POST = default(DateTime);
+                                    DateTime LAST_VISIT = default(DateTime);
+                                    DateTime DOB = default(DateTime);
 
                                     if (!ChannelReader.IsDBNull(8))
                                         DOB = ChannelReader.GetDateTime(8);
@@ -2370,7 +2370,7 @@ namespace SyleLix.Library.DAL
                                         DATE_REGISTERED = ChannelReader.GetDateTime(21);
 
                                     string RANK = ChannelReader.GetString(22);
-                                    long ExceptionID = (long)ChannelReader.GetInt64(25);
+                                    long ExceptionID = ChannelReader.GetInt64(25);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(25)));
@@ -2468,7 +2468,7 @@ namespace SyleLix.Library.DAL
                                     string FORUM_LAST_POSTER_NAME = ChannelReader.GetString(7);
                                     DateTime FORUM_LAST_POST_DATETIME = ChannelReader.IsDBNull(8) ? DateTime.Parse("1/1/1000", System.Globalization.CultureInfo.InvariantCulture) : ChannelReader.GetDateTime(8);
                                     int FORUM_POSITION = ChannelReader.GetInt32(9);
-                                    long ExceptionID = (long)ChannelReader.GetInt64(10);
+                                    long ExceptionID = ChannelReader.GetInt64(10);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(10)));
@@ -2558,7 +2558,7 @@ namespace SyleLix.Library.DAL
                                     string FORUM_LAST_POSTER_NAME = ChannelReader.GetString(7);
                                     DateTime FORUM_LAST_POST_DATETIME = ChannelReader.IsDBNull(8) ? DateTime.Parse("1/1/1000", System.Globalization.CultureInfo.InvariantCulture) : ChannelReader.GetDateTime(8);
                                     int FORUM_POSITION = ChannelReader.GetInt32(9);
-                                    long ExceptionID = (long)ChannelReader.GetInt64(10);
+                                    long ExceptionID = ChannelReader.GetInt64(10);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(10)));
@@ -2637,7 +2637,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
                         TOPIC_ID = (long)cmd.Parameters["?opTOPICID"].Value;
@@ -2677,7 +2677,7 @@ namespace SyleLix.Library.DAL
 
                         // Set up input and output parameters
                         AddParam(cmd, "?ipSESSION", MySqlDbType.VarChar, 50, Session.SessionID);
-                        AddParam(cmd, "?ipFORUMID", MySqlDbType.Int64, (long)forum.ID);
+                        AddParam(cmd, "?ipFORUMID", MySqlDbType.Int64, forum.ID);
                         AddParam(cmd, "?opFORUMID", MySqlDbType.Int64);
                         AddParam(cmd, "?opTOPICID", MySqlDbType.Int64);
                         AddParam(cmd, "?opCREATOR", MySqlDbType.VarChar);
@@ -2714,14 +2714,14 @@ namespace SyleLix.Library.DAL
                                     bool TOPIC_STICKY = StrToBool(ChannelReader.GetString(8));
                                     string TOPIC_LAST_POST_USERNAME = ChannelReader.GetString(9);
                                     DateTime TOPIC_LAST_POST_DATETIME = ChannelReader.IsDBNull(10) ? DateTime.Parse("1/1/1000", System.Globalization.CultureInfo.InvariantCulture) : ChannelReader.GetDateTime(10);
-                                    long TOPIC_LAST_POST_USERID = ChannelReader.GetInt64(11);
-                                    long ExceptionID = (long)ChannelReader.GetInt64(12);
+                                    long TOPIC_LAST_POST_ID = ChannelReader.GetInt64(11);
+                                    long ExceptionID = ChannelReader.GetInt64(12);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(12)));
                                     else
                                     {
-                                        Topic newTopic = new Topic(Session, forum, TOPIC_ID, TOPIC_AUTHOR, TOPIC_POSTED_DATE, TOPIC_SUBJECT, TOPIC_VIEW_COUNT, TOPIC_REPLY_COUNT, TOPIC_CLOSED, TOPIC_STICKY, TOPIC_LAST_POST_USERID, TOPIC_LAST_POST_USERNAME, TOPIC_LAST_POST_DATETIME);
+                                        Topic newTopic = new Topic(Session, forum, TOPIC_ID, TOPIC_AUTHOR, TOPIC_POSTED_DATE, TOPIC_SUBJECT, TOPIC_VIEW_COUNT, TOPIC_REPLY_COUNT, TOPIC_CLOSED, TOPIC_STICKY, TOPIC_LAST_POST_ID, TOPIC_LAST_POST_USERNAME, TOPIC_LAST_POST_DATETIME);
                                         retval.Add(newTopic);
                                     }
                                 } while (ChannelReader.NextResult());
@@ -2808,14 +2808,14 @@ namespace SyleLix.Library.DAL
                                     bool TOPIC_STICKY = StrToBool(ChannelReader.GetString(8));
                                     string TOPIC_LAST_POST_USERNAME = ChannelReader.GetString(9);
                                     DateTime TOPIC_LAST_POST_DATETIME = ChannelReader.IsDBNull(10) ? DateTime.Parse("1/1/1000", System.Globalization.CultureInfo.InvariantCulture) : ChannelReader.GetDateTime(10);
-                                    long TOPIC_LAST_POST_USERID = ChannelReader.GetInt64(11);
-                                    long ExceptionID = (long)ChannelReader.GetInt64(12);
+                                    long TOPIC_LAST_POST_ID = ChannelReader.GetInt64(11);
+                                    long ExceptionID = ChannelReader.GetInt64(12);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(12)));
                                     else
                                     {
-                                        retval = new Topic(Session, ForumGet(Session, FORUMID), TopicID, TOPIC_AUTHOR, TOPIC_POSTED_DATE, TOPIC_SUBJECT, TOPIC_VIEW_COUNT, TOPIC_REPLY_COUNT, TOPIC_CLOSED, TOPIC_STICKY, TOPIC_LAST_POST_USERID, TOPIC_LAST_POST_USERNAME, TOPIC_LAST_POST_DATETIME);
+                                        retval = new Topic(Session, ForumGet(Session, FORUMID), TopicID, TOPIC_AUTHOR, TOPIC_POSTED_DATE, TOPIC_SUBJECT, TOPIC_VIEW_COUNT, TOPIC_REPLY_COUNT, TOPIC_CLOSED, TOPIC_STICKY, TOPIC_LAST_POST_ID, TOPIC_LAST_POST_USERNAME, TOPIC_LAST_POST_DATETIME);
                                     }
                                 } while (ChannelReader.NextResult());
                             }
@@ -2873,7 +2873,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -2913,7 +2913,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -2953,7 +2953,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -2993,7 +2993,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3033,7 +3033,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3072,7 +3072,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3114,7 +3114,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3159,7 +3159,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3205,7 +3205,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                         retval = StrToBool((string)cmd.Parameters[3].Value);
 
@@ -3296,7 +3296,7 @@ namespace SyleLix.Library.DAL
                                     bool USERSHOWIMAGES = StrToBool(ChannelReader.GetString(13));
                                     bool USERSHOWBBCODE = StrToBool(ChannelReader.GetString(14));
 
-                                    long ExceptionID = (long)ChannelReader.GetInt64(15);
+                                    long ExceptionID = ChannelReader.GetInt64(15);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(15)));
@@ -3363,7 +3363,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3443,7 +3443,7 @@ namespace SyleLix.Library.DAL
                                     bool USERSHOWSMILIES = StrToBool(ChannelReader.GetString(12));
                                     bool USERSHOWIMAGES = StrToBool(ChannelReader.GetString(13));
                                     bool USERSHOWBBCODE = StrToBool(ChannelReader.GetString(14));
-                                    long ExceptionID = (long)ChannelReader.GetInt64(15);
+                                    long ExceptionID = ChannelReader.GetInt64(15);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(15)));
@@ -3512,7 +3512,7 @@ namespace SyleLix.Library.DAL
 
                         //Returned Parameters
                         if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                            throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                         SqlTran.Commit();
                     }
                     catch
@@ -3555,7 +3555,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3605,7 +3605,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3647,7 +3647,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                         retval = StrToBool((string)cmd.Parameters[3].Value);
 
@@ -3693,7 +3693,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
 
                     SqlTran.Commit();
@@ -3785,10 +3785,10 @@ namespace SyleLix.Library.DAL
                                 string REGISTRATION_IP = ChannelReader.GetString(23);
                                 bool HIDE_ONLINE_STATUS = ChannelReader.GetString(24) == "T";
 
-                                DateTime DATE_REGISTERED; DATE_REGISTERED = default(DateTime);
-                                DateTime LAST_POST; LAST_POST = default(DateTime);
-                                DateTime LAST_VISIT; LAST_VISIT = default(DateTime);
-                                DateTime DOB; DOB = default(DateTime);
+                                DateTime DATE_REGISTERED = default(DateTime);
+                                DateTime LAST_POST = default(DateTime);
+                                DateTime LAST_VISIT = default(DateTime);
+                                DateTime DOB = default(DateTime);
 
                                 if (!ChannelReader.IsDBNull(8))
                                     DOB = ChannelReader.GetDateTime(8);
@@ -3805,7 +3805,7 @@ namespace SyleLix.Library.DAL
                                     DATE_REGISTERED = ChannelReader.GetDateTime(21);
 
                                 string RANK = ChannelReader.GetString(22);
-                                long ExceptionID = (long)ChannelReader.GetInt64(25);
+                                long ExceptionID = ChannelReader.GetInt64(25);
 
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(25)));
@@ -3872,7 +3872,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3912,7 +3912,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -3955,7 +3955,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -4000,7 +4000,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
 
@@ -4041,7 +4041,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -4086,7 +4086,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -4125,7 +4125,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
 
                     SqlTran.Commit();
                 }
@@ -4225,10 +4225,10 @@ namespace SyleLix.Library.DAL
                                 string REGISTRATION_IP = ChannelReader.GetString(24);
                                 bool HIDE_ONLINE_STATUS = ChannelReader.GetString(23) == "T";
 
-                                DateTime DATE_REGISTERED; DATE_REGISTERED = default(DateTime);
-                                DateTime LAST_POST; LAST_POST = default(DateTime);
-                                DateTime LAST_VISIT; LAST_VISIT = default(DateTime);
-                                DateTime DOB; DOB = default(DateTime);
+                                DateTime DATE_REGISTERED = default(DateTime);
+                                DateTime LAST_POST = default(DateTime);
+                                DateTime LAST_VISIT = default(DateTime);
+                                DateTime DOB = default(DateTime);
 
                                 if (!ChannelReader.IsDBNull(8))
                                     DOB = ChannelReader.GetDateTime(8);
@@ -4245,7 +4245,7 @@ namespace SyleLix.Library.DAL
                                     DATE_REGISTERED = ChannelReader.GetDateTime(21);
 
                                 string RANK = ChannelReader.GetString(22);
-                                long ExceptionID = (long)ChannelReader.GetInt64(25);
+                                long ExceptionID = ChannelReader.GetInt64(25);
 
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(25)));
@@ -4316,7 +4316,7 @@ namespace SyleLix.Library.DAL
                             {
                                 ChannelReader.Read();
 
-                                long ExceptionID = (long)ChannelReader.GetInt64(5);
+                                long ExceptionID = ChannelReader.GetInt64(5);
 
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ExceptionID));
@@ -4395,15 +4395,15 @@ namespace SyleLix.Library.DAL
                                     long FORUM_LAST_POSTER_ID = 0;
                                     string FORUM_LAST_POSTER_NAME = string.Empty;
                                     DateTime FORUM_LAST_POST = DateTime.Now;
-                                    int FORUM_POSITION = (int)ChannelReader.GetInt32(4);
-                                    long ExceptionID = (long)ChannelReader.GetInt64(5);
+                                    int FORUM_POSITION = ChannelReader.GetInt32(4);
+                                    long ExceptionID = ChannelReader.GetInt64(5);
 
                                     if (ExceptionID != 0)
                                         throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(5)));
                                     else
                                     {
-                                        Forum LoadCat = new Forum(Session, FORUM_ID, FORUM_NAME, FORUM_DESCRIPTION, FORUM_URL, FORUM_NUM_TOPICS, FORUM_NUM_POSTS, FORUM_LAST_POSTER_ID, FORUM_LAST_POSTER_NAME, FORUM_LAST_POST, FORUM_POSITION, null);
-                                        retval.Add(LoadCat);
+                                        Forum LoadForum = new Forum(Session, FORUM_ID, FORUM_NAME, FORUM_DESCRIPTION, FORUM_URL, FORUM_NUM_TOPICS, FORUM_NUM_POSTS, FORUM_LAST_POSTER_ID, FORUM_LAST_POSTER_NAME, FORUM_LAST_POST, FORUM_POSITION, null);
+                                        retval.Add(LoadForum);
                                     }
                                 } while (ChannelReader.NextResult());
                             }
@@ -4437,12 +4437,6 @@ namespace SyleLix.Library.DAL
 
         public override void StatisticsBoard(UserSession Session, out string LatestUser, out long LatestUserID, out long TotalUsers, out long TopicCount, out long PostCount)
         {
-            string background = "";
-            long background1 = 0;
-            long background2 = 0;
-            long background3 = 0;
-            long background4 = 0;
-
             MySqlConnection MySqlconn = new MySqlConnection(_ConnString);
             MySqlconn.Open();
             try
@@ -4468,24 +4462,21 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
-                        background = (string)cmd.Parameters[1].Value;
-                        background1 = (long)cmd.Parameters[2].Value;
-                        background2 = (long)cmd.Parameters[3].Value;
-                        background3 = (long)cmd.Parameters[4].Value;
-                        background4 = (long)cmd.Parameters[5].Value;
+                        LatestUser = (string)cmd.Parameters[1].Value;
+                        LatestUserID = (long)cmd.Parameters[2].Value;
+                        TotalUsers = (long)cmd.Parameters[3].Value;
+                        TopicCount = (long)cmd.Parameters[4].Value;
+                        PostCount = (long)cmd.Parameters[5].Value;
 
                         SqlTran.Commit();
                     }
                 }
-                catch (Exception ex)
+                catch
                 {
                     SqlTran.Rollback();
-                    if (ex.Message != "User does not have rights for task")
-                        throw;
-
                     throw;
                 }
             }
@@ -4493,11 +4484,6 @@ namespace SyleLix.Library.DAL
             {
                 MySqlconn.Close();
             }
-            LatestUser = background;
-            LatestUserID = background1;
-            TotalUsers = background2;
-            TopicCount = background3;
-            PostCount = background4;
         }
 
         public override void StatisticsOnlineUsers(UserSession Session, out long RegisteredUsers, out long Guests, out long Administrators, out long Moderators, out long MaxUsers, out DateTime MaxUsersDateTime)
@@ -4528,7 +4514,7 @@ namespace SyleLix.Library.DAL
 
                     //Returned Parameters
                     if ((long)cmd.Parameters[_ExceptionParamName].Value != 0)
-                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value).ToString());
+                        throw new MySqlDBException(GetExceptionMsg((long)cmd.Parameters[_ExceptionParamName].Value));
                     else
                     {
                         RegisteredUsers = (long)cmd.Parameters[1].Value;
@@ -4592,7 +4578,7 @@ namespace SyleLix.Library.DAL
                         {
                             ChannelReader.Read();
 
-                            long ExceptionID = (long)ChannelReader.GetInt64(6);
+                            long ExceptionID = ChannelReader.GetInt64(6);
                             if (ExceptionID != 0)
                                 throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                             else
@@ -4656,7 +4642,7 @@ namespace SyleLix.Library.DAL
                         do
                         {
                             ChannelReader.Read();
-                            long ExceptionID = (long)ChannelReader.GetInt64(6);
+                            long ExceptionID = ChannelReader.GetInt64(6);
                             
                             if (ExceptionID != 0)
                                 throw new MySqlDBException(GetExceptionMsg(ExceptionID));
@@ -4718,7 +4704,7 @@ namespace SyleLix.Library.DAL
                         {
                             ChannelReader.Read();
 
-                            long ExceptionID = (long)ChannelReader.GetInt64(2);
+                            long ExceptionID = ChannelReader.GetInt64(2);
                             if (ExceptionID != 0)
                                 throw new MySqlDBException(GetExceptionMsg(ExceptionID));
                             else
@@ -4815,7 +4801,7 @@ namespace SyleLix.Library.DAL
                                 bool USERSHOWIMAGES = StrToBool(ChannelReader.GetString(14));
                                 bool USERSHOWBBCODE = StrToBool(ChannelReader.GetString(15));
 
-                                long ExceptionID = (long)ChannelReader.GetInt64(16);
+                                long ExceptionID = ChannelReader.GetInt64(16);
 
                                 if (ExceptionID != 0)
                                     throw new MySqlDBException(GetExceptionMsg(ChannelReader.GetInt64(16)));
