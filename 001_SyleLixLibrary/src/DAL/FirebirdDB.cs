@@ -92,8 +92,8 @@ namespace SyleLix.Library.DAL
 			Object ParamValue
 			) 
 		{
-			string temp = (string)ParamValue;
-			if (temp != null && temp.Length > TextLength) {
+			string ParamString = (string)ParamValue;
+			if (ParamString != null && ParamString.Length > TextLength) {
 				throw( new System.Exception("Text Exceeds permitted Length"));
 			}
 			cmd.Parameters.Add(ParamName, ParamType);
@@ -217,10 +217,6 @@ namespace SyleLix.Library.DAL
 						if (Ex.Message.IndexOf("Invalid Session ID") > -1) Result = PermissionResult.InvalidSession;
 					else
 						throw;
-				}
-				catch
-				{
-					throw;
 				}
 			}
 			finally
@@ -804,7 +800,7 @@ namespace SyleLix.Library.DAL
 						{
 							while (reader.Read())
 							{
-								long BoardId = reader.GetInt64(0);
+								long ForumId = reader.GetInt64(0);
 								string Name = reader.GetString(1);
 								string URL = reader.GetString(2);
 								string Description = reader.GetString(3);
@@ -816,7 +812,7 @@ namespace SyleLix.Library.DAL
 								int Position = reader.GetInt32(4);
 								Forum forum = new Forum(
 									Session, 
-									BoardId, 
+									ForumId, 
 									Name, 
 									Description, 
 									URL, 
@@ -1280,7 +1276,7 @@ namespace SyleLix.Library.DAL
 			finally 
 			{
 				Conn.Close();
-			};
+			}
 			return Result;
 		}
 
@@ -1374,7 +1370,7 @@ namespace SyleLix.Library.DAL
 							Rank r = new Rank(
 								Reader.GetInt64(0), 
 								Reader.GetString(1), 
-								(short)Reader.GetInt16(2));
+								Reader.GetInt16(2));
 							Result.Add(r);
 						}
 					}
@@ -1763,39 +1759,39 @@ namespace SyleLix.Library.DAL
 						{
 							while (Reader.Read())
 							{
-								long _ID = Reader.GetInt64(0);
-								long _BoardID = Reader.GetInt64(1);
+								long _BoardID = Reader.GetInt64(0);
+								long _ID = Reader.GetInt64(1);
 								string _UserName = Reader.GetString(2);
-								string _Password = Reader.GetString(4);
+								string _EmailAddress = Reader.GetString(4);
 								bool _Active = Reader.GetString(5) == "T";
 								string _Title = Reader.GetString(6);
 								string _Name = Reader.GetString(7);
-								string _Location = Reader.GetString(9);
-								string _Url = Reader.GetString(10);
-								string _Avatar = Reader.GetString(11);
-								string _EmailAddress = Reader.GetString(12);
+								string _Url = Reader.GetString(9);
+								string _Avatar = Reader.GetString(10);
+								string _Location = Reader.GetString(11);
+								string _Signature = Reader.GetString(12);
 								bool _ShowSignature = Reader.GetString(13) == "T";
-								string _Signature = Reader.GetString(14);
-								string _Language = Reader.GetString(15);
+								string _Language = Reader.GetString(14);
+								string _Style = Reader.GetString(15);
 								int _Posts = Reader.GetInt32(16);
 								int _Topics = Reader.GetInt32(17);
-								string _IPAddress = Reader.GetString(23);
+								string _Rank = Reader.GetString(23);
 								bool _HideOnlineStatus = Reader.GetString(24) == "T";
 
 								DateTime _DOB = new System.DateTime();
-								DateTime _RegistrationDate = new System.DateTime();
 								DateTime _LastPosted = new System.DateTime();
+								DateTime _RegistrationDate = new System.DateTime();
 								DateTime _LastVisit = new System.DateTime();
 								if (!Reader.IsDBNull(8)) _DOB = Reader.GetDateTime(8);
-								if (!Reader.IsDBNull(18)) _RegistrationDate    = Reader.GetDateTime(18);
-								if (!Reader.IsDBNull(19)) _LastPosted      = Reader.GetDateTime(19);
-								string _AdminNotes = Reader.GetString(20);
+								if (!Reader.IsDBNull(18)) _LastPosted    = Reader.GetDateTime(18);
+								if (!Reader.IsDBNull(19)) _RegistrationDate      = Reader.GetDateTime(19);
+								string _IPAddress = Reader.GetString(20);
 								if (!Reader.IsDBNull(21)) _LastVisit       = Reader.GetDateTime(21);
-								string _Rank = Reader.GetString(22);
+								string _AdminNotes = Reader.GetString(22);
 
-								User user = new User(Session,_BoardID, _UserName, _Password, _Active, _Title, _Name , _DOB, _Location, _Url, _Avatar,
-									_EmailAddress, _ShowSignature, _Signature, _Language, _Posts, _Topics, _RegistrationDate,
-									_LastPosted, _AdminNotes, _LastVisit, _Rank, _IPAddress, _HideOnlineStatus);
+								User user = new User(Session,_ID, _UserName, _EmailAddress, _Active, _Title, _Name , _DOB, _Url, _Avatar, _Location,
+									_Signature, _ShowSignature, _Language, _Style, _Posts, _Topics, _LastPosted,
+									_RegistrationDate, _IPAddress, _LastVisit, _AdminNotes, _Rank, _HideOnlineStatus);
 								users.Add(user);
 							}
 						}
@@ -1861,7 +1857,7 @@ namespace SyleLix.Library.DAL
 						{
 							while (reader.Read())
 							{
-								long BoardId = reader.GetInt64(0);
+								long ForumId = reader.GetInt64(0);
 								string Name = reader.GetString(1);
 								string URL = reader.GetString(3);
 								string Description = reader.GetString(2);
@@ -1873,7 +1869,7 @@ namespace SyleLix.Library.DAL
 								int Position = reader.GetInt32(9);
 								Forum forum = new Forum(
 									Session, 
-									BoardId, 
+									ForumId, 
 									Name, 
 									Description, 
 									URL, 
@@ -2071,19 +2067,19 @@ namespace SyleLix.Library.DAL
 						{
 							while (reader.Read())
 							{
-								long ForumID = reader.GetInt64(1);
+								long TopicID = reader.GetInt64(1);
 								string Creator = reader.GetString(2);
-								DateTime Created = (reader.IsDBNull(3)?DateTime.Parse("1/1/1000"):reader.GetDateTime(3));;
+								DateTime Created = (reader.IsDBNull(3)?DateTime.Parse("1/1/1000"):reader.GetDateTime(3));
 								string Subject = reader.GetString(4);
 								int Views = reader.GetInt32(5);
 								int Posts = reader.GetInt32(6);
 								bool Closed = StrToBool(reader.GetString(7));
 								bool Sticky = StrToBool(reader.GetString(8));
 								string LastPoster = reader.GetString(9);
-								DateTime LastPost = (reader.IsDBNull(10)?DateTime.Parse("1/1/1000"):reader.GetDateTime(10));;
-								long LastPosterID = reader.GetInt64(11);
-								Topic topic = new Topic(Session, forum, ForumID, Creator, Created, Subject, Views, 
-									Posts, Closed, Sticky, LastPosterID, LastPoster, LastPost);	
+								DateTime LastPost = (reader.IsDBNull(10)?DateTime.Parse("1/1/1000"):reader.GetDateTime(10));
+								long LastPostID = reader.GetInt64(11);
+								Topic topic = new Topic(Session, forum, TopicID, Creator, Created, Subject, Views, 
+									Posts, Closed, Sticky, LastPostID, LastPoster, LastPost);	
 								Topics.Add(topic);
 							}
 						}
@@ -2145,15 +2141,15 @@ namespace SyleLix.Library.DAL
 							{
 								long ForumID = reader.GetInt64(0);
 								string Creator = reader.GetString(2);
-								DateTime Created = (reader.IsDBNull(3)?DateTime.Parse("1/1/1000"):reader.GetDateTime(3));;
+								DateTime Created = (reader.IsDBNull(3)?DateTime.Parse("1/1/1000"):reader.GetDateTime(3));
 								string Subject = reader.GetString(4);
 								int Views = reader.GetInt32(5);
 								int Posts = reader.GetInt32(6);
 								bool Closed = StrToBool(reader.GetString(7));
 								bool Sticky = StrToBool(reader.GetString(8));
 								string LastPoster = reader.GetString(9);
-								DateTime LastPost = (reader.IsDBNull(10)?DateTime.Parse("1/1/1000"):reader.GetDateTime(10));;
-								long LastPosterID = reader.GetInt64(11);
+								DateTime LastPost = (reader.IsDBNull(10)?DateTime.Parse("1/1/1000"):reader.GetDateTime(10));
+								long LastPostID = reader.GetInt64(11);
 								Result = new Topic(
 									Session, 
 									ForumGet(Session, ForumID), 
@@ -2165,7 +2161,7 @@ namespace SyleLix.Library.DAL
 									Posts, 
 									Closed, 
 									Sticky, 
-									LastPosterID, 
+									LastPostID, 
 									LastPoster, 
 									LastPost);
 							}
@@ -2890,60 +2886,60 @@ namespace SyleLix.Library.DAL
 						{
 							if (Reader.Read())
 							{
-								long _ID = Reader.GetInt64(0);
-								long _BoardID = Reader.GetInt64(1);
+								long _BoardID = Reader.GetInt64(0);
+								long _ID = Reader.GetInt64(1);
 								string _UserName = Reader.GetString(2);
-								string _Password = Reader.GetString(4);
+								string _EmailAddress = Reader.GetString(4);
 								bool _Active = Reader.GetString(5) == "T";
 								string _Title = Reader.GetString(6);
 								string _Name = Reader.GetString(7);
-								string _Location = Reader.GetString(9);
-								string _Url = Reader.GetString(10);
-								string _Avatar = Reader.GetString(11);
-								string _EmailAddress = Reader.GetString(12);
+								string _Url = Reader.GetString(9);
+								string _Avatar = Reader.GetString(10);
+								string _Location = Reader.GetString(11);
+								string _Signature = Reader.GetString(12);
 								bool _ShowSignature = Reader.GetString(13) == "T";
-								string _Signature = Reader.GetString(14);
-								string _Language = Reader.GetString(15);
+								string _Language = Reader.GetString(14);
+								string _Style = Reader.GetString(15);
 								int _Posts = Reader.GetInt32(16);
 								int _Topics = Reader.GetInt32(17);
-								string _IPAddress = Reader.GetString(23);
+								string _Rank = Reader.GetString(23);
 								bool _HideOnlineStatus = Reader.GetString(24) == "T";
 
 								DateTime _DOB = new System.DateTime();
-								DateTime _RegistrationDate = new System.DateTime();
 								DateTime _LastPosted = new System.DateTime();
+								DateTime _RegistrationDate = new System.DateTime();
 								DateTime _LastVisit = new System.DateTime();
 								if (!Reader.IsDBNull(8)) _DOB = Reader.GetDateTime(8);
-								if (!Reader.IsDBNull(18)) _RegistrationDate    = Reader.GetDateTime(18);
-								if (!Reader.IsDBNull(19)) _LastPosted      = Reader.GetDateTime(19);
-								string _AdminNotes = Reader.GetString(20);
+								if (!Reader.IsDBNull(18)) _LastPosted    = Reader.GetDateTime(18);
+								if (!Reader.IsDBNull(19)) _RegistrationDate      = Reader.GetDateTime(19);
+								string _IPAddress = Reader.GetString(20);
 								if (!Reader.IsDBNull(21)) _LastVisit       = Reader.GetDateTime(21);
-								string _Rank = Reader.GetString(22);
+								string _AdminNotes = Reader.GetString(22);
 
 								Result = new User(
 									Session, 
-									_BoardID, 
+									_ID, 
 									_UserName, 
-									_Password, 
+									_EmailAddress, 
 									_Active, 
 									_Title, 
 									_Name , 
 									_DOB, 
-									_Location, 
 									_Url, 
-									_Avatar,
-									_EmailAddress, 
-									_ShowSignature, 
+									_Avatar, 
+									_Location,
 									_Signature, 
+									_ShowSignature, 
 									_Language, 
+									_Style, 
 									_Posts, 
 									_Topics, 
-									_RegistrationDate,
-									_LastPosted, 
-									_AdminNotes, 
+									_LastPosted,
+									_RegistrationDate, 
+									_IPAddress, 
 									_LastVisit, 
+									_AdminNotes,
 									_Rank,
-									_IPAddress,
 									_HideOnlineStatus
 									);
 							}
@@ -3247,39 +3243,39 @@ namespace SyleLix.Library.DAL
 						{
 							while (Reader.Read())
 							{
-								long _ID = Reader.GetInt64(0);
-								long _BoardID = Reader.GetInt64(1);
+								long _BoardID = Reader.GetInt64(0);
+								long _ID = Reader.GetInt64(1);
 								string _UserName = Reader.GetString(2);
-								string _Password = Reader.GetString(4);
+								string _EmailAddress = Reader.GetString(4);
 								bool _Active = Reader.GetString(5) == "T";
 								string _Title = Reader.GetString(6);
 								string _Name = Reader.GetString(7);
-								string _Location = Reader.GetString(9);
-								string _Url = Reader.GetString(10);
-								string _Avatar = Reader.GetString(11);
-								string _EmailAddress = Reader.GetString(12);
+								string _Url = Reader.GetString(9);
+								string _Avatar = Reader.GetString(10);
+								string _Location = Reader.GetString(11);
+								string _Signature = Reader.GetString(12);
 								bool _ShowSignature = Reader.GetString(13) == "T";
-								string _Signature = Reader.GetString(14);
-								string _Language = Reader.GetString(15);
+								string _Language = Reader.GetString(14);
+								string _Style = Reader.GetString(15);
 								int _Posts = Reader.GetInt32(16);
 								int _Topics = Reader.GetInt32(17);
-								string _IPAddress = Reader.GetString(23);
+								string _Rank = Reader.GetString(23);
 								bool _HideOnlineStatus = Reader.GetString(24) == "T";
 
 								DateTime _DOB = new System.DateTime();
-								DateTime _RegistrationDate = new System.DateTime();
 								DateTime _LastPosted = new System.DateTime();
+								DateTime _RegistrationDate = new System.DateTime();
 								DateTime _LastVisit = new System.DateTime();
 								if (!Reader.IsDBNull(8)) _DOB = Reader.GetDateTime(8);
-								if (!Reader.IsDBNull(18)) _RegistrationDate    = Reader.GetDateTime(18);
-								if (!Reader.IsDBNull(19)) _LastPosted      = Reader.GetDateTime(19);
-								string _AdminNotes = Reader.GetString(20);
+								if (!Reader.IsDBNull(18)) _LastPosted    = Reader.GetDateTime(18);
+								if (!Reader.IsDBNull(19)) _RegistrationDate      = Reader.GetDateTime(19);
+								string _IPAddress = Reader.GetString(20);
 								if (!Reader.IsDBNull(21)) _LastVisit       = Reader.GetDateTime(21);
-								string _Rank = Reader.GetString(22);
+								string _AdminNotes = Reader.GetString(22);
 
-								User user = new User(Session,_BoardID, _UserName, _Password, _Active, _Title, _Name , _DOB, _Location, _Url, _Avatar,
-									_EmailAddress, _ShowSignature, _Signature, _Language, _Posts, _Topics, _RegistrationDate,
-									_LastPosted, _AdminNotes, _LastVisit, _Rank, _IPAddress, _HideOnlineStatus);
+								User user = new User(Session,_ID, _UserName, _EmailAddress, _Active, _Title, _Name , _DOB, _Url, _Avatar, _Location,
+									_Signature, _ShowSignature, _Language, _Style, _Posts, _Topics, _LastPosted,
+									_RegistrationDate, _IPAddress, _LastVisit, _AdminNotes, _Rank, _HideOnlineStatus);
 								Users.Add(user);
 							}
 						}
@@ -3384,7 +3380,7 @@ namespace SyleLix.Library.DAL
 						{
 							while (reader.Read())
 							{
-								long BoardId = reader.GetInt64(0);
+								long ForumId = reader.GetInt64(0);
 								string Name = reader.GetString(1);
 								string URL = reader.GetString(2);
 								string Description = reader.GetString(3);
@@ -3396,7 +3392,7 @@ namespace SyleLix.Library.DAL
 								int Position = reader.GetInt32(4);
 								Forum forum = new Forum(
 									Session, 
-									BoardId, 
+									ForumId, 
 									Name, 
 									Description, 
 									URL, 
@@ -3473,10 +3469,9 @@ namespace SyleLix.Library.DAL
 					_PostCount = (long)cmd.Parameters[5].Value;
 					Trans.Commit();
 				}
-				catch (System.Exception ex)
+				catch (System.Exception)
 				{
 					Trans.Rollback();
-					if (ex.Message != "User does not have rights for task") throw;
 					throw;
 				}
 			}

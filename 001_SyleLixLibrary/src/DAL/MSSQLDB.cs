@@ -144,8 +144,7 @@ namespace SyleLix.Library.DAL
 
 		private String GetExceptionMsg(System.String ID)
 		{
-			ArrayList ExceptionList = new ArrayList(GetExceptionMsgInfo(ID));
-			return ExceptionList[(int) ExceptionInfo.Message].ToString();
+			return GetExceptionMsgInfo(ID)[(int) ExceptionInfo.Message].ToString();
 		}
 
 
@@ -219,7 +218,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 				
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					rValue = (String) cmd.Parameters[3].Value;
 					t1.Commit();
@@ -266,7 +265,7 @@ namespace SyleLix.Library.DAL
 				
 					// Throw the exception after the sp has completed
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					rValue = (String) cmd.Parameters[3].Value;
 					t1.Rollback();
@@ -313,7 +312,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					result = PermissionResult.UserHasRights;
 				}
@@ -383,7 +382,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					result = (String) cmd.Parameters[5].Value;
 					t1.Commit();
@@ -418,7 +417,7 @@ namespace SyleLix.Library.DAL
 
 					PrepareCommand(cmd);
 
-					AddParam(cmd, "@ipBOARDID", SqlDbType.BigInt, (System.Int64) BoardID);
+					AddParam(cmd, "@ipBOARDID", SqlDbType.BigInt, BoardID);
 					AddParam(cmd, "@ipENDSESSION", SqlDbType.DateTime, DateTime.Now.AddDays(Days));
 					AddParam(cmd, "@ipIPADDRESS", SqlDbType.VarChar, 15, IPAddress);
 					AddParam(cmd, "@opSESSION", SqlDbType.VarChar);
@@ -427,7 +426,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 	
 					result = (String) cmd.Parameters[3].Value;
 					t1.Commit();
@@ -466,7 +465,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 		
 					t1.Commit();
 				}
@@ -505,7 +504,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 					
 					t1.Commit();
 				}
@@ -558,15 +557,15 @@ namespace SyleLix.Library.DAL
 						{
 							while (reader.Read())
 							{
-								long ID			= reader.GetInt64(0);
-								long BoardID	= reader.GetInt64(1);
+								long BoardID	= reader.GetInt64(0);
+								long CategoryID	= reader.GetInt64(1);
 								string Name		= reader.GetString(2);
 								int Position	= reader.GetInt32(3);
 
 								if (reader.GetString(4) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(4).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(4)));
 				
-								Category category = new Category(Session, ID, BoardID, Name, Position);
+								Category category = new Category(Session, BoardID, CategoryID, Name, Position);
 								categories.Add(category);
 							}
 						}
@@ -673,7 +672,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -714,7 +713,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -766,17 +765,13 @@ namespace SyleLix.Library.DAL
 								string ReplaceWith = reader.GetString(2); 
 
 								if (reader.GetString(3) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(3).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(3)));
 
 								Censor c = new Censor(ID, Find, ReplaceWith);
 								censors.Add(c);
 
 							}
 						}
-					}
-					catch
-					{
-						throw;
 					}
 					finally
 					{
@@ -832,15 +827,15 @@ namespace SyleLix.Library.DAL
 							{
 								while (reader.Read())
 								{
-									long ID			= reader.GetInt64(0);
-									long BoardID	= reader.GetInt64(1);
+									long BoardID	= reader.GetInt64(0);
+									long CategoryID	= reader.GetInt64(1);
 									string Name		= reader.GetString(2);
 									int Position	= reader.GetInt32(3);
 
 									if (reader.GetString(4) != "")
-										throw new Exception(this.GetExceptionMsg(reader.GetString(4).ToString()));
+										throw new Exception(this.GetExceptionMsg(reader.GetString(4)));
 				
-									Category category = new Category(Session, ID, BoardID, Name, Position);
+									Category category = new Category(Session, BoardID, CategoryID, Name, Position);
 									categories.Add(category);
 								}
 							}
@@ -900,7 +895,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					System.Int64 CategoryID = (System.Int64) cmd.Parameters[3].Value;
 					
@@ -945,7 +940,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -986,7 +981,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1054,7 +1049,7 @@ namespace SyleLix.Library.DAL
 								int Position = reader.GetInt32(4);
 
 								if (reader.GetString(5) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(5).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(5)));
 
 								Forum forum = new Forum
 									(Session, ID, Name, Description, URL, NumberOfTopics, NumberOfPosts, LastPosterID, LastPosterName, LastPost, Position, 
@@ -1116,7 +1111,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					System.Int64 ForumID = (System.Int64) cmd.Parameters[6].Value;
 					
@@ -1166,7 +1161,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1209,7 +1204,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1258,7 +1253,7 @@ namespace SyleLix.Library.DAL
 							while (reader.Read())
 							{
 								if (reader.GetString(5) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(5).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(5)));
 
 								UserGroup usergroup = new UserGroup(reader.GetInt64(0), reader.GetInt64(1), 
 									reader.GetString(2), reader.GetString(4) == "T", 
@@ -1329,7 +1324,7 @@ namespace SyleLix.Library.DAL
 							while (reader.Read())
 							{
 								if (reader.GetString(5) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(5).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(5)));
 
 								UserGroup usergroup = new UserGroup(reader.GetInt64(0), reader.GetInt64(1), 
 									reader.GetString(2), reader.GetString(4) == "T", 
@@ -1397,7 +1392,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 					
 					t1.Commit();
 				}
@@ -1436,7 +1431,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1488,7 +1483,7 @@ namespace SyleLix.Library.DAL
 							while (reader.Read())
 							{
 								if (reader.GetString(5) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(5).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(5)));
 
 								usergroup = new UserGroup(reader.GetInt64(0), reader.GetInt64(1), 
 									reader.GetString(2), reader.GetString(4) == "T", 
@@ -1546,7 +1541,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 				
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1586,7 +1581,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1629,7 +1624,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 				
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					if ((string) cmd.Parameters["@opHAS_PERMISSION"].Value == "T")
 						rVal = true;
@@ -1672,7 +1667,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1711,7 +1706,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1766,16 +1761,12 @@ namespace SyleLix.Library.DAL
 								short MinimumPosts	= reader.GetInt16(2);
 
 								if (reader.GetString(3) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(3).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(3)));
 				
 								Rank rank = new Rank(ID, Name, MinimumPosts);
 								ranks.Add(rank);
 							}
 						}
-					}
-					catch
-					{
-						throw;
 					}
 					finally
 					{
@@ -1823,7 +1814,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 					t1.Commit();
 				}
 				catch (Exception e)
@@ -1861,7 +1852,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 				
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -1904,7 +1895,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					long ID	= (long) cmd.Parameters[3].Value;
 					
@@ -2024,7 +2015,7 @@ namespace SyleLix.Library.DAL
 								int Position		= reader.GetInt32(9);
 
 								if (reader.GetString(10) != "")
-									throw new Exception(this.GetExceptionMsg(reader.GetString(10).ToString()));
+									throw new Exception(this.GetExceptionMsg(reader.GetString(10)));
 
 								Forum forum = new Forum
 									(Session, ID, Name, Description, URL, NumberOfTopics, NumberOfPosts, LastPosterID, LastPosterName, LastPost, Position, 
@@ -2033,10 +2024,6 @@ namespace SyleLix.Library.DAL
 								forums.Add(forum);
 							}
 						}
-					}
-					catch
-					{
-						throw;
 					}
 					finally
 					{
@@ -2169,7 +2156,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -2247,8 +2234,8 @@ namespace SyleLix.Library.DAL
 							string style			= reader.GetString(14);
 							int numberofposts		= reader.GetInt32(15);
 							
+							DateTime dateregistered		= new DateTime();
 							DateTime lastposttime		= new DateTime();
-							DateTime datereistered		= new DateTime();
 							DateTime lastvisit			= new DateTime();
 
 							DateTime dob = new DateTime();
@@ -2256,9 +2243,9 @@ namespace SyleLix.Library.DAL
 								dob = reader.GetDateTime(8);
 
 							if (!reader.IsDBNull(16))
-								datereistered = reader.GetDateTime(16);
+								lastposttime = reader.GetDateTime(16);
 							if (!reader.IsDBNull(17))
-								lastposttime = reader.GetDateTime(17);
+								dateregistered = reader.GetDateTime(17);
 							string registrationip	= reader.GetString(18);
 							if (!reader.IsDBNull(19))
 								lastvisit = reader.GetDateTime(19);
@@ -2269,13 +2256,9 @@ namespace SyleLix.Library.DAL
 
 							u = new User(Session, id, username, email, useractive, 
 								title, realname, dob, url, "", location, signature, 
-								showsignature, language, style, numberofposts, 0, datereistered, 
-								lastposttime, registrationip, lastvisit, adminnotes, "", false);
+								showsignature, language, style, numberofposts, 0, lastposttime, 
+								dateregistered, registrationip, lastvisit, adminnotes, "", false);
 						}
-					}
-					catch
-					{
-						throw;
 					}
 					finally
 					{
@@ -2324,7 +2307,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -2362,7 +2345,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 						
 					t1.Commit();
 				}
@@ -2407,7 +2390,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 
@@ -2447,7 +2430,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 
@@ -2487,7 +2470,7 @@ namespace SyleLix.Library.DAL
 					cmd.ExecuteNonQuery();
 
 					if ((string) cmd.Parameters["@opEXCEPTION"].Value != "")
-						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value).ToString());
+						throw new System.Exception(this.GetExceptionMsg((string) cmd.Parameters["@opEXCEPTION"].Value));
 
 					t1.Commit();
 				}
@@ -2551,17 +2534,11 @@ namespace SyleLix.Library.DAL
 		public override void StatisticsBoard(UserSession Session, out System.String LatestUser, out System.Int64 LatestUserID, 
 			out System.Int64 TotalUsers, out System.Int64 TopicCount, out System.Int64 PostCount)
 		{
-			String LatestUser_l		= "";
-			System.Int64 LatestUserID_l	= 0;
-			System.Int64 TotalUsers_l		= 0;
-			System.Int64 TopicCount_l		= 0;
-			System.Int64 PostCount_l		= 0;
-
-			LatestUser			= LatestUser_l;
-			LatestUserID		= LatestUserID_l;
-			TotalUsers			= TotalUsers_l;
-			TopicCount			= TopicCount_l;
-			PostCount			= PostCount_l;
+			LatestUser			= "";
+			LatestUserID		= 0;
+			TotalUsers			= 0;
+			TopicCount			= 0;
+			PostCount			= 0;
 		}
 
 		#endregion
