@@ -1,4 +1,4 @@
--- SyleLix schema, part 1 of the load order (01_tables, 02_seed, 03_core, then the later procedure files).
+-- SyleLix schema, loaded first (load order: 01_tables, 02_seed, 03_core, then the later procedure files).
 -- Every table the procedures of MySqlDB.cs work on. Reloadable: drops each table first.
 -- Conventions: ids BIGINT, flags CHAR(1) 'T'/'F', dates DATETIME, InnoDB, utf8mb4.
 -- Counts (posts/topics per user, forum, topic), last posts and ranks are computed from the data,

@@ -1,6 +1,6 @@
 -- SyleLix core procedures (loaded after 01_tables.sql and 02_seed.sql): shared helpers, sessions, login,
--- the user row, permissions, board settings and exception messages. Conventions: ../../shared/design.md
--- ("Database conventions"): parameters named and ordered as MySqlDB.cs names them (without '?'),
+-- the user row, permissions, board settings and exception messages. Conventions:
+-- parameters named and ordered as MySqlDB.cs names them (without '?'),
 -- OUT values never NULL and opEXCEPTION 0 on success; reader procedures take only IN parameters and emit
 -- each row as its own one-row SELECT, exception id last.
 --
@@ -13,7 +13,7 @@
 DELIMITER $$
 
 -- ===================================================================================================
--- HELPERS (reuse these in the later procedure files)
+-- HELPERS (used by the later procedure files)
 -- ===================================================================================================
 
 -- DNF_FN_SESSION_USER(session): user id of a live session (exists, END_SESSION > NOW()), else -1. Banned users still resolve.

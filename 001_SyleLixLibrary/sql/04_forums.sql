@@ -1,5 +1,5 @@
--- SyleLix procedures, part 1 (after 03_core.sql): categories, forums, topics, posts, search, subscriptions.
--- Conventions: ../../shared/design.md ("Database conventions"); helpers from 03_core.sql.
+-- SyleLix procedures for forums (loaded after 03_core.sql): categories, forums, topics, posts, search, subscriptions.
+-- Conventions and helpers as in 03_core.sql.
 -- Readers take only IN parameters and emit each row as its own one-row SELECT (cursor over ids + a row helper),
 -- exception id last; no SELECT for an empty list; on error one typed row carrying the exception id.
 -- Tasks: 1000001 UserHasAdminRights, 1000003..5 Create/Modify/DeleteCategory, 1000007..10 Create/Alter/DeleteForum,

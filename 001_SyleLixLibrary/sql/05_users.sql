@@ -1,5 +1,5 @@
--- SyleLix procedures, part 2 (loaded after 03_core.sql): users, user groups, default groups, ranks, censors,
--- statistics and feeds. Conventions: ../../shared/design.md ("Database conventions"); helpers from 03_core.sql.
+-- SyleLix procedures for users (loaded after 03_core.sql): users, user groups, default groups, ranks, censors,
+-- statistics and feeds. Conventions and helpers as in 03_core.sql.
 -- Task ids used: 1000011 UserGroupView, 1000012 UserGroupCreate, 1000013 UserGroupUpdate, 1000014 UserGroupDelete,
 -- 1000015 ViewRanks, 1000016 CreateRanks, 1000017 ModifyRank, 1000018 DeleteRank, 1000020 CreateCensor,
 -- 1000021 DeleteCensor, 1000023 ChangeAllUserPasswords, 2000003 ReadForum, 2000012 ListUsers, 2000013 ViewStats,

@@ -103,10 +103,8 @@ namespace SyleLix.Library.BOL
 			Validation.Check(Message, 1, "Message");
 			Validation.Check(Subject, 1, "Subject");
 
-            Topic topic = DALHelper.GetDatabase().TopicCreate(_session, this, IPAddress, Subject, Message, Subscribe, 
+            return DALHelper.GetDatabase().TopicCreate(_session, this, IPAddress, Subject, Message, Subscribe, 
                 ShowSmilies, ShowImgTags, ShowBBCode);
-
-			return topic;	
 		}
 
 		/// <summary>

@@ -30,7 +30,7 @@ namespace SyleLix.Library.BOL
 			MaxUsers			= 0;
 			MaxUsersDateTime	= System.DateTime.Now;
 
-			for(int i=0; i<=3; ++i)
+			for(int i=0; i<=Consts.Constants.MaxDBAttempts; ++i)
 			{
 				try
 				{
@@ -44,7 +44,7 @@ namespace SyleLix.Library.BOL
 				}
 				catch
 				{
-					if(i==3)
+					if(i==Consts.Constants.MaxDBAttempts)
 						throw;
 
 					continue;

@@ -26,7 +26,7 @@ namespace SyleLix.Library.BOL
 		private long _lastpostid;
 		private DateTime _lastpost;
 
-		public Topic(UserSession Session, Forum forum, long TopicID, string Creator, DateTime Created, string Subject, int Views, int Posts, bool Closed, bool Sticky, long LastPosterID, string LastPoster, DateTime LastPost)
+		public Topic(UserSession Session, Forum forum, long TopicID, string Creator, DateTime Created, string Subject, int Views, int Posts, bool Closed, bool Sticky, long LastPostID, string LastPoster, DateTime LastPost)
 		{
 			_session = Session;
 			_topicid = TopicID;
@@ -38,7 +38,7 @@ namespace SyleLix.Library.BOL
 			_posts = Posts;
 			_closed = Closed;
 			_sticky = Sticky;
-			_lastpostid = LastPosterID;
+			_lastpostid = LastPostID;
 			_lastposter = LastPoster;
 			_lastpost = LastPost;
 		}

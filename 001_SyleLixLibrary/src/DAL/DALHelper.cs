@@ -44,12 +44,12 @@ namespace SyleLix.Library.DAL
 			string returnValue = "";
 			
 			// create new XMLDOcument
-			XmlDocument configFile = new XmlDocument();
-			configFile.XmlResolver = null;
+			XmlDocument configDoc = new XmlDocument();
+			configDoc.XmlResolver = null;
 			// load the configfile
-			configFile.Load(ConfigFile);
+			configDoc.Load(ConfigFile);
 			// get the root node
-			XmlNode rootNode = configFile.DocumentElement; 
+			XmlNode rootNode = configDoc.DocumentElement; 
 			
 			// make sure we have loaded the SyleLix config file
 			if (rootNode != null && rootNode.Name == "SyleLix")  		
@@ -87,15 +87,15 @@ namespace SyleLix.Library.DAL
 			string DataBaseClass = GetXMLValue(AssemblyLocation, "Connection", "DatabaseClass");
 			// create an instance of the DB object
 			Type dbType = Type.GetType(DataBaseClass);
-			DatabaseBaseClass _database = (DatabaseBaseClass) Activator.CreateInstance(dbType);
+			DatabaseBaseClass database = (DatabaseBaseClass) Activator.CreateInstance(dbType);
 			// get powered by
 			_poweredby = GetXMLValue(AssemblyLocation, "Connection", "PoweredByDatabase");
 			_poweredbyurl = GetXMLValue(AssemblyLocation, "Connection", "PoweredByURL");
 			// get the connection string and set
 			string ConnectionString = GetXMLValue(AssemblyLocation, "Connection", "ConnectionString");
-			_database.ConnString = ConnectionString;
+			database.ConnString = ConnectionString;
 			
-			return _database;
+			return database;
 		}
 
 	}

@@ -21,10 +21,10 @@ namespace SyleLix.Library.Utilities.HighLightLanguage
 
 		public override void KeyTypes (out ArrayList List)
 		{
-			string[] _keywords = {"bool", "byte", "char", "decimal", "delegate", "double", "float", "int", "long", "object", "readonly", "ref", "sbyte", "short", "static", "string", "uint", "ulong", "out", "ushort", "void",  "volatile"};
+			string[] _keytypes = {"bool", "byte", "char", "decimal", "delegate", "double", "float", "int", "long", "object", "readonly", "ref", "sbyte", "short", "static", "string", "uint", "ulong", "out", "ushort", "void",  "volatile"};
 			List = new ArrayList();
-            for (int i = 0; i < _keywords.Length; i++)
-                List.Add(_keywords[i]);
+            for (int i = 0; i < _keytypes.Length; i++)
+                List.Add(_keytypes[i]);
 		}
 
         public override string Comments()
