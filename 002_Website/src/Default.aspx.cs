@@ -7,7 +7,7 @@ namespace SyleLix.WebSite {
 	/// <summary>
 	///		Summary description for WebForm1.
 	///	</summary>
-	public class WebForm1 : BaseWebForm { // default.aspx
+	public class WebForm1 : BaseWebForm { // Index.aspx
 		protected System.Web.UI.HtmlControls.HtmlTableCell tdCategories;
 		protected System.Web.UI.HtmlControls.HtmlTable tblCategories;
 		protected System.Web.UI.HtmlControls.HtmlTableCell tdFooterSpace;

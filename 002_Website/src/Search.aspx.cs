@@ -5,6 +5,7 @@ using SyleLix.WebSite.Classes;
 using SyleLix.WebSite.Controls;
 using System.Web.UI.HtmlControls;
 using SyleLix.Library.BOL;
+using SyleLix.Library.Consts;
 using SyleLix.Library.Utilities;
 
 namespace SyleLix.WebSite {
@@ -30,8 +31,8 @@ namespace SyleLix.WebSite {
             if (!this.IsPostBack && this.GetFormValue("type") == "NewPosts") {
                 IFormatProvider cultureProvider = new CultureInfo("en-GB", false);
                 string dtstr = base.GetSession().UserDetails.LastVisit.ToString(cultureProvider);
-                if (dtstr.Length > (16))
-                    dtstr = dtstr.Remove(16, dtstr.Length - (16));
+                if (dtstr.Length > 16)
+                    dtstr = dtstr.Remove(16, dtstr.Length - 16);
                 this.SearchOptions1.dateTime = dtstr;
                 this.SearchOptions1.ExecuteSearch();
             }
@@ -78,8 +79,8 @@ namespace SyleLix.WebSite {
 
                 Utils utils = new Utils(Global.URL);
                 string s = posts[i].Message;
-                if (s.Length > 500) {
-                    s = s.Remove(500, s.Length - 500);
+                if (s.Length > Constants.MaxPostLength) {
+                    s = s.Remove(Constants.MaxPostLength, s.Length - Constants.MaxPostLength);
                     if (s.IndexOf(' ') >= 0) {
                         while (!s.EndsWith(" "))
                             s = s.Remove(s.Length - 1, 1);

@@ -76,43 +76,42 @@ namespace SyleLix.WebSite
 
 
 
-		private void AddTopicNameRow(HtmlTable Table, string CatName)
+		private void AddTopicNameRow(HtmlTable Table, string ForumName)
 		{
 
 			HtmlTableRow tr = CreateRow(Table);
-			HtmlTableCell header = CreateCell(tr, "BoxHeader", CellAlign.Left, 0, CatName, false);
+			HtmlTableCell header = CreateCell(tr, "BoxHeader", CellAlign.Left, 0, ForumName, false);
 
 			if( Global.ShowForumLevelFeeds && Global.GlobalFeedType != FeedType.None)
 			{
 				
 				// Make the top cell span the entire header, and add 1 empty cell for right alignment
 				header.ColSpan = 4;
-				string rss;
+				string feedPage;
 				string iconName;
 				switch (Global.GlobalFeedType)
 				{
 					case FeedType.RSS:
-						rss = "RSS.aspx";
+						feedPage = "RSS.aspx";
 						iconName = "feed-icon16x16.png";
 						break;
 
 					case FeedType.Atom:
-						rss = "Atom.aspx";
+						feedPage = "Atom.aspx";
 						iconName = "atom-feed-icon16x16.png";
 						break;
 
 					default:
-						rss = string.Empty;
+						feedPage = string.Empty;
 						iconName = string.Empty;
 						break;
 				}
 
 				string iconUrl;
-				iconUrl = string.Format("<a href=\"{0}/ItemFeeds/{1}?forumid={2}\" title=\"Click on this icon to reach the Feed for Forum: {3}\"><img src=\"{0}/img/{4}\" border=0></a>", Global.URL, rss, _forum.ID, HttpUtility.HtmlEncode(CatName), iconName);
+				iconUrl = string.Format("<a href=\"{0}/ItemFeeds/{1}?forumid={2}\" title=\"Click on this icon to reach the Feed for Forum: {3}\"><img src=\"{0}/img/{4}\" border=0></a>", Global.URL, feedPage, _forum.ID, HttpUtility.HtmlEncode(ForumName), iconName);
 				HtmlTableCell cell = CreateCell(tr, "BoxHeader", CellAlign.Right, 0, iconUrl, true);
 				cell.ColSpan = 1;
 				cell.VAlign = "Middle";
-				header.ColSpan = 4;
 			}
 			else
 				header.ColSpan = 5;

@@ -95,7 +95,6 @@ namespace SyleLix.WebSite
 				Permissions.Visible = true;
 				Permissions.Message = ex.Message;
 			}
-			InitializeComponent();
 		}
 
 		private void AddBlankRow(HtmlTable Table)

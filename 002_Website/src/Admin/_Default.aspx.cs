@@ -32,29 +32,29 @@ namespace SyleLix.WebSite.Admin
 			settings.DtdProcessing = DtdProcessing.Ignore;
 			using (XmlReader reader = XmlReader.Create(Global.VersionCheckURL, settings))
 				myXml.Load(reader);
-			XmlNode myNode = myXml.DocumentElement;
+			XmlNode rootNode = myXml.DocumentElement;
 			
-			if(myNode != null & myNode.Name == "SyleLix")
-				for ( int i=0; i<=myNode.ChildNodes.Count-1; i++ )
+			if(rootNode != null & rootNode.Name == "SyleLix")
+				for ( int i=0; i<=rootNode.ChildNodes.Count-1; i++ )
 				{
-					XmlNode myChild = myNode.ChildNodes[i];
-					for(int j=0; j<=myChild.ChildNodes.Count-1 ;j++)
+					XmlNode release = rootNode.ChildNodes[i];
+					for(int j=0; j<=release.ChildNodes.Count-1 ;j++)
 					{
-						XmlNode myChild2 = myChild.ChildNodes[j];
+						XmlNode versionField = release.ChildNodes[j];
 						
-						switch(myChild2.Name)
+						switch(versionField.Name)
 						{
 							case "Major":
-								MajorVersion = myChild2.InnerText;
+								MajorVersion = versionField.InnerText;
 								break;
 							case "Minor":
-								MinorVersion = myChild2.InnerText;
+								MinorVersion = versionField.InnerText;
 								break;
 							case "Version":
-								BetaVersion = myChild2.InnerText;
+								BetaVersion = versionField.InnerText;
 								break;
 							case "Description":
-								StringBuilder sb = new StringBuilder(myChild2.InnerText);
+								StringBuilder sb = new StringBuilder(versionField.InnerText);
 								sb.Replace("SVN", "<a href=\"http://sourceforge.net/svn/?group_id=152364 \" title=\"dnfBB SVN Webpage\">SVN</a>");
 								BetaDescription = sb.ToString();
 								break;
@@ -75,7 +75,7 @@ namespace SyleLix.WebSite.Admin
 			try
 			{
 				GetVersionInfo(out MajorVersion, out MinorVersion, out BetaVersion, out BetaDescription);
-				CheckMessage += string.Format("<BR>Latest Stable Version {0}.{1}", MajorVersion, MinorVersion, Global.BoardVersion);
+				CheckMessage += string.Format("<BR>Latest Stable Version {0}.{1}", MajorVersion, MinorVersion);
 				Utils u =  new Utils();
 				if (u.StrToIntDef(MajorVersion, Global.MajorVersion) > Global.MajorVersion
 					|| u.StrToIntDef(MinorVersion, Global.MinorVersion) > Global.MinorVersion)

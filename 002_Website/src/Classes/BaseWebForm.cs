@@ -269,9 +269,7 @@ namespace SyleLix.WebSite.Classes
 			if(strResult.IndexOf("#") >0) strResult = strResult.Substring(0,strResult.IndexOf("#"));
 
 			Utils u = new Utils();
-			int n = u.StrToIntDef(strResult,Default);
-
-			return n;
+			return u.StrToIntDef(strResult,Default);
 		}
 
 		protected long GetFormValue(string Name, long Default)
@@ -284,9 +282,7 @@ namespace SyleLix.WebSite.Classes
 			if(strResult.IndexOf("#") >0) strResult = strResult.Substring(0,strResult.IndexOf("#"));
 
 			Utils u = new Utils();
-			long n = u.StrToIntDef(strResult,Default);
-
-			return n;
+			return u.StrToIntDef(strResult,Default);
 		}
 
 	

@@ -38,8 +38,8 @@ namespace SyleLix.WebSite.Controls
 				st.BoardStatistics(out newestUsername, out newestUserID, out userCount,out topicCount, out postCount);
 				tdFooterRight.InnerHtml = string.Format("Number of Topics: {0}<br>Number of Posts: {1}<BR>Number of Users: {2}",topicCount,postCount,userCount);
 
-				long totalOnline, userOnline, onlineAdmin, onlineModerator, maxOnline; DateTime maxOnlineDate;
-				st.OnlineStatistics(out totalOnline, out userOnline, out onlineAdmin, out onlineModerator, out maxOnline, out maxOnlineDate);
+				long registeredOnline, guestsOnline, onlineAdmin, onlineModerator, maxOnline; DateTime maxOnlineDate;
+				st.OnlineStatistics(out registeredOnline, out guestsOnline, out onlineAdmin, out onlineModerator, out maxOnline, out maxOnlineDate);
 
 				string UserNames;
 				if (CanViewProfiles == true)
@@ -48,11 +48,11 @@ namespace SyleLix.WebSite.Controls
 					UserNames = string.Format("Newest Registered User: {0}", HttpUtility.HtmlEncode(newestUsername));
 				
 				tdFooterLeft.InnerHtml = string.Format("{0}<br>Registered Users Online: {1} (Administrators {2}; Moderators {3})<br>Guests Online: {4}<br>Most users ever online was {5} on {6}",
-					UserNames, totalOnline, onlineAdmin, onlineModerator, userOnline, maxOnline, Utils.FormatDate(maxOnlineDate));
+					UserNames, registeredOnline, onlineAdmin, onlineModerator, guestsOnline, maxOnline, Utils.FormatDate(maxOnlineDate));
 
 				//get user online
-				Online user = new Online();
-				Feeds f = user.GetUsers(sess);
+				Online online = new Online();
+				Feeds f = online.GetUsers(sess);
 				if (f.Count > 0)
 				{
 					UserNames = "Registered Users: ";

@@ -44,8 +44,8 @@ namespace SyleLix.WebSite.Controls
 
 		private void btnLogout_Click(object sender, System.EventArgs e)
 		{
-			UserSession user = GetSession();
-			user.Logout();
+			UserSession session = GetSession();
+			session.Logout();
 			Global.HasLoggedOut();
 			this.Session["DNFBB_USERSESSION"] = null;
 			CookieDelete(Global.CookieUsername);

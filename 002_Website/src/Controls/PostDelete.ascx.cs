@@ -2,6 +2,7 @@ using System;
 
 using SyleLix.Library;
 using SyleLix.Library.BOL;
+using SyleLix.Library.Consts;
 using SyleLix.Library.Utilities;
 
 namespace SyleLix.WebSite.Controls
@@ -38,10 +39,10 @@ namespace SyleLix.WebSite.Controls
 					string.Format("<B>{0}</B><BR>Replies: {1}", System.Web.HttpUtility.HtmlEncode(this._post.UserName), topic.PostCount - 1);
 				Utils util = new Utils(Global.URL);
 				string strMessage = this._post.Message;
-				if (strMessage.Length > 500)
+				if (strMessage.Length > Constants.MaxPostLength)
 				{
 					// reduce the length of the messages
-					strMessage = strMessage.Remove(500, strMessage.Length - 500);
+					strMessage = strMessage.Remove(Constants.MaxPostLength, strMessage.Length - Constants.MaxPostLength);
 					if (strMessage.IndexOf(' ') >= 0)
 					{
 						while (!strMessage.EndsWith(" "))

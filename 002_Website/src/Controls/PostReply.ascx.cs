@@ -108,7 +108,7 @@ namespace SyleLix.WebSite.Controls{
 			imgValidation.Src = Global.URL + "/Users/GetImage.aspx";
 			txtValidationCode.Visible = Global.RequirePostValidation;
 			imgValidation.Visible = Global.RequirePostValidation;
-            cbSubscribe.Visible = ((UserSession)GetSession()).UserDetails.PermSubscribeToTopic == SyleLix.Library.Enums.PermissionResult.Access;
+            cbSubscribe.Visible = GetSession().UserDetails.PermSubscribeToTopic == SyleLix.Library.Enums.PermissionResult.Access;
 		}
 
 		private void btnPreview_Click(object sender, System.EventArgs e)

@@ -95,7 +95,7 @@ namespace SyleLix.WebSite.Controls{
                 System.IFormatProvider ifProvider = new CultureInfo( "en-GB", false );
                 DateTime dtPosts = System.DateTime.Parse(strDTPosts, ifProvider);
 
-                Posts p = searchClass.DoSearch(txtSearch.Value, txtAuthor.Value, searchForum, (int)u.StrToInt(cmbSearchIn.SelectedValue, 1), (int)u.StrToInt(cmbSortBy.SelectedValue, 1),  u.StrToBool(cmbSortOrder.SelectedValue), dtPosts, 1,(int) u.StrToInt(cmbCount.SelectedValue, 1));
+                Posts p = searchClass.DoSearch(txtSearch.Value, txtAuthor.Value, searchForum, u.StrToInt(cmbSearchIn.SelectedValue, 1), u.StrToInt(cmbSortBy.SelectedValue, 1),  u.StrToBool(cmbSortOrder.SelectedValue), dtPosts, 1, u.StrToInt(cmbCount.SelectedValue, 1));
                 if (OnSearch != null)
                     OnSearch(this, new SearchEventArgs(p));
 

@@ -61,11 +61,11 @@ namespace SyleLix.WebSite.Controls{
                 return;
             }
 
-			btnNewTopic.Enabled = ((UserSession)GetSession()).UserDetails.PermPostToForum == SyleLix.Library.Enums.PermissionResult.Access;
+			btnNewTopic.Enabled = GetSession().UserDetails.PermPostToForum == SyleLix.Library.Enums.PermissionResult.Access;
 
 			cellLink.InnerHtml = string.Format("<A HREF=\"Index.aspx\">Index</a> > <B>{0}</B>",_forum.Name);
-            btnSubscribe.Visible = ((UserSession)GetSession()).UserDetails.PermSubscribeToForum == SyleLix.Library.Enums.PermissionResult.Access; 
-			_subscribed = ((UserSession)GetSession()).UserDetails.SubScribedToForum(_forum);
+            btnSubscribe.Visible = GetSession().UserDetails.PermSubscribeToForum == SyleLix.Library.Enums.PermissionResult.Access; 
+			_subscribed = GetSession().UserDetails.SubScribedToForum(_forum);
 
 			if (!IsPostBack && btnSubscribe.Visible)
 			{
@@ -84,7 +84,7 @@ namespace SyleLix.WebSite.Controls{
 		private void btnSubscribe_Click(object sender, System.EventArgs e)
 		{
 			_subscribed = !_subscribed;
-			((UserSession)GetSession()).UserDetails.SubscribeToForum(_forum,_subscribed);
+			GetSession().UserDetails.SubscribeToForum(_forum,_subscribed);
 			if(_subscribed)
 				btnSubscribe.Text = "Unsubscribe";
 			else

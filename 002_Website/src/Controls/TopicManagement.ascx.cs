@@ -43,10 +43,10 @@ namespace SyleLix.WebSite.Controls{
 			Categories c = u.UserCategories;
 			for (int i =0; i < c.Count; i++)
 			{
-				Category subscribed = c[i];
-				for (int j = 0; j < subscribed.Forums.Count; j++)
+				Category category = c[i];
+				for (int j = 0; j < category.Forums.Count; j++)
 				{
-					Forum f = subscribed.Forums[j];
+					Forum f = category.Forums[j];
 					ListItem it = new ListItem(f.Name, f.ID.ToString());
 					it.Selected = (f.ID == _topic.Forum.ID);
 					lstForums.Items.Add(it);

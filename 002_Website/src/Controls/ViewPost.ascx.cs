@@ -72,7 +72,7 @@ namespace SyleLix.WebSite.Controls{
             {
 				_preview = value;
 				if(_preview)
-					cellPostNumber.InnerHtml = string.Format("&nbsp;");
+					cellPostNumber.InnerHtml = "&nbsp;";
             } 
 		}
 		#endregion
@@ -108,7 +108,7 @@ namespace SyleLix.WebSite.Controls{
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			_session = (UserSession)GetSession();
+			_session = GetSession();
             if (_post != null)
                 LoadPostDetails();
 		}

@@ -109,10 +109,10 @@ namespace SyleLix.WebSite.Controls
 				string strIndex = Global.URL + "/Index.aspx";
 				// do a lower case comparison
 				string strPageURL = Request.Url.AbsoluteUri.ToLower();
-				bool bFragment = strPageURL.StartsWith(strIndex.ToLower());
+				bool isIndexPage = strPageURL.StartsWith(strIndex.ToLower());
 				this.tblAnnouncementCell.InnerHtml = util.PreProcessPost(this._session,
 					Global.GlobalAnnouncement, true, true, true);
-				if (!bFragment)
+				if (!isIndexPage)
 					this.tblAnnouncement.Visible = Global.AnnouncementIsGlobal;
 				else
 					this.tblAnnouncement.Visible = true;

@@ -112,11 +112,11 @@ namespace SyleLix.WebSite.ItemFeeds
 			string msg;
 			if ((fullMessage.Length > Global.MaxMessageFragmentLength)) {
 				msg = fullMessage.Substring(0, Global.MaxMessageFragmentLength);
-				bool charFound = false;
+				bool spaceFound = false;
 				for (int i = 0; i < 20; i ++) {
-					charFound = msg.Substring((msg.Length - 1), 1) == " ";
+					spaceFound = msg.Substring((msg.Length - 1), 1) == " ";
 					msg = msg.Substring(0, (msg.Length  - 1));
-					if (charFound)
+					if (spaceFound)
 						break;
 				}
 				msg += "...";

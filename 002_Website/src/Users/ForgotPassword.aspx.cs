@@ -7,7 +7,7 @@ namespace SyleLix.WebSite.Users
 		public SyleLix.WebSite.Controls.ForgottenPassword ForgottenPassword1;
 
 		// gets called when the forgotten password request fails
-		private void LoginFailed(System.Exception E)
+		private void RequestFailed(System.Exception E)
 		{
 			this.ErrMsg.ErrorMessage = E.Message;
 			this.ErrMsg.Visible = true;
@@ -15,7 +15,7 @@ namespace SyleLix.WebSite.Users
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			this.ForgottenPassword1.OnUpdateError += new SyleLix.Library.Delegates.EventFailed(this.LoginFailed);
+			this.ForgottenPassword1.OnUpdateError += new SyleLix.Library.Delegates.EventFailed(this.RequestFailed);
 			ErrMsg.Visible = false;
 		}
 	

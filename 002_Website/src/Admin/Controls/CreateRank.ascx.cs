@@ -29,7 +29,7 @@ namespace SyleLix.WebSite.Admin.Controls
             try
             {
                 Validation.Check(txtName.Value, 1, "Rank Name");
-                Validation.Check(txtPosition.Text, 0, 32767, "Rank Position");
+                Validation.Check(txtPosition.Text, 0, short.MaxValue, "Rank Position");
 
                 Utils dnfUtils = new Utils();
                 short position = dnfUtils.StrToInt(txtPosition.Text, 0);

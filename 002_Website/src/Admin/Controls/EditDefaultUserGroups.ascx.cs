@@ -27,13 +27,13 @@ namespace SyleLix.WebSite.Admin.Controls
                 for (int i = 0; i < Groups.Count; i++)
                     if (DefUserGroups.IndexOf(Groups[i].ID) == null)
                     {
-                        System.Web.UI.WebControls.ListItem obj = new System.Web.UI.WebControls.ListItem(Groups[i].Title, Groups[i].ID.ToString());
-                        lstUserGroups.Items.Add(obj);
+                        System.Web.UI.WebControls.ListItem item = new System.Web.UI.WebControls.ListItem(Groups[i].Title, Groups[i].ID.ToString());
+                        lstUserGroups.Items.Add(item);
                     }
                 for (int i = 0; i < DefUserGroups.Count; i++)
                 {
-                    System.Web.UI.WebControls.ListItem obj = new System.Web.UI.WebControls.ListItem(DefUserGroups[i].Title, DefUserGroups[i].ID.ToString());
-                    lstDefUserGroups.Items.Add(obj);
+                    System.Web.UI.WebControls.ListItem item = new System.Web.UI.WebControls.ListItem(DefUserGroups[i].Title, DefUserGroups[i].ID.ToString());
+                    lstDefUserGroups.Items.Add(item);
                 }
             }
         }
@@ -55,26 +55,26 @@ namespace SyleLix.WebSite.Admin.Controls
 
         private void btnAssignGroup_Click(object sender, System.EventArgs e)
         {
-            System.Web.UI.WebControls.ListItem lst = lstUserGroups.SelectedItem;
-            if (lst == null)
+            System.Web.UI.WebControls.ListItem item = lstUserGroups.SelectedItem;
+            if (item == null)
                 return;
             Utils dnfUtils = new Utils();
-            AdminClass.DefaultUserGroupAdd(AdminClass.UserGroups.IndexOf((long)dnfUtils.StrToIntDef(lst.Value, -1)));
-            lstDefUserGroups.Items.Add(lst);
-            lstUserGroups.Items.Remove(lst);
-            lst.Selected = false;
+            AdminClass.DefaultUserGroupAdd(AdminClass.UserGroups.IndexOf(dnfUtils.StrToIntDef(item.Value, -1)));
+            lstDefUserGroups.Items.Add(item);
+            lstUserGroups.Items.Remove(item);
+            item.Selected = false;
         }
 
         private void btnUnassignGroup_Click(object sender, System.EventArgs e)
         {
-            System.Web.UI.WebControls.ListItem lst = lstDefUserGroups.SelectedItem;
-            if (lst == null)
+            System.Web.UI.WebControls.ListItem item = lstDefUserGroups.SelectedItem;
+            if (item == null)
                 return;
             Utils dnfUtils = new Utils();
-            AdminClass.DefaultUserGroupDelete(AdminClass.UserGroups.IndexOf((long)dnfUtils.StrToIntDef(lst.Value, -1)));
-            lstUserGroups.Items.Add(lst);
-            lstDefUserGroups.Items.Remove(lst);
-            lst.Selected = false;
+            AdminClass.DefaultUserGroupDelete(AdminClass.UserGroups.IndexOf(dnfUtils.StrToIntDef(item.Value, -1)));
+            lstUserGroups.Items.Add(item);
+            lstDefUserGroups.Items.Remove(item);
+            item.Selected = false;
         }	
     }
 }

@@ -127,14 +127,14 @@ namespace SyleLix.WebSite.Admin.Controls
             Options opt = new Options ();
             Utils utils = new Utils ();
 
-            opt.SetBoardSettings ( GetSession(), "Board", "Feed Type", lstFeedType.SelectedValue.ToString() );
+            opt.SetBoardSettings ( GetSession(), "Board", "Feed Type", lstFeedType.SelectedValue );
             opt.SetBoardSettings ( GetSession(), "Board", "Show Board Level Feed", utils.BoolToStr ( cbShowBoardFeed.Checked ) );
             opt.SetBoardSettings ( GetSession(), "Board", "Show Category Level Feeds", utils.BoolToStr ( cbShowCategoryFeed.Checked ) );
             opt.SetBoardSettings ( GetSession(), "Board", "Show Forum Level Feeds", utils.BoolToStr ( cbShowForumFeeds.Checked ) );
             opt.SetBoardSettings ( GetSession(), "Board", "Include Full Message In Feed", utils.BoolToStr ( cbIncludeFullMsgInFeed.Checked ) );
             opt.SetBoardSettings ( GetSession(), "Board", "Maximum Feed Fragment Length", txtMessageFragmentLength.Value );
             opt.SetBoardSettings ( GetSession(), "Board", "Maximum Feed Items", txtNumberOfFeedItems.Value );
-            opt.SetBoardSettings ( GetSession(), "Board", "Web Master Email", txtFeedWebAdmin.Value.ToString () );
+            opt.SetBoardSettings ( GetSession(), "Board", "Web Master Email", txtFeedWebAdmin.Value );
 
             DoAfterUpdate();
         }

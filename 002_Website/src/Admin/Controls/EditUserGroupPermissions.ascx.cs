@@ -43,12 +43,12 @@ namespace SyleLix.WebSite.Admin.Controls
 		private void LoadPermissions()
 		{
 			// for each permission, if the group has it, load into assigned, else load into unassigned
-			foreach(int e in Enum.GetValues(typeof(Task)))
+			foreach(int taskID in Enum.GetValues(typeof(Task)))
 			{
-				if(e < 3000000)
+				if(taskID < 3000000)
 				{
-					Task t = (Task)e;
-					ListItem li = new ListItem(t.ToString(),e.ToString()) ;
+					Task t = (Task)taskID;
+					ListItem li = new ListItem(t.ToString(),taskID.ToString()) ;
 
 					if(AdminClass.UserGroupHasPermission(_usergroup,t))
 					{

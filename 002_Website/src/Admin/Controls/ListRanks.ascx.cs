@@ -20,8 +20,8 @@ namespace SyleLix.WebSite.Admin.Controls
 		}
 		#endregion
 		#region events
-		private event EventRank _evewnteditrank;
-		public event EventRank OnEditRank {add {_evewnteditrank += value;} remove {_evewnteditrank -= value;}}
+		private event EventRank _eventeditrank;
+		public event EventRank OnEditRank {add {_eventeditrank += value;} remove {_eventeditrank -= value;}}
 		#endregion
 		private void Page_Load(object sender, System.EventArgs e)
 		{
@@ -51,7 +51,7 @@ namespace SyleLix.WebSite.Admin.Controls
 			{
 				case("EDIT"):
 					// an edit comman, let any listeners know
-					if(_evewnteditrank != null) _evewnteditrank(this,new RanksEventArgs(r));
+					if(_eventeditrank != null) _eventeditrank(this,new RanksEventArgs(r));
 					break;
 			}
 		}

@@ -17,8 +17,8 @@ namespace SyleLix.WebSite.Admin.Controls
 	
 		protected System.Web.UI.WebControls.DataGrid grdUserGroups;
 		#region events
-		private event EventUserGroup _eventedituserverg;
-		public event EventUserGroup OnEditUserGroup {add {_eventedituserverg += value;} remove {_eventedituserverg -= value;}}
+		private event EventUserGroup _eventeditusergroup;
+		public event EventUserGroup OnEditUserGroup {add {_eventeditusergroup += value;} remove {_eventeditusergroup -= value;}}
 		#endregion
 		#region Web Form Designer generated code
 		override protected void OnInit(EventArgs e)
@@ -47,7 +47,7 @@ namespace SyleLix.WebSite.Admin.Controls
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			if(!IsPostBack)LoadCategories();
+			if(!IsPostBack)LoadUserGroups();
 		}
 
 		#region grid events
@@ -64,12 +64,12 @@ namespace SyleLix.WebSite.Admin.Controls
 			{
 				case("EDIT"):
 					// an edit comman, let any listeners know
-					if(_eventedituserverg != null) _eventedituserverg(this,new UserGroupEventArgs(g));
+					if(_eventeditusergroup != null) _eventeditusergroup(this,new UserGroupEventArgs(g));
 					break;
 			}
 		}
 
-		private void LoadCategories()
+		private void LoadUserGroups()
 		{
 			AdminClass.UserGroupRefresh();
 
@@ -82,7 +82,7 @@ namespace SyleLix.WebSite.Admin.Controls
 		private void grdUserGroups_PageIndexChanged(object source, System.Web.UI.WebControls.DataGridPageChangedEventArgs e)
 		{
 			grdUserGroups.CurrentPageIndex = e.NewPageIndex;
-			LoadCategories();
+			LoadUserGroups();
 		}
 
 		#endregion
@@ -110,7 +110,7 @@ namespace SyleLix.WebSite.Admin.Controls
 
 		public void ForceReload()
 		{
-			LoadCategories();
+			LoadUserGroups();
 		}
 	}
 }
